@@ -1,0 +1,9 @@
+namespace TelsaTia.NorlaRio.Game.Core.SeekAndFind
+{
+	public class SeekAndFindGameAnimationController : GameAnimationController
+	{
+		public SeekAndFindGameAnimationController()
+		{
+		}
+	}
+}

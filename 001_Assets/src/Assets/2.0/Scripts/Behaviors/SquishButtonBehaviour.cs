@@ -1,0 +1,9 @@
+using TelsaTia.NorlaRio.Game;
+
+public class SquishButtonBehaviour : Simple3DButton
+{
+    protected override void InternalPointerClick()
+    {
+        base.InternalPointerClick();
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using UnityEngine;
+
+namespace Altetia.Events
+{
+    public class UpdateEventArgs : EventArgs
+    {
+
+        public UpdateEventArgs() : base()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using Altetia.Core;
+using UnityEngine;
+
+namespace TelsaTia.NorlaRio.Game.Core
+{
+    [RequireComponent(typeof(Renderer))]
+    public class HackRepplyShaderBehaviour : KMonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace TelsaTia.NorlaRio.Game
+{
+    public enum TrackableType
+    {   
+        Undefined,
+        FrameMarker,
+        ImageTarget
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using DG.Tweening;
+
+namespace TelsaTia.NorlaRio.Game.Core.Cover
+{
+    public class CoverAnimationController : GameAnimationController
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace TelsaTia.NorlaRio.Game.Core.Match
+{
+    public class MatchGameAnimationController : GameAnimationController
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Animated_texture : UnityEngine.MonoBehaviour
+{
+    public float scrollSpeed = 0.5f;
+    public float offset;
+
+    public virtual void Update()
+    {
+        offset += Time.deltaTime * scrollSpeed / 10.0f;
+        GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(offset, offset));
+    }
+}
