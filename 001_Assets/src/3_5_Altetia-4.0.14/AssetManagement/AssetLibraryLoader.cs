@@ -244,9 +244,8 @@ namespace Altetia.AssetManagement
 				_package = m_AssetPackages [_index];
 				// ratio of package in total asset: <package loaded bytes> / <total bytes of all packages>
 				// should match the ratio of bytes loaded so far by each package automatically.
-				_loadPercentage += _package.BytesLoaded * _package.Progress;
+				_loadPercentage += m_BytesTotal > 0 ? _package.BytesTotal * _package.Progress / m_BytesTotal : _package.Progress / _length;
 			}
-            _loadPercentage /= m_BytesTotal;
 
             m_Progress = _loadPercentage;
 

@@ -61,8 +61,8 @@ namespace Altetia.Vision
 			m_InnerOffsetX=m_CellWidth - m_InnerWidth;
 			m_InnerOffsetY=m_CellHeight -m_InnerHeight;
 			
-			Debug.Log (string.Format("[ExtractTextureColorsOnGrid] - Cell Size({0},{1})", m_CellWidth,m_CellHeight));
-			Debug.Log (string.Format("[ExtractTextureColorsOnGrid] - InnerCell Size({0},{1})", m_InnerWidth,m_InnerHeight));
+			UnityEngine.Debug.Log (string.Format("[ExtractTextureColorsOnGrid] - Cell Size({0},{1})", m_CellWidth,m_CellHeight));
+			UnityEngine.Debug.Log (string.Format("[ExtractTextureColorsOnGrid] - InnerCell Size({0},{1})", m_InnerWidth,m_InnerHeight));
 		}
 		
 		bool m_ReadTextureUpdateRequired=true;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Altetia.Core;
-using Altetia.DataManagement;
 
 namespace Altetia.Data
 {

@@ -1,5 +1,4 @@
 using Altetia.Core;
-using Altetia.Plugins.Alert;
 using Altetia.Plugins.Locale;
 using System.Collections.Generic;
 

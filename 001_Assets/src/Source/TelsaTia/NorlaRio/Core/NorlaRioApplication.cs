@@ -10,14 +10,10 @@ using Altetia.IAP;
 using Altetia.Util;
 using Altetia.NetworkREST;
 using Altetia.UI;
-using Altetia.Localization;
 using Altetia.Locale;
-using Altetia.Tween;
 using Altetia.Audio;
-using Altetia.Plugins.HTTPProxy;
 using Altetia.Command;
 using Altetia.IAP.Command;
-using KWS;
 
 using TelsaTia.NorlaRio.Core.Command;
 using TelsaTia.NorlaRio.Core.Logging;

@@ -1,4 +1,3 @@
-using Altetia.DataManagement;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 

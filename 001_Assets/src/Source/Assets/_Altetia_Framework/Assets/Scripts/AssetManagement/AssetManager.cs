@@ -1,5 +1,4 @@
 using Altetia.Core;
-using Altetia.Pooling;
 using Altetia.Util;
 using System;
 using System.Collections;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using TelsaTia.NorlaRio.Book.Data;
 using TelsaTia.NorlaRio.Game;
-using Debug = Altetia.Debug.KDebug;
 
 namespace TelsaTia.NorlaRio.Book
 {

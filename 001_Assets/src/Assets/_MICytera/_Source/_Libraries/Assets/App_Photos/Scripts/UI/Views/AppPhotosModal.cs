@@ -4,7 +4,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Altetia.Debug;
 using Altetia.IO;
 using Altetia.Text;
 using Altetia.UI;

@@ -1,0 +1,12 @@
+namespace Altetia.Enum
+{
+	public enum LoadableStateEnum
+	{
+		UNLOADED,
+		PRELOADING,
+		PRELOADED,
+		LOADING,
+		LOADED,
+		FAILED
+	}
+}

@@ -1,0 +1,7 @@
+namespace Altetia.NetworkREST
+{
+	public enum RESTAuthenticationType
+	{
+		BASIC
+	}
+}

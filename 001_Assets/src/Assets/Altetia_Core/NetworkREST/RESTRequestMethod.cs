@@ -1,0 +1,8 @@
+namespace Altetia.NetworkREST
+{
+	public enum RESTRequestMethod
+	{
+		GET,
+		POST
+	}
+}
