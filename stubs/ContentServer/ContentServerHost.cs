@@ -134,12 +134,12 @@ namespace ContentServer
 			}
 			url = url.Split(';')[0].Trim();
 			// "http://*:8765" and "http://+:8765" are not valid URIs; the host is ignored anyway.
-			string forParsing = url.Replace("://*", "://localhost").Replace("://+", "://localhost");
+			string forParsing = url.Replace("://*", "://0.0.0.0").Replace("://+", "://0.0.0.0");
 			if (!Uri.TryCreate(forParsing, UriKind.Absolute, out Uri uri) || uri.Scheme != Uri.UriSchemeHttp)
 			{
 				throw new ArgumentException("ContentServer: expected an address like http://127.0.0.1:8765, got '" + url + "'.", nameof(url));
 			}
-			if (!uri.IsLoopback || uri.Host != "127.0.0.1")
+			if (!uri.IsLoopback)
 			{
 				Console.Error.WriteLine("ContentServer: listening on 127.0.0.1 only; the host of '" + url + "' is ignored.");
 			}

@@ -161,7 +161,6 @@ namespace UnityEngine
 					}
 				}
 				ActiveScene = name;
-				Time.MarkLevelLoad();
 			}
 			build();
 			return true;

@@ -132,7 +132,41 @@ namespace UnityEngine
 			{
 				((Behaviour)target).m_Enabled = sb.m_Enabled;
 			}
-			CopyFields(source, target, source.GetType(), map, 0);
+			CopySerialized(source, target, source.GetType(), map, 0);
+		}
+
+		/** Copies the fields between the serialization hooks Unity would call. */
+		private static void CopySerialized(object source, object target, Type type, Dictionary<object, object> map, int depth)
+		{
+			ISerializationCallbackReceiver from = source as ISerializationCallbackReceiver;
+			ISerializationCallbackReceiver to = target as ISerializationCallbackReceiver;
+			if (from != null)
+			{
+				Hook(from.OnBeforeSerialize);
+			}
+			CopyFields(source, target, type, map, depth);
+			if (to != null)
+			{
+				Hook(to.OnAfterDeserialize);
+			}
+		}
+
+		internal static void Hook(Action hook)
+		{
+			try
+			{
+				hook();
+			}
+			catch (Exception e)
+			{
+				EngineLoop.Report(e);
+			}
+		}
+
+		/** Framework types (System.*) are walked no further: their internals are not serialized data. */
+		private static bool IsFrameworkType(Type t)
+		{
+			return t.Namespace != null && (t.Namespace == "System" || t.Namespace.StartsWith("System."));
 		}
 
 		/** True for the engine's own base classes, whose bookkeeping fields are never copied. */
@@ -143,17 +177,20 @@ namespace UnityEngine
 		}
 
 		/**
-		 * Copies every instance field (public or not, base classes too) that holds copyable data: numbers, strings,
-		 * enums, structs, engine objects (re-pointed into the copy), arrays and lists of those, [Serializable] classes.
-		 * Readonly, [NonSerialized], delegate and other fields keep the new object's own initial value.
+		 * Copies the serialized instance fields, base classes too: in the project's types the public and [SerializeField]
+		 * ones (as Unity does), in the engine stand-in's own types every field, public or private. Copied are numbers,
+		 * strings, enums, structs, engine objects (re-pointed into the copy), arrays and lists of those, [Serializable]
+		 * classes (deep). Readonly, [NonSerialized], delegate and other fields keep the new object's own initial value.
 		 */
 		private static void CopyFields(object source, object target, Type type, Dictionary<object, object> map, int depth)
 		{
-			for (Type t = type; t != null && !IsCoreType(t); t = t.BaseType)
+			for (Type t = type; t != null && !IsCoreType(t) && !IsFrameworkType(t); t = t.BaseType)
 			{
+				bool standIn = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)
+						|| !(standIn || f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
 					{
 						continue;
 					}
@@ -189,7 +226,7 @@ namespace UnityEngine
 			}
 			if (vt.IsValueType)
 			{
-				if (vt.Assembly == typeof(Object).Assembly || vt.Namespace == "System")
+				if (vt.Assembly == typeof(Object).Assembly || IsFrameworkType(vt))
 				{
 					return value;
 				}
@@ -230,14 +267,14 @@ namespace UnityEngine
 				}
 				return list;
 			}
-			if (vt.Namespace != null && vt.Namespace.StartsWith("System"))
+			if (IsFrameworkType(vt))
 			{
 				return Skip;
 			}
 			if (vt.IsDefined(typeof(SerializableAttribute), false))
 			{
 				object copy = NewInstance(vt);
-				CopyFields(value, copy, vt, map, depth + 1);
+				CopySerialized(value, copy, vt, map, depth + 1);
 				return copy;
 			}
 			return Skip;

@@ -54,7 +54,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
@@ -85,7 +84,7 @@ namespace UnityEngine
 				m_Destroyed = true;
 				if (!ReferenceEquals(m_GameObject, null))
 				{
-					m_GameObject.m_Components.Remove(this);
+					RemoveRef(m_GameObject.m_Components, this);
 				}
 			}
 		}

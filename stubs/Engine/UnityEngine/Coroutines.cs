@@ -23,10 +23,6 @@ namespace UnityEngine
 	{
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
 	/** Waits while keepWaiting is true (polled once a frame). */
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -52,11 +48,6 @@ namespace UnityEngine
 
 		public bool isDone { get { return m_IsDone; } }
 		public float progress { get { return m_IsDone ? 1f : m_Progress; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
-
-		public event Action<AsyncOperation> completed;
-
 		internal void Complete()
 		{
 			if (m_IsDone)
@@ -65,11 +56,6 @@ namespace UnityEngine
 			}
 			m_IsDone = true;
 			m_Progress = 1f;
-			Action<AsyncOperation> handler = completed;
-			if (handler != null)
-			{
-				handler(this);
-			}
 		}
 
 		/** Runs the work at the start of the next frame, then marks the operation done. */

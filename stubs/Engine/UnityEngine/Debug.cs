@@ -7,8 +7,6 @@ namespace UnityEngine
 	{
 		private static readonly object s_Lock = new object();
 
-		public static bool isDebugBuild { get { return true; } }
-
 		public static void Log(object message) { Write(null, message); }
 		public static void Log(object message, Object context) { Write(null, message); }
 		public static void LogWarning(object message) { Write("[Warning] ", message); }
@@ -28,29 +26,6 @@ namespace UnityEngine
 		{
 			LogException(exception);
 		}
-
-		public static void Assert(bool condition)
-		{
-			if (!condition)
-			{
-				Write("[Error] ", "Assertion failed");
-			}
-		}
-
-		public static void Assert(bool condition, object message)
-		{
-			if (!condition)
-			{
-				Write("[Error] ", "Assertion failed: " + message);
-			}
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 
 		private static void Write(string prefix, object message)
 		{

@@ -31,7 +31,7 @@ namespace UnityEngine
 		private static readonly List<InvokeTimer> s_Invokes = new List<InvokeTimer>();
 		private static readonly List<PendingDestroy> s_Destroys = new List<PendingDestroy>();
 		private static List<Action> s_NextFrame = new List<Action>();
-		private static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+		private static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 		private static readonly Dictionary<Type, int> s_ExecutionOrder = new Dictionary<Type, int>();
 
 		/** Exceptions thrown by messages, coroutines, invokes and hooks (each is also logged). */
@@ -42,6 +42,26 @@ namespace UnityEngine
 
 		/** Called by Reset after the objects are gone, so other stand-ins can clear their statics. */
 		public static event Action OnReset;
+
+		/** Live (scene) GameObjects in creation order, DontDestroyOnLoad ones included; no prefab assets. */
+		public static IReadOnlyList<GameObject> LiveObjects
+		{
+			get { return GameObject.s_Live.AsReadOnly(); }
+		}
+
+		/** The live GameObjects without a parent, in creation order. */
+		public static GameObject[] RootObjects()
+		{
+			List<GameObject> roots = new List<GameObject>();
+			foreach (GameObject go in GameObject.s_Live)
+			{
+				if (ReferenceEquals(go.m_Transform.m_Parent, null))
+				{
+					roots.Add(go);
+				}
+			}
+			return roots.ToArray();
+		}
 
 		#region Frame
 
@@ -138,7 +158,11 @@ namespace UnityEngine
 			Component.ResetOrder();
 			Time.Reset();
 			Random.Reset();
-			EngineState.ResetAll();
+			Input.Reset();
+			Application.Reset();
+			SceneTable.Reset();
+			PlayerPrefs.Reset();
+			Resources.Reset();
 			Action handler = OnReset;
 			if (handler != null)
 			{
@@ -226,7 +250,7 @@ namespace UnityEngine
 			if (mb.m_Registered)
 			{
 				mb.m_Registered = false;
-				s_Behaviours.Remove(mb);
+				Object.RemoveRef(s_Behaviours, mb);
 			}
 		}
 
@@ -245,7 +269,7 @@ namespace UnityEngine
 		/** Finds a message method by name (public or not, most derived first) with that many parameters. */
 		internal static MethodInfo FindMethod(Type type, string name, int parameterCount)
 		{
-			string key = type.AssemblyQualifiedName + "|" + name + "|" + parameterCount;
+			(Type, string, int) key = (type, name, parameterCount);
 			MethodInfo found;
 			if (s_Methods.TryGetValue(key, out found))
 			{

@@ -201,7 +201,7 @@ namespace UnityEngine
 			rt.m_Parent = old.m_Parent;
 			if (!ReferenceEquals(old.m_Parent, null))
 			{
-				int index = old.m_Parent.m_Children.IndexOf(old);
+				int index = IndexOfRef(old.m_Parent.m_Children, old);
 				old.m_Parent.m_Children[index] = rt;
 			}
 			foreach (Transform child in old.m_Children)
@@ -211,7 +211,7 @@ namespace UnityEngine
 			}
 			old.m_Children.Clear();
 			old.m_Destroyed = true;
-			m_Components[m_Components.IndexOf(old)] = rt;
+			m_Components[IndexOfRef(m_Components, (Component)old)] = rt;
 			m_Transform = rt;
 			return rt;
 		}
@@ -226,18 +226,6 @@ namespace UnityEngine
 			foreach (Component c in m_Components)
 			{
 				if (!c.m_Destroyed && type.IsInstanceOfType(c))
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components)
-			{
-				if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type))
 				{
 					return c;
 				}
@@ -453,7 +441,7 @@ namespace UnityEngine
 			Transform parent = m_Transform.m_Parent;
 			if (!ReferenceEquals(parent, null))
 			{
-				parent.m_Children.Remove(m_Transform);
+				RemoveRef(parent.m_Children, m_Transform);
 				m_Transform.m_Parent = null;
 			}
 		}
@@ -494,7 +482,7 @@ namespace UnityEngine
 				c.m_Destroyed = true;
 			}
 			m_Destroyed = true;
-			s_Live.Remove(this);
+			RemoveRef(s_Live, this);
 		}
 
 		#endregion

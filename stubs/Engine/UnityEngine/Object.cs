@@ -48,6 +48,29 @@ namespace UnityEngine
 			return m_InstanceID;
 		}
 
+		/** List lookups by reference: Equals makes every destroyed object equal to null and to each other. */
+		internal static int IndexOfRef<T>(List<T> list, T item) where T : class
+		{
+			for (int i = 0; i < list.Count; i++)
+			{
+				if (ReferenceEquals(list[i], item))
+				{
+					return i;
+				}
+			}
+			return -1;
+		}
+
+		internal static bool RemoveRef<T>(List<T> list, T item) where T : class
+		{
+			int i = IndexOfRef(list, item);
+			if (i >= 0)
+			{
+				list.RemoveAt(i);
+			}
+			return i >= 0;
+		}
+
 		internal static bool IsAlive(Object o)
 		{
 			return !ReferenceEquals(o, null) && !o.m_Destroyed;

@@ -131,6 +131,14 @@ namespace UnityEngine
 			m_Center = lo + m_Extents;
 		}
 
+		/** The point of the box nearest to point (point itself when inside). */
+		public Vector3 ClosestPoint(Vector3 point)
+		{
+			Vector3 lo = min;
+			Vector3 hi = max;
+			return new Vector3(Mathf.Clamp(point.x, lo.x, hi.x), Mathf.Clamp(point.y, lo.y, hi.y), Mathf.Clamp(point.z, lo.z, hi.z));
+		}
+
 		public override string ToString()
 		{
 			return "Center: " + m_Center + ", Extents: " + m_Extents;

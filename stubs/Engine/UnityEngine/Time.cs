@@ -12,12 +12,10 @@ namespace UnityEngine
 
 		public static float deltaTime { get { return Step * s_TimeScale; } }
 		public static float unscaledDeltaTime { get { return Step; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float time { get { return (float)s_Time; } }
 		public static float unscaledTime { get { return (float)s_UnscaledTime; } }
 		public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
-		public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
 		public static int frameCount { get { return s_FrameCount; } }
 
 		public static float timeScale
@@ -25,8 +23,6 @@ namespace UnityEngine
 			get { return s_TimeScale; }
 			set { s_TimeScale = value < 0f ? 0f : value; }
 		}
-
-		private static double s_LevelLoadTime;
 
 		/** Scaled time as a double (waits compare against it without float drift). */
 		internal static double Exact { get { return s_Time; } }
@@ -45,16 +41,10 @@ namespace UnityEngine
 			s_UnscaledTime += seconds;
 		}
 
-		internal static void MarkLevelLoad()
-		{
-			s_LevelLoadTime = s_Time;
-		}
-
 		internal static void Reset()
 		{
 			s_Time = 0;
 			s_UnscaledTime = 0;
-			s_LevelLoadTime = 0;
 			s_TimeScale = 1f;
 			s_FrameCount = 0;
 			fixedDeltaTime = 0.02f;

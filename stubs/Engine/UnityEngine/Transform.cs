@@ -66,7 +66,7 @@ namespace UnityEngine
 		{
 			if (!ReferenceEquals(m_Parent, null))
 			{
-				m_Parent.m_Children.Remove(this);
+				RemoveRef(m_Parent.m_Children, this);
 			}
 			m_Parent = p;
 			if (!ReferenceEquals(p, null))
@@ -151,7 +151,7 @@ namespace UnityEngine
 		{
 			if (!ReferenceEquals(m_Parent, null))
 			{
-				return m_Parent.m_Children.IndexOf(this);
+				return IndexOfRef(m_Parent.m_Children, this);
 			}
 			int index = 0;
 			foreach (GameObject go in GameObject.s_Live)
@@ -175,7 +175,7 @@ namespace UnityEngine
 				return;
 			}
 			List<Transform> list = m_Parent.m_Children;
-			list.Remove(this);
+			RemoveRef(list, this);
 			list.Insert(Mathf.Clamp(index, 0, list.Count), this);
 		}
 

@@ -175,7 +175,7 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				m_Error = e.InnerException != null ? e.Message + " (" + e.InnerException.Message + ")" : e.Message;
+				m_Error = e.Message;
 			}
 			finally
 			{

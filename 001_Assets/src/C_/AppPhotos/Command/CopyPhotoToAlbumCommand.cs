@@ -1,6 +1,5 @@
 using Altetia.Command;
 using Altetia.Core;
-using KJson;
 using Altetia.Util;
 using System;
 using TelsaTia.NorlaRio.AppPhotos.Data;

@@ -4,7 +4,6 @@ using Altetia.Util;
 using System;
 using TelsaTia.NorlaRio.AppPhotos.Data;
 using UnityEngine;
-using Altetia.Animation;
 using TelsaTia.NorlaRio.AppPhotos.Events;
 
 namespace TelsaTia.NorlaRio.AppPhotos.Command

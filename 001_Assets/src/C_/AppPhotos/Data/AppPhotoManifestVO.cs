@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Altetia.Data;
-using KJson;
 
 namespace TelsaTia.NorlaRio.AppPhotos.Data
 {

@@ -1,5 +1,4 @@
 using Altetia.Data;
-using KJson;
 using System;
 
 namespace TelsaTia.NorlaRio.AppPhotos.Data

@@ -7,8 +7,6 @@ using Altetia.Data;
 using Altetia.Events;
 using Altetia.Util;
 using Altetia.Interaction;
-using Altetia.Services.Taxomony;
-using Altetia.UIControl.Data.Enums;
 
 namespace Altetia.UIControl.Container
 {

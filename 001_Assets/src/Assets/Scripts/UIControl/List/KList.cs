@@ -3,12 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Altetia.Data;
-using Altetia.UIControl.Data.Enums;
 using Altetia.UIControl.Container;
-using Altetia.Services.Taxomony;
-using Altetia.UIControl.Core;
 using Altetia.Interaction;
-using Altetia.UIControl.Tab;
 
 namespace Altetia.UIControl.List
 {

@@ -4,7 +4,6 @@ using Altetia.Util;
 using Altetia.UIControl.Button;
 using Altetia.Events;
 using Altetia.Interaction;
-using Altetia.UIControl.Data.Enums;
 
 namespace Altetia.UIControl.List
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Altetia.UIControl.Core;
 using Altetia.Events;
 using Altetia.Util;
 

@@ -2,9 +2,6 @@ using System;
 using UnityEngine;
 using System.Text.RegularExpressions;
 
-using Altetia.UIControl.Core;
-using Altetia.Services.Taxomony;
-using Altetia.Services.Bounds;
 using Altetia.AssetManagement;
 using Altetia.Events;
 using Altetia.Util;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Altetia.UIControl.Core;
 using Altetia.Events;
 using Altetia.Util;
 

@@ -34,8 +34,6 @@ using TelsaTia.NorlaRio.Sample.Data;
 using TelsaTia.NorlaRio.Tracking.Command;
 
 using TelsaTia.NorlaRio.Game.Core;
-using TelsaTia.NorlaRio.Parents.UI.Controllers;
-using TelsaTia.NorlaRio.Parents.UI.Views;
 using TelsaTia.NorlaRio.Sample.UI.Views;
 
 namespace TelsaTia.NorlaRio.Core

@@ -5,13 +5,10 @@ namespace TelsaTia.NorlaRio.Core.Command {
 	using Altetia.Core;
 	using Altetia.AssetManagement;
 	using Altetia.Command;
-	using Altetia.Plugins.Native;
 	using TelsaTia.NorlaRio.UI.Commands;
 	using TelsaTia.NorlaRio.UI.Views;
 	using TelsaTia.NorlaRio.Book.Data;
-	using TelsaTia.NorlaRio.BookIntro.UI.Views;
 	using TelsaTia.NorlaRio.Vuforia;
-	using TelsaTia.NorlaRio.BookIntro.Data;
 	using TelsaTia.NorlaRio.Data.Content;
 	using Altetia.Events;
 

@@ -4,7 +4,6 @@ namespace Altetia.IAP {
     using Altetia.EventDispatch;
     using Altetia.Core;
     using Altetia.Events;
-    using Altetia.IAP.VO;
     using UnityEngine;
 
     using System;

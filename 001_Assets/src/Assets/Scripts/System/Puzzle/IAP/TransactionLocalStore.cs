@@ -1,5 +1,4 @@
 namespace Altetia.IAP {
-    using Altetia.IAP.VO;
     using Altetia.MiniJSON;
     using Altetia.Core;
     using Altetia.Data.Util;

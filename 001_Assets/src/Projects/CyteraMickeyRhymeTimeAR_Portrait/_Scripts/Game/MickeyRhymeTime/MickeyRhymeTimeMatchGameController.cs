@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using KXmlSerializer;
 
 namespace TelsaTia.NorlaRio.Game.MickeyRhymeTime
 {

@@ -7,7 +7,6 @@ using UnityEngine;
 
 using Altetia.Data;
 using Altetia.Security.Crypto;
-using Altetia.IO;
 using Altetia.Util;
 
 using TelsaTia.NorlaRio.Book.Data;

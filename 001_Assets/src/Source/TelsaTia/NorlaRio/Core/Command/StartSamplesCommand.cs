@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using Altetia.Core;
 using Altetia.Util;
-using Altetia.Tween;
 using Altetia.Command;
 using Altetia.AssetManagement;
 using Altetia.Events;

@@ -4,7 +4,6 @@ using System;
 using Altetia.Command;
 using Altetia.Core;
 using Altetia.Util;
-using KMiscUtil.Events;
 
 using TelsaTia.NorlaRio.Game.Core;
 using TelsaTia.NorlaRio.Data.Content;

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Altetia.Command;
 using Altetia.Core;
-using Altetia.Tween;
 using Altetia.Util;
 
 using TelsaTia.NorlaRio.Core.Command;

@@ -5,7 +5,6 @@ using UnityEngine;
 
 using Altetia.AssetManagement;
 using Altetia.UI;
-using Altetia.DesignPatterns;
 using Altetia.Events;
 using Altetia.Util;
 

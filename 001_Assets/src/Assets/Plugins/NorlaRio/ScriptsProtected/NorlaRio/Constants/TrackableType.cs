@@ -4,6 +4,7 @@ namespace TelsaTia.NorlaRio.Game
     {   
         Undefined,
         FrameMarker,
-        ImageTarget
+        ImageTarget,
+        MARKER_PACK = ImageTarget
     }
 }

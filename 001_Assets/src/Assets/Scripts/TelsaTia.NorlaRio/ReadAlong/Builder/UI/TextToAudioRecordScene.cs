@@ -1,5 +1,4 @@
 using Altetia.Core;
-using Altetia.IO;
 using TelsaTia.NorlaRio.ReadAlong.Data;
 using TelsaTia.NorlaRio.ReadAlong.UI;
 using UnityEngine;

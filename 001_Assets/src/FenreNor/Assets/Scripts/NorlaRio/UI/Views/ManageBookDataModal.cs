@@ -2,7 +2,6 @@ using System;
 using Altetia.UI;
 using UnityEngine.UI;
 using TelsaTia.NorlaRio.Data.Content;
-using TelsaTia.NorlaRio.Core.Lib;
 using TelsaTia.NorlaRio.Sample.Data;
 using TelsaTia.NorlaRio.Book.Data;
 using TelsaTia.NorlaRio.Book.UI.Controls;

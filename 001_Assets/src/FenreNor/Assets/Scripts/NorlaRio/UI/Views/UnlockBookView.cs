@@ -5,16 +5,12 @@ using UnityEngine.UI;
 using System.Linq;
 using System.Collections.Generic;
 using TelsaTia.NorlaRio.Data.Content;
-using TelsaTia.NorlaRio.Core.Lib;
 using TelsaTia.NorlaRio.Book.Data;
-using TelsaTia.NorlaRio.Book.VO;
 using TelsaTia.NorlaRio.Vuforia.Data;
 using TelsaTia.NorlaRio.Vuforia.Events;
 using TelsaTia.NorlaRio.Vuforia;
 using TelsaTia.NorlaRio.Book.Command;
 using TelsaTia.NorlaRio.Core.Command;
-using TelsaTia.NorlaRio.Loading.VO;
-using TelsaTia.NorlaRio.Loading.Command;
 using TelsaTia.NorlaRio.UI.Views;
 
 namespace TelsaTia.NorlaRio.Book.UI.Views 

@@ -1,7 +1,6 @@
 using System;
 using Altetia.Events;
 using Altetia.Util;
-using KXmlSerializer;
 using TelsaTia.NorlaRio.Game.Core.UI.Views;
 using System.Collections.Generic;
 

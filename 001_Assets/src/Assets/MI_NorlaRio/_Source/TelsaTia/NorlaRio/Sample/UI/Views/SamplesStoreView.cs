@@ -3,7 +3,6 @@ using Altetia.UI;
 using TelsaTia.NorlaRio.Data.Content;
 using TelsaTia.NorlaRio.Sample.UI.Controls;
 using TelsaTia.NorlaRio.UI.Views;
-using TelsaTia.NorlaRio.Util;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using Altetia.Util;
 using TelsaTia.NorlaRio.Book.Data;
 using TelsaTia.NorlaRio.Core;
 using TelsaTia.NorlaRio.Data.Content;
-using TelsaTia.NorlaRio.Data.Global;
 using TelsaTia.NorlaRio.UI.Views;
 using System;
 using TMPro;

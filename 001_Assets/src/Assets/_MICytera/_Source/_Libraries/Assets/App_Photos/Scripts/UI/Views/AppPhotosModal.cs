@@ -4,8 +4,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Altetia.IO;
-using Altetia.Text;
 using Altetia.UI;
 using Altetia.Util;
 using TelsaTia.NorlaRio.AppPhotos.Data;
@@ -14,7 +12,6 @@ using TelsaTia.NorlaRio.UI.Views;
 using TelsaTia.NorlaRio.Data.Content;
 using TelsaTia.NorlaRio.AppPhotos.Events;
 using AppPhotosList = TelsaTia.NorlaRio.AppPhotos.Controls.AppPhotosList;
-using TelsaTia.NorlaRio.App_Photos.Scripts.UI.Controls;
 using KMath = Altetia.Math;
 
 namespace TelsaTia.NorlaRio.AppPhotos.UI.Views

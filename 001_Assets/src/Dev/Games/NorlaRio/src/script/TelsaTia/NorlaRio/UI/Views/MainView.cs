@@ -15,7 +15,6 @@ using TelsaTia.NorlaRio.Core.Command;
 using TelsaTia.NorlaRio.Data.Content;
 using TelsaTia.NorlaRio.AppPhotos.Command;
 using TelsaTia.NorlaRio.AppPhotos.UI.Views;
-using TelsaTia.NorlaRio.UI.Models;
 
 namespace TelsaTia.NorlaRio.UI.Views
 {

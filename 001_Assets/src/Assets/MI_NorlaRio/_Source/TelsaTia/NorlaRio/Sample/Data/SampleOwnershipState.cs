@@ -1,0 +1,7 @@
+namespace TelsaTia.NorlaRio.Sample.Data {
+	public enum SampleOwnershipState {
+		NotOwned,
+		PurchaseRequested,
+		Owned
+	}
+}

@@ -1,0 +1,9 @@
+namespace TelsaTia.NorlaRio.Book.Data
+{
+    public enum BookOwnershipState
+    {
+        NotOwned,
+        Owned,
+        UNLOCKABLE
+    }
+}

@@ -1,0 +1,7 @@
+namespace TelsaTia.NorlaRio.UI.Controls
+{
+	public interface ISelectable
+	{
+		void SetSelected(bool _selected);
+	}
+}

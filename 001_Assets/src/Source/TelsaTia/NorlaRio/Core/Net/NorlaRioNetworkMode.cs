@@ -1,0 +1,8 @@
+namespace TelsaTia.NorlaRio.Core.Net
+{
+	public enum NorlaRioNetworkMode
+	{
+		Online,
+		Offline
+	}
+}

@@ -1,0 +1,50 @@
+// Stand-in-only entry for the device camera (no Vuforia counterpart): the Player's track/lose commands and tests call it.
+namespace Vuforia
+{
+	public static class VuforiaStandIn
+	{
+		/** Whether the app has the camera running (CameraDevice Init + Start, not yet Stop). */
+		public static bool IsCameraRunning
+		{
+			get { return CameraDevice.Instance.m_Started; }
+		}
+
+		/**
+		 * Sets the status of every live trackable behaviour named trackableName and calls its handlers when the status
+		 * changed. A found status (DETECTED, TRACKED, EXTENDED_TRACKED) only reaches trackables the camera can see: the
+		 * camera running, their tracker active and, for an image target, its data set active. NOT_FOUND and UNKNOWN
+		 * always apply. Returns how many behaviours now hold the status (0: no such trackable, or not in view).
+		 */
+		public static int SetTrackableStatus(string trackableName, TrackableBehaviour.Status status)
+		{
+			bool found = status == TrackableBehaviour.Status.DETECTED
+				|| status == TrackableBehaviour.Status.TRACKED
+				|| status == TrackableBehaviour.Status.EXTENDED_TRACKED;
+			int count = 0;
+			foreach (TrackableBehaviour behaviour in TrackerManager.Instance.GetStateManager().GetTrackableBehaviours())
+			{
+				if (behaviour.TrackableName != trackableName || (found && !CanSee(behaviour)))
+				{
+					continue;
+				}
+				behaviour.SetStatus(status);
+				count++;
+			}
+			return count;
+		}
+
+		private static bool CanSee(TrackableBehaviour behaviour)
+		{
+			if (!IsCameraRunning)
+			{
+				return false;
+			}
+			ImageTarget target = behaviour.Trackable as ImageTarget;
+			if (target != null)
+			{
+				return TrackerManager.Instance.GetTracker<ObjectTracker>().IsActive && target.m_DataSet.m_Active;
+			}
+			return TrackerManager.Instance.GetTracker<MarkerTracker>().IsActive;
+		}
+	}
+}
