@@ -38,6 +38,12 @@ namespace UnityEngine
 			}
 			set { m_Material = value; }
 		}
+
+		/** World-space bounds: nothing is drawn, so a zero-size box at the object's position. */
+		public Bounds bounds
+		{
+			get { return new Bounds(transform.position, Vector3.zero); }
+		}
 	}
 
 	public class MeshRenderer : Renderer

@@ -7,6 +7,7 @@ using Altetia.Data;
 using Altetia.Events;
 using Altetia.Util;
 using Altetia.Interaction;
+using Altetia.UIControl.Data.Enums;
 
 namespace Altetia.UIControl.Container
 {

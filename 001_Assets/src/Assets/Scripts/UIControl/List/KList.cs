@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Altetia.Data;
+using Altetia.UIControl.Data.Enums;
 using Altetia.UIControl.Container;
 using Altetia.Interaction;
 

@@ -80,11 +80,9 @@ namespace TelsaTia.NorlaRio.Sample.Command
 
         private void loadBundle()
         {
-            m_Loader = AssetManager.Instance.LoadLibrary(LibraryPath);
+            m_Loader = AssetManager.Instance.LoadLibrary(LibraryPath, true);
             m_Loader.OnLoadFailure += HandleLibraryOnLoadFailure;
             m_Loader.OnLoadSuccess += HandleLibraryOnLoadSuccess;
-
-            m_Loader.Load();
         }
 
         private void endLoadBundle()

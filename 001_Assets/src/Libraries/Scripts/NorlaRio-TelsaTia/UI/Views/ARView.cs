@@ -15,6 +15,7 @@ using TelsaTia.NorlaRio.Game.Core;
 using TelsaTia.NorlaRio.Game.Core.UI.Views;
 using TelsaTia.NorlaRio.Vuforia.Events;
 using TelsaTia.NorlaRio.Vuforia;
+using TelsaTia.NorlaRio.Util;
 using TelsaTia.NorlaRio.Book.Data;
 using TelsaTia.NorlaRio.Book.UI.Views;
 using TelsaTia.NorlaRio.Data.Content;

@@ -55,6 +55,25 @@ namespace TelsaTia.NorlaRio.Game.MickeyRhymeTime
             }
             base.DisposeSelf();
         }
+
+        public void ResetCards()
+        {
+            if (m_ResetCardsSequence != null)
+                m_ResetCardsSequence.Kill();
+            m_ResetCardsSequence = DOTween.Sequence();
+            m_MatchCards.ForEach((card) => m_ResetCardsSequence.Join(MoveCard(card, card.GetComponent<RectTransform>().anchoredPosition, m_CardHiddenPosition)));
+            m_ResetCardsSequence.AppendCallback(UnflipCards);
+            for (int i = 0; i < m_MatchCards.Count; i++)
+                m_ResetCardsSequence.Insert(0.4f + i * 0.1f, MoveCard(m_MatchCards[i], m_CardHiddenPosition, m_CardPositionLookup[m_MatchCards[i]]));
+            m_ResetCardsSequence.OnComplete(ResetComplete);
+        }
+
+        Tweener MoveCard(Core.Match.MickeyRhymeTimeMatchButton _card, Vector2 _from, Vector2 _to)
+        {
+            RectTransform _rect = _card.GetComponent<RectTransform>();
+            return DOTween.To((t) => _rect.anchoredPosition = Vector2.Lerp(_from, _to, t), 0f, 1f, 0.3f).SetEase(Ease.OutQuad);
+        }
+
         void UnflipCards()
         {
             foreach(Core.Match.MickeyRhymeTimeMatchButton card in m_MatchCards)

@@ -51,10 +51,14 @@ namespace TelsaTia.NorlaRio.Game.Core.SeekAndFind
 
 		public void Show(float _delay = 0)
 		{
+			initLocalScale();
+			DOTween.Sequence().AppendInterval(_delay).Append(transform.DOScale(m_StartScale, 0.4f).SetEase(Ease.OutBack));
 		}
 
 		public void Hide(float _delay = 0)
 		{
+			initLocalScale();
+			DOTween.Sequence().AppendInterval(_delay).Append(transform.DOScale(Vector3.zero, 0.4f).SetEase(Ease.InBack));
 		}
 
 		public void PlayReaction(ObjectReactionVO vo, float minTime)

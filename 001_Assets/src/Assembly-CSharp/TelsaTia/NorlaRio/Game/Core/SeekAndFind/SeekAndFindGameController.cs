@@ -4,6 +4,7 @@ using Altetia.Core;
 using TelsaTia.NorlaRio.Data.Content;
 using UnityEngine;
 using Altetia.Audio;
+using Altetia.Events;
 using Altetia.Util;
 using TelsaTia.NorlaRio.ReadAlong.Data;
 using TelsaTia.NorlaRio.Audio;

@@ -6,8 +6,8 @@ using UnityEngine.UI;
 
 namespace TelsaTia.NorlaRio.AppPhotos.UI.Views
 {
-    [UIRequiredLibraryAttribute(AssetLibraryType.LibraryShellCommonAssets)]
-    [UILayerAttribute(UILayerEnum.MODAL)]
+    [UIRequiredLibraryAttribute("LibraryShellCommonAssets")]
+    [UILayerAttribute("MODAL")]
     public class AppPhotoLimitWarningModal : AbstractKUGui
     {
         //
@@ -87,7 +87,7 @@ namespace TelsaTia.NorlaRio.AppPhotos.UI.Views
 
         private void triggerCloseCallback()
         {
-            Action closeCallback = (m_InitData as AppPhotoLimitWarningModalInitData).CloseCallback;
+            Action closeCallback = (gk as AppPhotoLimitWarningModalInitData).CloseCallback;
             if (closeCallback != null)
             {
                 closeCallback();

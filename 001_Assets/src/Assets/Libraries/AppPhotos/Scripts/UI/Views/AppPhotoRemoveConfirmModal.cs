@@ -6,8 +6,8 @@ using UnityEngine.UI;
 
 namespace TelsaTia.NorlaRio.AppPhotos.UI.Views
 {
-	[UILayerAttribute(UILayerEnum.MODAL3)]
-    [UIRequiredLibraryAttribute(AssetLibraryType.LibraryShellCommonAssets)]
+	[UILayerAttribute("MODAL3")]
+    [UIRequiredLibraryAttribute("LibraryShellCommonAssets")]
 	public class AppPhotoRemoveConfirmModal : AbstractKUGui
 	{
 		//
@@ -84,7 +84,7 @@ namespace TelsaTia.NorlaRio.AppPhotos.UI.Views
 
         private void handleOKBtnOnClick()
         {
-            (m_InitData as AppPhotoRemoveConfirmModalInitData).OKAction();
+            (gk as AppPhotoRemoveConfirmModalInitData).OKAction();
             ClearSelf();
         }
 

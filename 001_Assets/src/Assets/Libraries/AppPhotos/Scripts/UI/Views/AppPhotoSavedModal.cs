@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 namespace TelsaTia.NorlaRio.AppPhotos.UI.Views
 {
-    [UIRequiredLibraryAttribute(AssetLibraryType.LibraryShellCommonAssets)]
-    [UILayerAttribute(UILayerEnum.ERROR)]
+    [UIRequiredLibraryAttribute("LibraryShellCommonAssets")]
+    [UILayerAttribute("ERROR")]
     public class AppPhotoSavedModal : AbstractKUGui
     {
         //

@@ -10,9 +10,9 @@ using UnityEngine.UI;
 
 namespace TelsaTia.NorlaRio.AppPhotos.UI.Views
 {
-    [UIRequiredLibrary(AssetLibraryType.LibraryShellCommonAssets)]
-    [UIRequiredLibrary(AssetLibraryType.LibraryAppPhotosViewAssets)]
-    [UILayer(UILayerEnum.MODAL2)]
+    [UIRequiredLibrary("LibraryShellCommonAssets")]
+    [UIRequiredLibrary("LibraryAppPhotosViewAssets")]
+    [UILayer("MODAL2")]
     public class AppPhotoViewerModal : AbstractKUGui
     {
         public Button CloseBtn;

@@ -33,7 +33,7 @@ namespace TelsaTia.NorlaRio.Book.UI.Views
 
 		private bool IsFirstTimeUser
 		{
-			get { return this.m_InitData != null && (m_InitData as UnlockBookModalInitData).IsFirstTimeUser; }
+			get { return this.gk != null && (gk as UnlockBookModalInitData).IsFirstTimeUser; }
 		}
 
 		private bool m_UnlockableBookFound;
@@ -97,7 +97,7 @@ namespace TelsaTia.NorlaRio.Book.UI.Views
 			if(_e.IsTracked)
 			{
 				var bookVO = GetBookVOByTrackable(_e.TrackableName);
-				if(bookVO.OwnershipState == BookOwnershipState.UNLOCKABLE)
+				if(bookVO.OwnershipState != BookOwnershipState.Owned)
 				{
 					m_UnlockableBookFound = true;
 					UnlockBook(bookVO);

@@ -27,7 +27,7 @@ namespace TelsaTia.NorlaRio.Sample.Data {
 				"1 Digital Activity Sample Page",
 				new ARActivityVO[] {
 					new GameARActivityVO (
-						TrackableType.FrameMarker,
+						TrackableType.ImageTarget,
 						"MI_IB_Cytera_OlafRhymingBday_IAP_1_Sample",
 						new List<string> () { "Game_OlafBday_Cover" },
 						new List<string> () { "LibraryOlafBdayCoverAssets" },
@@ -51,14 +51,14 @@ namespace TelsaTia.NorlaRio.Sample.Data {
 				"Olaf Wants a Birthday",
 				"2 Digital Activity Pages",
 				new ARActivityVO[] {
-					new GameARActivityVO (TrackableType.FrameMarker,
+					new GameARActivityVO (TrackableType.ImageTarget,
 						"MI_IB_Cytera_OlafRhymingBday_IAP_2",
 						new List<string> () { "Game_OlafBday_SeekAndFind" },
 						new List<string> () { "LibraryOlafBdaySeekAndFindAssets" },
 						new ARHelpVO ("Tap items to hear a rhyme.")
 					),
 					new GameARActivityVO (
-						TrackableType.FrameMarker,
+						TrackableType.ImageTarget,
 						"MI_IB_Cytera_OlafRhymingBday_IAP_3",
 						new List<string> () { "Game_OlafBday_ObjectRhyme" },
 						new List<string> () { "LibraryOlafBdayObjectRhymeAssets", "LibraryOlafBdayObjectRhymeViewAssets" },
@@ -92,7 +92,7 @@ namespace TelsaTia.NorlaRio.Sample.Data {
 				"1 Digital Activity Sample Page",
 				new ARActivityVO[] {
 					new GameARActivityVO (
-						TrackableType.FrameMarker,
+						TrackableType.ImageTarget,
 						"MI_IB_Cytera_MickeyRhymeTime_IAP_1_Sample",
 						new List<string> { "Game_MickeyRhymeTime_Cover" },
 						new List<string> { "LibraryMickeyRhymeTimeCoverAssets" },
@@ -117,14 +117,14 @@ namespace TelsaTia.NorlaRio.Sample.Data {
 				"2 Digital Activity Pages",
 				new ARActivityVO[] {
 					new GameARActivityVO (
-						TrackableType.FrameMarker,
+						TrackableType.ImageTarget,
 						"MI_IB_Cytera_MickeyRhymeTime_IAP_2",
 						new List<string> { "Game_MickeyRhymeTime_SeekAndFind" },
 						new List<string> { "LibraryMickeyRhymeTimeSeekAndFindAssets" },
 						new ARHelpVO ("Tap on items to hear a rhyme.")
 					),
 					new GameARActivityVO (
-						TrackableType.FrameMarker,
+						TrackableType.ImageTarget,
 						"MI_IB_Cytera_MickeyRhymeTime_IAP_3",
 						new List<string> { "Game_MickeyRhymeTime_WordRhyme" },
 						new List<string> { "LibraryMickeyRhymeTimeWordRhymeAssets" },

@@ -55,7 +55,7 @@ namespace TelsaTia.NorlaRio.Book.Command
             {
                 Title = "Out of Space",
                 Message = "Out of disk space, clear disk space and tap retry to complete your unlock",
-                BtnLayout = ErrorModalButtonLayout.OneButton,
+                BtnLayout = ErrorModalButtonLayout.TwoButtons,
                 Button1Txt = "Retry",
                 Button1Callback = unlockBook,
                 Button2Txt = "Cancel",

@@ -3,7 +3,6 @@ namespace TelsaTia.NorlaRio.Book.Data
     public enum BookOwnershipState
     {
         NotOwned,
-        Owned,
-        UNLOCKABLE
+        Owned
     }
 }

@@ -1,6 +1,7 @@
 using Altetia.Audio;
 using Altetia.Core;
 using TelsaTia.NorlaRio.Game.Core.UI.Views;
+using TelsaTia.NorlaRio.Util;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;

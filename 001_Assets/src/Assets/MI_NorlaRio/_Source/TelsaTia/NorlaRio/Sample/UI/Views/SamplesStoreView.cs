@@ -3,6 +3,7 @@ using Altetia.UI;
 using TelsaTia.NorlaRio.Data.Content;
 using TelsaTia.NorlaRio.Sample.UI.Controls;
 using TelsaTia.NorlaRio.UI.Views;
+using TelsaTia.NorlaRio.Util;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 namespace TelsaTia.NorlaRio.Book.UI.Views
 {
     [UIRequiredLibrary("LibraryARHelpViewAssets")]
-    [UILayer(UILayerAttribute.LAYER.MODAL)]
+    [UILayer("MODAL")]
     public class ARHelpView : AbstractKUGui
     {
         # region Inspector Variables

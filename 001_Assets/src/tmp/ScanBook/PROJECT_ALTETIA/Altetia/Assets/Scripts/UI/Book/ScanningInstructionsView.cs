@@ -7,7 +7,7 @@ using UnityEngine.UI;
 namespace TelsaTia.NorlaRio.Book.UI.Views
 {
     [UIRequiredLibrary("LibraryScanningInstructionsAssets")]
-    [UILayer(UILayerAttribute.LAYER.MODAL)]
+    [UILayer("MODAL")]
     public class ScanningInstructionsView : AbstractKUGui
     {
         # region Inspector Variables

@@ -11,8 +11,6 @@ using TelsaTia.NorlaRio.UI;
 using TelsaTia.NorlaRio.UI.Views;
 using TelsaTia.NorlaRio.Data.Content;
 using TelsaTia.NorlaRio.AppPhotos.Events;
-using AppPhotosList = TelsaTia.NorlaRio.AppPhotos.Controls.AppPhotosList;
-using KMath = Altetia.Math;
 
 namespace TelsaTia.NorlaRio.AppPhotos.UI.Views
 {
@@ -39,7 +37,7 @@ namespace TelsaTia.NorlaRio.AppPhotos.UI.Views
 		public Button CloseBtn;
 		public AppPhotosList PhotoList;
 		private AppPhotoManager m_AppPhotoManager;
-		protected AppPhotosModalInitData m_Data { get { return KGuiInitData as AppPhotosModalInitData; } }
+		protected AppPhotosModalInitData m_Data { get { return gk as AppPhotosModalInitData; } }
 		private ICollection<AppPhotoVO> m_AppPhotos;
 		private bool m_IsInParentsMode;
 		

@@ -4,7 +4,6 @@ using TelsaTia.NorlaRio.Game.Core.UI.Views;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Logger = Altetia.Core.Logger;
 
 namespace TelsaTia.NorlaRio.Game.OlafRhymingBday
 {

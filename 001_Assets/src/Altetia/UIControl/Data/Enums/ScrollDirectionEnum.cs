@@ -1,0 +1,8 @@
+namespace Altetia.UIControl.Data.Enums
+{
+	public enum ScrollDirectionEnum
+	{
+		HORIZONTAL,
+		VERTICAL
+	}
+}

@@ -1,0 +1,12 @@
+namespace Altetia.UIControl.Text
+{
+	/**
+	 * The case KTextInput forces its text into.
+	 **/
+	public enum TextCase
+	{
+		None,
+		Lower,
+		Upper
+	}
+}

@@ -1,0 +1,48 @@
+using Altetia.UI;
+using TelsaTia.NorlaRio.Data.Content;
+using UnityEngine.UI;
+
+namespace TelsaTia.NorlaRio.UI.Views
+{
+	/// <summary>
+	/// The parents' area, reached from the main view through the age gate; closing it goes back to the main view.
+	/// </summary>
+	[UILayer("VIEW")]
+	[UIRequiredLibrary("LibraryParentsViewAssets")]
+	[UIRequiredLibrary("LibraryShellCommonAssets")]
+	public class ParentsView : AbstractKUGui
+	{
+		#region Inspector Variables
+
+		public Button CloseBtn;
+
+		#endregion
+
+		#region AbstractUI
+
+		public override void PlayInComplete()
+		{
+			base.PlayInComplete();
+			CloseBtn.onClick.AddListener(HandleCloseBtnOnClick);
+		}
+
+		public override void PlayOut()
+		{
+			CloseBtn.onClick.RemoveListener(HandleCloseBtnOnClick);
+			base.PlayOut();
+		}
+
+		protected override void DisposeSelf()
+		{
+			CloseBtn.onClick.RemoveListener(HandleCloseBtnOnClick);
+			base.DisposeSelf();
+		}
+
+		#endregion
+
+		private void HandleCloseBtnOnClick()
+		{
+			AppContent.Instance.UI_MANAGER.Show<MainView>("ViewMain.prefab");
+		}
+	}
+}

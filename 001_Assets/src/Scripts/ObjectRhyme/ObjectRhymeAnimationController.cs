@@ -1,0 +1,6 @@
+namespace TelsaTia.NorlaRio.Game.Core.ObjectRhyme
+{
+	public class ObjectRhymeAnimationController : GameAnimationController
+	{
+	}
+}
