@@ -115,5 +115,30 @@ namespace NorlaRio.Tests
 				Assert.DoesNotContain("getPayload", AppHarness.TakeServerLog());
 			}
 		}
+
+		[Fact]
+		public void BuildBelowTheMinimumVersionIsBlockedByUpdateRequired()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				string payload = Path.Combine(AppHarness.ContentPath, "getPayload.json");
+				string original = File.ReadAllText(payload);
+				File.WriteAllText(payload, original.Replace("\"MinAppVersion_Android\": \"1.0.0\"", "\"MinAppVersion_Android\": \"1.1.0\""));
+				string screen;
+				try
+				{
+					screen = app.Start();
+				}
+				finally
+				{
+					File.WriteAllText(payload, original);
+				}
+
+				Assert.Contains("\"Update Required\"", screen);
+				screen = app.Run("tap Update");
+				Assert.True(screen.Contains("[OpenURL] http://store.example/"), screen);
+				Assert.DoesNotContain("MainView", app.Run("wait 5"));
+			}
+		}
 	}
 }

@@ -76,6 +76,7 @@ namespace TelsaTia.NorlaRio.Core {
 
 		private void HandleOnLoadProgress(object _sender, AssetLibraryLoaderEventArgs _args) {
 			Progress = _args.Progress;
+			EventUtil.NotifyEvent(OnProgress, this);
 		}
 
 		private void complete() {

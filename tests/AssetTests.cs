@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Altetia.AssetManagement;
+using Altetia.Command;
+using Altetia.UGUI.AssetManagement;
+using Altetia.Util;
+using TelsaTia.NorlaRio.Core;
+using Xunit;
+
+namespace NorlaRio.Tests
+{
+	public class AssetTests
+	{
+		[Fact]
+		public void LoadLibrariesSequenceLoadsInternalAndDownloadedLibrariesInOrder()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.Start();
+				List<string> heard = new List<string>();
+				LoadLibrariesSequence sequence = new LoadLibrariesSequence();
+				foreach (string library in new[] { "LibraryShellCommonAssets", "LibrarySketchBgAssets" })
+				{
+					LoadLibrariesCommand command = new LoadLibrariesCommand(new[] { library }, true, false);
+					command.OnStart += (sender, e) => heard.Add("start " + library);
+					sequence.AppendCommand(command);
+				}
+				sequence.OnProgress += (sender, e) => heard.Add("progress " + sequence.Progress);
+				sequence.OnComplete += (sender, e) => heard.Add("complete");
+
+				sequence.Start();
+				app.Session.RunUntilIdle();
+
+				Assert.Equal(CommandState.Complete, sequence.CurrentState);
+				Assert.Equal("start LibraryShellCommonAssets", heard[0]);
+				Assert.True(heard.IndexOf("start LibrarySketchBgAssets") > heard.IndexOf("progress 0.5"));
+				Assert.Equal(new[] { "progress 1", "complete" }, heard.Skip(heard.Count - 2));
+				Assert.Equal("Button_Bg", AssetManager.Instance.GetNewAssetComponent<SpriteAtlasLookup>("UICommon_KUSpriteLookup.prefab").GetSpriteByName("Button_Bg").name);
+				Assert.Equal("SketchBg", AssetManager.Instance.GetNewAssetComponent<SpriteAtlasLookup>("SketchBg_KUSpriteLookup.prefab").GetSpriteByName("SketchBg").name);
+			}
+		}
+
+		[Fact]
+		public void CachedBundleThatNoLongerMatchesItsMD5FailsToLoad()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.Start();
+				string cached = Path.Combine(AppHarness.DataPath, "LibraryMainViewAssets_SD_Android.unity3d");
+				string served = Path.Combine(AppHarness.ContentPath, "bundles/1.0.0/Android/LibraryMainViewAssets_SD_Android_1.unity3d");
+				Assert.Equal(MD5Util.MD5HashToHexString(File.ReadAllBytes(served)), File.ReadAllText(Path.Combine(AppHarness.DataPath, "BMD5_LibraryMainViewAssets_SD_Android.md5txt")));
+				File.WriteAllText(cached, "{}");
+
+				string screen = app.Start();
+
+				Assert.Contains("ERROR: ErrorModal", screen);
+				Assert.Contains("\"There was an error loading assets. Please restart the app.\"", screen);
+				Assert.Contains("[Restart]", screen);
+			}
+		}
+	}
+}
