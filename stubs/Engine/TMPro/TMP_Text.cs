@@ -1,4 +1,4 @@
-// Stand-in for TextMesh Pro's TMP_Text, TextMeshProUGUI and TextMeshPro (namespace TMPro): text, size and material held in memory; nothing is drawn.
+// Stand-in for TextMesh Pro's TMP_Text, TextMeshProUGUI and TextMeshPro (namespace TMPro): text and material held in memory; nothing is drawn.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,31 +7,12 @@ namespace TMPro
 	public abstract class TMP_Text : MaskableGraphic
 	{
 		private string m_Text = string.Empty;
-		private float m_FontSize = 36f;
 		private Material m_SharedMaterial;
 
 		public virtual string text
 		{
 			get { return m_Text; }
 			set { m_Text = value ?? string.Empty; }
-		}
-
-		public float fontSize
-		{
-			get { return m_FontSize; }
-			set { m_FontSize = value; }
-		}
-
-		/** The colour's alpha. */
-		public float alpha
-		{
-			get { return color.a; }
-			set
-			{
-				Color c = color;
-				c.a = value;
-				color = c;
-			}
 		}
 
 		/** The font's material (shared by copies of the text); a blank one is made when none was given. */

@@ -1,11 +1,9 @@
-// Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEvent, UnityEvent<T0>): runtime listeners only, called in the order added.
+// Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEvent): runtime listeners only, called in the order added.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-
-	public delegate void UnityAction<T0>(T0 arg0);
 
 	public class UnityEvent
 	{
@@ -31,32 +29,6 @@ namespace UnityEngine.Events
 			foreach (UnityAction call in m_Calls.ToArray())
 			{
 				call();
-			}
-		}
-	}
-
-	public abstract class UnityEvent<T0>
-	{
-		private readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
-
-		public void AddListener(UnityAction<T0> call)
-		{
-			if (call != null)
-			{
-				m_Calls.Add(call);
-			}
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			m_Calls.RemoveAll(c => c.Equals(call));
-		}
-
-		public void Invoke(T0 arg0)
-		{
-			foreach (UnityAction<T0> call in m_Calls.ToArray())
-			{
-				call(arg0);
 			}
 		}
 	}

@@ -1,21 +1,14 @@
-// Stand-in for Unity's UnityEngine.UI.Image (uGUI): holds its sprite and fill; nothing is drawn.
+// Stand-in for Unity's UnityEngine.UI.Image (uGUI): holds its sprite; nothing is drawn.
 namespace UnityEngine.UI
 {
 	public class Image : MaskableGraphic
 	{
 		private Sprite m_Sprite;
-		private float m_FillAmount = 1f;
 
 		public Sprite sprite
 		{
 			get { return m_Sprite; }
 			set { m_Sprite = value; }
-		}
-
-		public float fillAmount
-		{
-			get { return m_FillAmount; }
-			set { m_FillAmount = Mathf.Clamp01(value); }
 		}
 
 		/** Sizes the RectTransform to the sprite's pixel size (anchors collapsed to anchorMin, as Unity does). */

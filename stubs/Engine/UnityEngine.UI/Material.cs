@@ -22,34 +22,14 @@ namespace UnityEngine
 			}
 		}
 
-		/** The "_Color" property. */
-		public Color color
-		{
-			get { return GetColor("_Color"); }
-			set { SetColor("_Color", value); }
-		}
-
 		public void SetColor(string name, Color value)
 		{
 			m_Colors[name] = value;
 		}
 
-		/** The colour set under that name; white when none was set. */
-		public Color GetColor(string name)
-		{
-			Color value;
-			return m_Colors.TryGetValue(name, out value) ? value : Color.white;
-		}
-
 		public void SetTextureOffset(string name, Vector2 value)
 		{
 			m_Offsets[name] = value;
-		}
-
-		public Vector2 GetTextureOffset(string name)
-		{
-			Vector2 value;
-			return m_Offsets.TryGetValue(name, out value) ? value : Vector2.zero;
 		}
 
 		/** Instantiate gives a material with its own copy of the properties. */

@@ -27,7 +27,7 @@ namespace UnityEngine.UI
 			set { m_TargetGraphic = value; }
 		}
 
-		/** interactable, and no enabled CanvasGroup on it or above it (up to one that ignores parent groups) says otherwise. */
+		/** interactable, and no enabled CanvasGroup on it or above it says otherwise. */
 		public virtual bool IsInteractable()
 		{
 			if (!m_Interactable)
@@ -36,22 +36,12 @@ namespace UnityEngine.UI
 			}
 			for (Transform t = transform; t != null; t = t.parent)
 			{
-				bool stop = false;
 				foreach (CanvasGroup group in t.GetComponents<CanvasGroup>())
 				{
-					if (!group.enabled)
-					{
-						continue;
-					}
-					if (!group.interactable)
+					if (group.enabled && !group.interactable)
 					{
 						return false;
 					}
-					stop |= group.ignoreParentGroups;
-				}
-				if (stop)
-				{
-					break;
 				}
 			}
 			return true;

@@ -1,18 +1,11 @@
 // Stand-in for Unity's UnityEngine.UI.Slider (uGUI): a value clamped to [minValue, maxValue]; nothing is drawn.
-using UnityEngine.Events;
-
 namespace UnityEngine.UI
 {
 	public class Slider : Selectable
 	{
-		public class SliderEvent : UnityEvent<float>
-		{
-		}
-
 		private float m_MinValue;
 		private float m_MaxValue = 1f;
 		private float m_Value;
-		private SliderEvent m_OnValueChanged = new SliderEvent();
 
 		public float minValue
 		{
@@ -26,7 +19,7 @@ namespace UnityEngine.UI
 			set { m_MaxValue = value; Set(m_Value); }
 		}
 
-		/** Clamped to [minValue, maxValue]; a change calls onValueChanged. */
+		/** Clamped to [minValue, maxValue]. */
 		public float value
 		{
 			get { return m_Value; }
@@ -40,21 +33,9 @@ namespace UnityEngine.UI
 			set { Set(Mathf.Lerp(m_MinValue, m_MaxValue, value)); }
 		}
 
-		public SliderEvent onValueChanged
-		{
-			get { return m_OnValueChanged; }
-			set { m_OnValueChanged = value; }
-		}
-
 		private void Set(float input)
 		{
-			float clamped = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
-			if (m_Value == clamped)
-			{
-				return;
-			}
-			m_Value = clamped;
-			m_OnValueChanged.Invoke(clamped);
+			m_Value = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
 		}
 	}
 }
