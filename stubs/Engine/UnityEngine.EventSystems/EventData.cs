@@ -33,10 +33,8 @@ namespace UnityEngine.EventSystems
 		{
 		}
 
-		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
-		public Vector2 pressPosition { get; set; }
 		public InputButton button { get; set; }
 		public int clickCount { get; set; }
 		public GameObject pointerPress { get; set; }

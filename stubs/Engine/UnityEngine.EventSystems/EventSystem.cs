@@ -14,8 +14,6 @@ namespace UnityEngine.EventSystems
 			set { s_Current = value; }
 		}
 
-		public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
-
 		public void SetSelectedGameObject(GameObject selected)
 		{
 			SetSelectedGameObject(selected, new BaseEventData(this));

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.EventSystems.ExecuteEvents (uGUI): sends a handler message to a GameObject's components (the Player's taps and drags).
+// Stand-in for Unity's UnityEngine.EventSystems.ExecuteEvents (uGUI): sends a handler message to a GameObject's components (the Player's taps).
 using System;
 using System.Collections.Generic;
 
@@ -11,9 +11,6 @@ namespace UnityEngine.EventSystems
 		public static EventFunction<IPointerDownHandler> pointerDownHandler { get { return (h, d) => h.OnPointerDown(d as PointerEventData); } }
 		public static EventFunction<IPointerUpHandler> pointerUpHandler { get { return (h, d) => h.OnPointerUp(d as PointerEventData); } }
 		public static EventFunction<IPointerClickHandler> pointerClickHandler { get { return (h, d) => h.OnPointerClick(d as PointerEventData); } }
-		public static EventFunction<IBeginDragHandler> beginDragHandler { get { return (h, d) => h.OnBeginDrag(d as PointerEventData); } }
-		public static EventFunction<IDragHandler> dragHandler { get { return (h, d) => h.OnDrag(d as PointerEventData); } }
-		public static EventFunction<IEndDragHandler> endDragHandler { get { return (h, d) => h.OnEndDrag(d as PointerEventData); } }
 		public static EventFunction<ISelectHandler> selectHandler { get { return (h, d) => h.OnSelect(d); } }
 		public static EventFunction<IDeselectHandler> deselectHandler { get { return (h, d) => h.OnDeselect(d); } }
 

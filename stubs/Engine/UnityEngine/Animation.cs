@@ -56,7 +56,6 @@ namespace UnityEngine
 		private readonly AnimationClip m_Clip;
 		internal float m_Time;
 		internal bool m_Enabled;
-		private float m_Speed = 1f;
 		private float m_Weight;
 		private WrapMode m_WrapMode;
 
@@ -83,26 +82,6 @@ namespace UnityEngine
 			{
 				m_Owner.Advance();
 				m_Time = value;
-			}
-		}
-
-		public float normalizedTime
-		{
-			get
-			{
-				float t = time;
-				return length > 0f ? t / length : 0f;
-			}
-			set { time = value * length; }
-		}
-
-		public float speed
-		{
-			get { return m_Speed; }
-			set
-			{
-				m_Owner.Advance();
-				m_Speed = value;
 			}
 		}
 
@@ -139,9 +118,9 @@ namespace UnityEngine
 			{
 				return;
 			}
-			m_Time += dt * m_Speed;
+			m_Time += dt;
 			bool repeats = m_WrapMode == WrapMode.Loop || m_WrapMode == WrapMode.PingPong || m_WrapMode == WrapMode.ClampForever;
-			if (!repeats && ((m_Speed >= 0f && m_Time >= length) || (m_Speed < 0f && m_Time <= 0f)))
+			if (!repeats && m_Time >= length)
 			{
 				m_Enabled = false;
 				m_Time = 0f;

@@ -82,9 +82,7 @@ namespace UnityEngine
 		}
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
 
 		/** Settable by the Player/tests. */
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -106,11 +104,6 @@ namespace UnityEngine
 		public static void LoadLevel(string name)
 		{
 			EngineLoop.RunNextFrame(() => SceneTable.Load(name, false));
-		}
-
-		public static void LoadLevelAdditive(string name)
-		{
-			EngineLoop.RunNextFrame(() => SceneTable.Load(name, true));
 		}
 
 		public static AsyncOperation LoadLevelAsync(string name)
@@ -139,9 +132,6 @@ namespace UnityEngine
 	{
 		public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
 
-		/** The last scene loaded non-additively. */
-		public static string ActiveScene { get; private set; }
-
 		/** Loads now: a non-additive load first destroys every GameObject not kept by DontDestroyOnLoad. */
 		public static bool Load(string name, bool additive)
 		{
@@ -160,15 +150,9 @@ namespace UnityEngine
 						go.DestroyNow();
 					}
 				}
-				ActiveScene = name;
 			}
 			build();
 			return true;
-		}
-
-		internal static void Reset()
-		{
-			ActiveScene = null;
 		}
 	}
 

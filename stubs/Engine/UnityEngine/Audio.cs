@@ -222,15 +222,6 @@ namespace UnityEngine
 			m_Paused = true;
 		}
 
-		public void UnPause()
-		{
-			if (m_Playing && m_Paused)
-			{
-				m_Paused = false;
-				m_Since = Now();
-			}
-		}
-
 		private bool ClipPlaying()
 		{
 			if (!m_Playing || m_Paused || ReferenceEquals(m_Clip, null))

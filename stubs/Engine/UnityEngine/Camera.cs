@@ -10,11 +10,13 @@ namespace UnityEngine
 	 */
 	public sealed class Camera : Behaviour
 	{
-		private float m_FieldOfView = 60f;
+		/** Unity's defaults, which the perspective and orthographic projections use. */
+		private const float FieldOfView = 60f;
+		private const float OrthographicSize = 5f;
+
 		private float m_NearClipPlane = 0.3f;
 		private float m_FarClipPlane = 1000f;
 		private bool m_Orthographic;
-		private float m_OrthographicSize = 5f;
 		private float m_Depth;
 		private int m_CullingMask = -1;
 		private float m_Aspect = -1f;
@@ -55,12 +57,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float fieldOfView
-		{
-			get { return m_FieldOfView; }
-			set { m_FieldOfView = value; }
-		}
-
 		public float nearClipPlane
 		{
 			get { return m_NearClipPlane; }
@@ -77,12 +73,6 @@ namespace UnityEngine
 		{
 			get { return m_Orthographic; }
 			set { m_Orthographic = value; }
-		}
-
-		public float orthographicSize
-		{
-			get { return m_OrthographicSize; }
-			set { m_OrthographicSize = value; }
 		}
 
 		public float depth
@@ -123,10 +113,10 @@ namespace UnityEngine
 				}
 				if (m_Orthographic)
 				{
-					float w = m_OrthographicSize * aspect;
-					return Matrix4x4.Ortho(-w, w, -m_OrthographicSize, m_OrthographicSize, m_NearClipPlane, m_FarClipPlane);
+					float w = OrthographicSize * aspect;
+					return Matrix4x4.Ortho(-w, w, -OrthographicSize, OrthographicSize, m_NearClipPlane, m_FarClipPlane);
 				}
-				return Matrix4x4.Perspective(m_FieldOfView, aspect, m_NearClipPlane, m_FarClipPlane);
+				return Matrix4x4.Perspective(FieldOfView, aspect, m_NearClipPlane, m_FarClipPlane);
 			}
 			set
 			{

@@ -227,23 +227,13 @@ namespace UnityEngine
 			}
 		}
 
-		public void StopAllCoroutines()
-		{
-			EngineLoop.StopCoroutines(this, null);
-		}
-
 		#endregion
 
 		#region Invoke
 
 		public void Invoke(string methodName, float time)
 		{
-			EngineLoop.AddInvoke(this, methodName, time, -1f);
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			EngineLoop.AddInvoke(this, methodName, time, repeatRate);
+			EngineLoop.AddInvoke(this, methodName, time);
 		}
 
 		public void CancelInvoke()

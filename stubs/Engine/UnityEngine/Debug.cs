@@ -13,9 +13,6 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { Write("[Warning] ", message); }
 		public static void LogError(object message) { Write("[Error] ", message); }
 		public static void LogError(object message, Object context) { Write("[Error] ", message); }
-		public static void LogFormat(string format, params object[] args) { Write(null, string.Format(format, args)); }
-		public static void LogWarningFormat(string format, params object[] args) { Write("[Warning] ", string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { Write("[Error] ", string.Format(format, args)); }
 
 		public static void LogException(Exception exception)
 		{

@@ -13,7 +13,6 @@ namespace UnityEngine
 			public MonoBehaviour Target;
 			public string Method;
 			public double Due;
-			public float Rate;
 		}
 
 		private class PendingDestroy
@@ -47,20 +46,6 @@ namespace UnityEngine
 		public static IReadOnlyList<GameObject> LiveObjects
 		{
 			get { return GameObject.s_Live.AsReadOnly(); }
-		}
-
-		/** The live GameObjects without a parent, in creation order. */
-		public static GameObject[] RootObjects()
-		{
-			List<GameObject> roots = new List<GameObject>();
-			foreach (GameObject go in GameObject.s_Live)
-			{
-				if (ReferenceEquals(go.m_Transform.m_Parent, null))
-				{
-					roots.Add(go);
-				}
-			}
-			return roots.ToArray();
 		}
 
 		#region Frame
@@ -160,7 +145,6 @@ namespace UnityEngine
 			Random.Reset();
 			Input.Reset();
 			Application.Reset();
-			SceneTable.Reset();
 			PlayerPrefs.Reset();
 			Resources.Reset();
 			Action handler = OnReset;
@@ -411,9 +395,9 @@ namespace UnityEngine
 
 		#region Invoke
 
-		internal static void AddInvoke(MonoBehaviour target, string method, float time, float rate)
+		internal static void AddInvoke(MonoBehaviour target, string method, float time)
 		{
-			s_Invokes.Add(new InvokeTimer { Target = target, Method = method, Due = Time.Exact + time, Rate = rate });
+			s_Invokes.Add(new InvokeTimer { Target = target, Method = method, Due = Time.Exact + time });
 		}
 
 		internal static void CancelInvokes(MonoBehaviour target, string method)
@@ -443,14 +427,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if (timer.Rate > 0f)
-				{
-					timer.Due += timer.Rate;
-				}
-				else
-				{
-					s_Invokes.Remove(timer);
-				}
+				s_Invokes.Remove(timer);
 				if (!InvokeMessage(timer.Target, timer.Method))
 				{
 					Debug.LogError("Trying to Invoke method: " + timer.Target.GetType().Name + "." + timer.Method + " couldn't be called.");

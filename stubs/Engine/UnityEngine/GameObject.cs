@@ -413,19 +413,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> found = new List<GameObject>();
-			foreach (GameObject go in s_Live.ToArray())
-			{
-				if (go.activeInHierarchy && go.m_Tag == tag)
-				{
-					found.Add(go);
-				}
-			}
-			return found.ToArray();
-		}
-
 		#endregion
 
 		#region Destroy

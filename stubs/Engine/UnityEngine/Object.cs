@@ -43,11 +43,6 @@ namespace UnityEngine
 			m_Name = value;
 		}
 
-		public int GetInstanceID()
-		{
-			return m_InstanceID;
-		}
-
 		/** List lookups by reference: Equals makes every destroyed object equal to null and to each other. */
 		internal static int IndexOfRef<T>(List<T> list, T item) where T : class
 		{

@@ -158,34 +158,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class SphereCollider : Collider
-	{
-		private Vector3 m_Center = Vector3.zero;
-		private float m_Radius = 0.5f;
-
-		public Vector3 center
-		{
-			get { return m_Center; }
-			set { m_Center = value; }
-		}
-
-		public float radius
-		{
-			get { return m_Radius; }
-			set { m_Radius = value; }
-		}
-
-		internal override Vector3 LocalCenter()
-		{
-			return m_Center;
-		}
-
-		internal override Vector3 LocalSize()
-		{
-			return Vector3.one * (m_Radius * 2f);
-		}
-	}
-
 	/** A 2D collider; the base class itself stands for a unit square around its transform (in its x-y plane). */
 	public class Collider2D : Behaviour
 	{

@@ -146,17 +146,6 @@ namespace UnityEngine
 			return op;
 		}
 
-		public static void UnloadAsset(Object assetToUnload)
-		{
-			foreach (KeyValuePair<string, Object> pair in new List<KeyValuePair<string, Object>>(s_Cache))
-			{
-				if (ReferenceEquals(pair.Value, assetToUnload))
-				{
-					s_Cache.Remove(pair.Key);
-				}
-			}
-		}
-
 		internal static void Reset()
 		{
 			s_Cache.Clear();

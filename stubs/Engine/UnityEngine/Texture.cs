@@ -84,21 +84,6 @@ namespace UnityEngine
 			m_Pixels[y * m_Width + x] = Fit(color, m_Format);
 		}
 
-		public Color[] GetPixels()
-		{
-			Color[] colors = new Color[m_Pixels.Length];
-			for (int i = 0; i < colors.Length; i++)
-			{
-				colors[i] = m_Pixels[i];
-			}
-			return colors;
-		}
-
-		public Color32[] GetPixels32()
-		{
-			return (Color32[])m_Pixels.Clone();
-		}
-
 		public void SetPixels(Color[] colors)
 		{
 			CheckLength(colors == null ? -1 : colors.Length, "SetPixels");

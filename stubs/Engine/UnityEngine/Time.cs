@@ -11,7 +11,6 @@ namespace UnityEngine
 		private static int s_FrameCount;
 
 		public static float deltaTime { get { return Step * s_TimeScale; } }
-		public static float unscaledDeltaTime { get { return Step; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float time { get { return (float)s_Time; } }
 		public static float unscaledTime { get { return (float)s_UnscaledTime; } }

@@ -75,13 +75,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return m_Children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			return m_Children[index];
-		}
-
 		public Transform root
 		{
 			get
@@ -125,68 +118,6 @@ namespace UnityEngine
 				t = next;
 			}
 			return t;
-		}
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; !ReferenceEquals(t, null); t = t.m_Parent)
-			{
-				if (ReferenceEquals(t, p))
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in m_Children.ToArray())
-			{
-				child.SetParent(null, true);
-			}
-		}
-
-		public int GetSiblingIndex()
-		{
-			if (!ReferenceEquals(m_Parent, null))
-			{
-				return IndexOfRef(m_Parent.m_Children, this);
-			}
-			int index = 0;
-			foreach (GameObject go in GameObject.s_Live)
-			{
-				if (ReferenceEquals(go, m_GameObject))
-				{
-					return index;
-				}
-				if (ReferenceEquals(go.m_Transform.m_Parent, null))
-				{
-					index++;
-				}
-			}
-			return 0;
-		}
-
-		public void SetSiblingIndex(int index)
-		{
-			if (ReferenceEquals(m_Parent, null))
-			{
-				return;
-			}
-			List<Transform> list = m_Parent.m_Children;
-			RemoveRef(list, this);
-			list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-		}
-
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
 		}
 
 		public IEnumerator GetEnumerator()
@@ -270,11 +201,6 @@ namespace UnityEngine
 		public Vector3 TransformDirection(Vector3 direction)
 		{
 			return rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
 		}
 
 		public void Translate(Vector3 translation)
