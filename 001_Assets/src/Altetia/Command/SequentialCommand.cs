@@ -11,8 +11,6 @@ namespace Altetia.Command
 	{
 		private Queue<ICommand> m_Queue;
 		private ICommand m_CurrentCommand;
-		private int m_CommandsComplete;
-		private int m_CommandsTotal;
 
 		public SequentialCommand() : this(new Queue<ICommand>())
 		{
@@ -26,17 +24,14 @@ namespace Altetia.Command
 
 		#region ICommand
 
-		public event EventHandler OnProgress;
 		public event EventHandler OnComplete;
 
-		public float Progress { get; private set; }
 		public CommandState CurrentState { get; private set; }
 
 		#endregion
 
 		protected override void DisposeSelf()
 		{
-			OnProgress = null;
 			OnComplete = null;
 			disposeCurrentCommand();
 
@@ -61,13 +56,10 @@ namespace Altetia.Command
 			}
 
 			CurrentState = CommandState.Running;
-			if (m_CurrentCommand != null)
+			if (m_CurrentCommand == null)
 			{
-				return;
+				startNextCommand();
 			}
-			m_CommandsComplete = 0;
-			m_CommandsTotal = m_Queue.Count;
-			startNextCommand();
 		}
 
 		public void Stop()
@@ -96,9 +88,6 @@ namespace Altetia.Command
 		private void HandleCurrentCommandOnComplete(object _sender, EventArgs _e)
 		{
 			disposeCurrentCommand();
-			m_CommandsComplete++;
-			Progress = m_CommandsTotal > 0 ? (float)m_CommandsComplete / m_CommandsTotal : 1f;
-			EventUtil.NotifyEvent(OnProgress, this);
 
 			if (CurrentState == CommandState.Running)
 			{
