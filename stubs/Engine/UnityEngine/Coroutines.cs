@@ -125,6 +125,11 @@ namespace UnityEngine
 					Stop();
 					return;
 				}
+				if (m_Finished)
+				{
+					// The routine stopped itself (StopCoroutine from inside it).
+					return;
+				}
 				if (!moved)
 				{
 					m_Stack.Pop();

@@ -1,0 +1,73 @@
+using System.IO;
+using Altetia.Security.Crypto;
+using TelsaTia.NorlaRio.Book.Data;
+using TelsaTia.NorlaRio.Data.Content;
+using Xunit;
+
+namespace NorlaRio.Tests
+{
+	public class UnlockTests
+	{
+		private static BookOwnershipState State(BookID _id)
+		{
+			return AppContent.Instance.BOOK_MANAGER.GetBookById(_id).OwnershipState;
+		}
+
+		[Fact]
+		public void ScanningTheOlafUnlockMarkerOwnsOnlyOlafAcrossARestartAndStartsTheBook()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.Start();
+				Assert.Contains("VIEW: UnlockBookView", app.Run("tap Yes"));
+
+				string screen = app.Run("track Unlock_OlafRhymingBday");
+				Assert.Contains("MODAL: UnlockBookConfirmedModal", screen);
+				Assert.Contains("\"Olaf Wants a Birthday is unlocked!\"", screen);
+				Assert.Equal(BookOwnershipState.Owned, State(BookID.OLAF_BDAY_CYO));
+				Assert.Equal(BookOwnershipState.NotOwned, State(BookID.MICKEY_RHYME_TIME));
+
+				// StartBookCommand's first step for a new user: the portrait notice.
+				Assert.Contains("\"This app is best viewed in portrait mode.\"", app.Run("tap OK"));
+
+				screen = app.Start();
+				Assert.DoesNotContain("ActivateBookModal", screen);
+				Assert.Equal(BookOwnershipState.Owned, State(BookID.OLAF_BDAY_CYO));
+				Assert.Equal(BookOwnershipState.NotOwned, State(BookID.MICKEY_RHYME_TIME));
+			}
+		}
+
+		[Fact]
+		public void PlayOnABookNotOwnedShowsTheActivateBookModal()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.Start();
+				Assert.Contains("MODAL: PostDemoVideoModal", app.Run("tap No"));
+				Assert.DoesNotContain("MODAL:", app.Run("tap OK"));
+
+				string screen = app.Run("tap Play");
+				Assert.Contains("MODAL: ActivateBookModal", screen);
+				Assert.Contains("\"Do you have Olaf Wants a Birthday?\"", screen);
+			}
+		}
+
+		[Fact]
+		public void AStoreFileWrittenWithAnotherKeyDoesNotLoadAsOwned()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.Start();
+				app.Run("tap Yes");
+				app.Run("track Unlock_OlafRhymingBday");
+				string path = Path.Combine(AppHarness.DataPath, "BODataQ4BC79.dat");
+				byte[] plain = AESHasher.Decrypt(AESHasher.GetHashKey("LOCAL_STORE_KEY_PLACEHOLDER"), File.ReadAllBytes(path));
+				File.WriteAllBytes(path, AESHasher.Encrypt(AESHasher.GetHashKey("ANOTHER_KEY"), plain));
+
+				app.Start();
+
+				Assert.Equal(BookOwnershipState.NotOwned, State(BookID.OLAF_BDAY_CYO));
+			}
+		}
+	}
+}
