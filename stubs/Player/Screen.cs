@@ -124,17 +124,17 @@ namespace NorlaRioPlayer
 				return "\"" + Escape(text) + "\"";
 			}
 			Image image = go.GetComponent<Image>();
-			if (image != null && image.isActiveAndEnabled && image.sprite != null)
+			if (image != null && image.isActiveAndEnabled && image.sprite != null && image.color.a > 0.001f)
 			{
 				return "<image: " + image.sprite.name + ">";
 			}
 			return null;
 		}
 
-		/** A 3D object by name (with its text, if any) and its active children, indented. */
+		/** A 3D object by name (with its text, if any) and its active children, indented; one scaled to nothing is not seen. */
 		private static void Tree(GameObject go, int depth, StringBuilder sb)
 		{
-			if (!go.activeInHierarchy)
+			if (!go.activeInHierarchy || go.transform.localScale == Vector3.zero)
 			{
 				return;
 			}
