@@ -2,8 +2,9 @@
 // asset bundles). The app reaches it through the http_proxy setting; tests start it in-process with
 // ContentServerHost.Start() and point HttpClient.DefaultProxy at ContentServerInstance.Address.
 //
-// Routes (any host name, by the request path only, query ignored):
-//   GET .../getPayload   content/getPayload.json, read on every request, with the MD5 and BytesTotal of
+// Routes (any host name, by the request path only; of the query, only getPayload's language is read):
+//   GET .../getPayload   content/getPayload.json (getPayload.<language>.json where the request's language has
+//                        one), read on every request, with the MD5 and BytesTotal of
 //                        every external bundle of every "AssetManifest_*" key of data.Config filled in
 //                        from the bundle file this server serves for it.
 //   GET /any/path        the file content/any/path as it is (application/octet-stream), or 404.
@@ -309,7 +310,13 @@ namespace ContentServer
 
 		private static async Task ServePayloadAsync(HttpContext context, string root, TextWriter log, bool isHead)
 		{
-			string payloadPath = Path.Combine(root, PayloadFile);
+			// The device's language has a payload of its own where the content differs by language (getPayload.fr.json).
+			string language = context.Request.Query["language"].ToString();
+			string payloadPath = Path.Combine(root, "getPayload." + language + ".json");
+			if (language.Length == 0 || language.IndexOfAny(new[] { '/', '\\', '.' }) >= 0 || !File.Exists(payloadPath))
+			{
+				payloadPath = Path.Combine(root, PayloadFile);
+			}
 			if (!File.Exists(payloadPath))
 			{
 				await WriteTextAsync(context, StatusCodes.Status404NotFound, "Not found: content/" + PayloadFile + "\n", isHead).ConfigureAwait(false);

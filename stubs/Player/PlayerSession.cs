@@ -51,8 +51,6 @@ namespace NorlaRioPlayer
 				NorlaRioApplication.Instance.Dispose();
 				IAPProductManager.DeInitialize();
 				DOTween.Clear(true);
-				// ... and what a new process starts without.
-				Altetia.AssetManagement.AssetManager.Instance.Dispose();
 			}
 			EngineLoop.Reset();
 			if (Offline)

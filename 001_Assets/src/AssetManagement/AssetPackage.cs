@@ -265,7 +265,6 @@ namespace Altetia.AssetManagement
                 {
                     Debug.LogError("Unable to write text to " + m_CachedMD5Path + " due to Exception " + e.ToString());
 
-                    HandleFailure();
                     if (e is IOException)
                     {
                         EventUtil.NotifyEvent(OnCacheSaveFailure, this, new AssetPackageEventArgs(this));
@@ -273,6 +272,7 @@ namespace Altetia.AssetManagement
                     }
                     else
                     {
+                        HandleFailure();
                         EventUtil.NotifyEvent(OnLoadFailure, this, new AssetPackageEventArgs(this));
                         return false;
                     }

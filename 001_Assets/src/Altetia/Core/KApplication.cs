@@ -8,7 +8,7 @@ namespace Altetia.Core
 	/**
 	 * The application's root behaviour: on Start it sets up the asset manager from its settings in Resources,
 	 * loads the initial libraries, inits the tween engine, then hands on to OnAppInternalsInitialized.
-	 * Tells of the app pausing and resuming through OnAppPaused / OnAppResumed.
+	 * Tells of the app pausing and resuming through OnAppPaused / OnAppResumed. Dispose disposes the asset manager too.
 	 **/
 	public class KApplication : KMonoBehaviour
 	{
@@ -93,5 +93,12 @@ namespace Altetia.Core
 		}
 
 		#endregion
+
+		/** The asset manager set up on Start goes with the app, so that a restart loads the libraries of the new payload. */
+		protected override void DisposeSelf()
+		{
+			AssetManager.Instance.Dispose();
+			base.DisposeSelf();
+		}
 	}
 }
