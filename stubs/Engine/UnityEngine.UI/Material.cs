@@ -32,6 +32,12 @@ namespace UnityEngine
 			m_Offsets[name] = value;
 		}
 
+		public Vector2 GetTextureOffset(string name)
+		{
+			Vector2 offset;
+			return m_Offsets.TryGetValue(name, out offset) ? offset : Vector2.zero;
+		}
+
 		/** Instantiate gives a material with its own copy of the properties. */
 		protected internal override Object CloneAsset()
 		{

@@ -50,16 +50,19 @@ namespace UnityEngine
 
 		#region Frame
 
-		/** One frame: queued work, Start, Update, coroutines, Invoke, LateUpdate, tweens, end of frame, destroys; then Time advances. */
+		/** One frame: queued work, Start, FixedUpdate (one fixed step a frame), Update, coroutines, Invoke, LateUpdate, tweens, end of frame, destroys; then Time advances. */
 		public static void RunFrame()
 		{
 			RunQueued();
 			RunStarts();
-			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+			foreach (string message in new[] { "FixedUpdate", "Update" })
 			{
-				if (mb.m_Started && mb.isActiveAndEnabled)
+				foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				{
-					Send(mb, "Update");
+					if (mb.m_Started && mb.isActiveAndEnabled)
+					{
+						Send(mb, message);
+					}
 				}
 			}
 			RunCoroutines(false);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input and KeyCode: keys the Player sets through SetKey below; no mouse button is ever down (the Player taps through the event handlers).
+// Stand-in for Unity's Input and KeyCode: keys and the mouse as set through SetKey and SetMouse below (the Player taps through the event handlers).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,12 +15,26 @@ namespace UnityEngine
 		private static readonly HashSet<KeyCode> s_KeysHeld = new HashSet<KeyCode>();
 		private static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
 
-		/** Always the origin (screen pixels, bottom left): the pointer never moves. */
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		private static Vector3 s_MousePosition;
+		private static bool s_MouseHeld;
+		private static bool s_MouseDown;
+		private static bool s_MouseUp;
 
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		/** Screen pixels from the bottom left, as SetMouse put it. */
+		public static Vector3 mousePosition { get { return s_MousePosition; } }
+
+		public static bool GetMouseButton(int button) { return button == 0 && s_MouseHeld; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && s_MouseDown; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && s_MouseUp; }
+
+		/** Stand-in: moves the pointer and presses or releases the primary button; Down and Up hold for the next frame only. */
+		public static void SetMouse(Vector3 position, bool pressed)
+		{
+			s_MousePosition = position;
+			s_MouseDown |= pressed && !s_MouseHeld;
+			s_MouseUp |= !pressed && s_MouseHeld;
+			s_MouseHeld = pressed;
+		}
 
 		public static bool GetKey(KeyCode key) { return s_KeysHeld.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
@@ -42,12 +56,16 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			s_KeysDown.Clear();
+			s_MouseDown = false;
+			s_MouseUp = false;
 		}
 
 		internal static void Reset()
 		{
 			EndFrame();
 			s_KeysHeld.Clear();
+			s_MouseHeld = false;
+			s_MousePosition = Vector3.zero;
 		}
 	}
 }

@@ -218,7 +218,7 @@ namespace UnityEngine
 		}
 	}
 
-	/** Ray casts against the enabled colliders on active GameObjects whose layer is in the mask; the nearest hit wins (the older collider on a tie). */
+	/** Ray casts against the enabled colliders on active GameObjects whose layer is in the mask (not those the ray starts in); the nearest hit wins (the older collider on a tie). */
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
@@ -250,7 +250,7 @@ namespace UnityEngine
 			return found;
 		}
 
-		/** The distance along the ray to where it enters the box (0 when it starts inside). */
+		/** The distance along the ray to where it enters the box; no hit when the ray starts inside or on it, as in Unity. */
 		internal static bool HitBox(Ray ray, Bounds box, out float distance)
 		{
 			float near = 0f;
@@ -290,7 +290,7 @@ namespace UnityEngine
 				}
 			}
 			distance = near;
-			return true;
+			return near > 1e-4f;
 		}
 
 		/** Live components of a type on active GameObjects whose layer is in the mask, in creation order. */

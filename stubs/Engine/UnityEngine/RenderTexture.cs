@@ -1,4 +1,4 @@
-// Stand-in for Unity's RenderTexture and RenderTextureFormat: a blank image of a size; nothing is ever drawn into it.
+// Stand-in for Unity's RenderTexture and RenderTextureFormat: a blank image of a size, until Graphics.Blit draws a texture into it.
 namespace UnityEngine
 {
 	public enum RenderTextureFormat
@@ -17,6 +17,9 @@ namespace UnityEngine
 
 		private int m_Depth;
 		private RenderTextureFormat m_Format;
+
+		/** What Graphics.Blit drew (row 0 at the bottom); null while blank. */
+		internal Color32[] m_Pixels;
 
 		public RenderTexture(int width, int height, int depth)
 			: this(width, height, depth, RenderTextureFormat.Default)

@@ -39,7 +39,7 @@ namespace UnityEngine
 	 */
 	public sealed class Texture2D : Texture
 	{
-		private Color32[] m_Pixels;
+		internal Color32[] m_Pixels;
 		private TextureFormat m_Format;
 
 		/** A prefab's {"asset": name} without a size: a 1x1 blank texture. */
@@ -121,8 +121,8 @@ namespace UnityEngine
 		}
 
 		/**
-		 * Copies an area of what was drawn (the active RenderTexture, else the screen) to (destX, destY). Nothing is drawn
-		 * in the stand-in, so the area reads as RenderTexture.BlankColor; the parts outside the source or this texture are skipped.
+		 * Copies an area of what was drawn (the active RenderTexture, else the screen) to (destX, destY). Only Graphics.Blit
+		 * draws (into a RenderTexture): anything else reads as RenderTexture.BlankColor; the parts outside the source or this texture are skipped.
 		 */
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
@@ -146,7 +146,7 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					m_Pixels[dy * m_Width + dx] = blank;
+					m_Pixels[dy * m_Width + dx] = ReferenceEquals(active, null) || active.m_Pixels == null ? blank : Fit(active.m_Pixels[sy * sourceWidth + sx], m_Format);
 				}
 			}
 		}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's TouchScreenKeyboard and TouchScreenKeyboardType: the on-screen keyboard's state; no keyboard is shown.
+// Stand-in for Unity's TouchScreenKeyboard and TouchScreenKeyboardType: the on-screen keyboard's state; no keyboard is shown, Type plays the user typing.
 namespace UnityEngine
 {
 	public enum TouchScreenKeyboardType
@@ -16,6 +16,7 @@ namespace UnityEngine
 	public class TouchScreenKeyboard
 	{
 		private static bool s_HideInput;
+		private static TouchScreenKeyboard s_Open;
 
 		private string m_Text = string.Empty;
 		private bool m_Active = true;
@@ -23,6 +24,25 @@ namespace UnityEngine
 
 		internal TouchScreenKeyboard()
 		{
+		}
+
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert)
+		{
+			s_Open = new TouchScreenKeyboard();
+			s_Open.text = text;
+			return s_Open;
+		}
+
+		/** Stand-in: the user types this text into the keyboard last opened (and taps Done); false when none is active. */
+		public static bool Type(string text, bool done)
+		{
+			if (s_Open == null || !s_Open.m_Active || s_Open.m_Done)
+			{
+				return false;
+			}
+			s_Open.text = text;
+			s_Open.m_Done = done;
+			return true;
 		}
 
 		/** Whether the text field above the keyboard is hidden. */

@@ -140,6 +140,7 @@ namespace Altetia.UIControl.Text
             HideState(NormalState);
             HideState(SelectedState);
             HideState(DisabledState);
+            addInteractionListeners();
 
             if (ClearBtn != null)
             {
@@ -318,6 +319,7 @@ namespace Altetia.UIControl.Text
 
         private void OpenTouchKeyboard() {
             TouchScreenKeyboard.hideInput = !ShowOSInputFieldOnSoftKeyboard;
+            m_TouchKeyboard = TouchScreenKeyboard.Open(m_InputText, SoftKeyboardType, m_UseAutoCorrection, m_IsMultiline, m_IsPassword, m_IsAlert);
         }
 
         private void  CloseTouchKeyboard() {

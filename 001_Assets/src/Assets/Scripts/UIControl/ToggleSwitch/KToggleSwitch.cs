@@ -1,6 +1,7 @@
 using UnityEngine;
 using Altetia.Events;
 using Altetia.Util;
+using Altetia.Interaction;
 
 namespace Altetia.UIControl.ToggleSwitch
 {
@@ -29,6 +30,17 @@ namespace Altetia.UIControl.ToggleSwitch
                     UpdateState();
                 }
             }
+        }
+
+        public override void Awake()
+        {
+            base.Awake();
+            OnPressed += HandleOnPressed;
+        }
+
+        private void HandleOnPressed(object _sender, InteractionEventArgs _e)
+        {
+            IsOn = !IsOn;
         }
 
         protected virtual void UpdateState()

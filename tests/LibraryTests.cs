@@ -1,0 +1,188 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Altetia.Data;
+using Altetia.Interaction;
+using Altetia.UIControl.Container;
+using Altetia.UIControl.List;
+using Altetia.UIControl.Text;
+using Altetia.UIControl.ToggleSwitch;
+using UnityEngine;
+using Xunit;
+
+namespace NorlaRio.Tests
+{
+	/** The framework's library parts and stand-alone behaviours, set up as a prefab would, on the running app's frame loop. */
+	public class LibraryTests
+	{
+		[Fact]
+		public void KListShowsItsDataAsCellsAndReportsTheTappedCell()
+		{
+			using AppHarness h = new AppHarness();
+			h.Start();
+			Camera cam = UseCamera();
+			KList list = Make<KList>("List", null, Vector3.zero, l => Bounds(l, 1, 0, 1, 0, 4));
+			Make<BoxCollider>("Area", list.transform, new Vector3(0, 0, -1)).size = new Vector3(4, 20, 0.1f);
+			list.InteractionArea = list.transform.Find("Area").gameObject.AddComponent<InteractiveObject>();
+			list.ReferenceCell = Make<KListCell>("Cell", list.Content, Vector3.zero, c =>
+			{
+				c.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 1, 0.1f);
+				c.MinBounds = Make<Transform>("Min", c.transform, new Vector3(-1, -0.5f, 0));
+				c.MaxBounds = Make<Transform>("Max", c.transform, new Vector3(1, 0.5f, 0));
+			});
+			EngineLoop.RunFrame();
+			List<LangVO> words = new List<LangVO> { new LangVO { Key = "a", Value = "Cat" }, new LangVO { Key = "b", Value = "Hat" }, new LangVO { Key = "c", Value = "Bat" } };
+			List<KListEventArgs> selected = new List<KListEventArgs>();
+			list.OnCellSelected += (s, e) => selected.Add(e);
+
+			list.SetListData(words);
+			KListCell[] cells = list.Content.GetComponentsInChildren<KListCell>();
+			Tap(cam, cells[1].transform.position);
+
+			Assert.Equal(3, cells.Length);
+			Assert.True(cells[0].transform.position.y > cells[1].transform.position.y && cells[1].transform.position.y > cells[2].transform.position.y);
+			KListEventArgs tapped = Assert.Single(selected);
+			Assert.Equal(1, tapped.SelectedIndex);
+			Assert.Same(words[1], tapped.SelectedData);
+			Assert.True(cells[1].IsSelected);
+		}
+
+		[Fact]
+		public void ScrollContainerDragsItsContentWithinBoundsAndToggleSwitchFlipsOnEachTap()
+		{
+			using AppHarness h = new AppHarness();
+			h.Start();
+			Camera cam = UseCamera();
+			KScrollableContainer scroll = Make<KScrollableContainer>("Scroll", null, new Vector3(-4, 0, 0), s => Bounds(s, 2, -6, 2, -2, 2));
+			Make<BoxCollider>("Area", scroll.transform, new Vector3(0, 0, -1)).size = new Vector3(4, 20, 0.1f);
+			scroll.InteractionArea = scroll.transform.Find("Area").gameObject.AddComponent<InteractiveObject>();
+			scroll.HasInertia = false;
+			KToggleSwitch toggle = Make<KToggleSwitch>("Toggle", null, new Vector3(4, 0, 0), t =>
+			{
+				t.gameObject.AddComponent<BoxCollider>();
+				t.ThumbButton = Make<Transform>("Thumb", t.transform, Vector3.zero);
+				t.OnStateTransform = Make<Transform>("On", t.transform, new Vector3(1, 0, 0));
+				t.OffStateTransform = Make<Transform>("Off", t.transform, new Vector3(-1, 0, 0));
+			});
+			EngineLoop.RunFrame();
+			float start = scroll.Content.position.y;
+
+			Drag(cam, new Vector3(-4, 0, 0), new Vector3(-4, 1, 0));
+			float moved = scroll.Content.position.y;
+			Drag(cam, new Vector3(-4, -5, 0), new Vector3(-4, 9, 0));
+			Tap(cam, toggle.transform.position);
+			bool firstTap = toggle.IsOn;
+			Vector3 thumbOn = toggle.ThumbButton.position;
+			Tap(cam, toggle.transform.position);
+
+			Assert.Equal(start + 1, moved, 3);
+			Assert.Equal(start + 4, scroll.Content.position.y, 3);
+			Assert.True(firstTap);
+			Assert.Equal(toggle.OnStateTransform.position, thumbOn);
+			Assert.False(toggle.IsOn);
+			Assert.Equal(toggle.OffStateTransform.position, toggle.ThumbButton.position);
+		}
+
+		[Fact]
+		public void TextInputForcesItsCaseOnWhatTheKeyboardTypes()
+		{
+			using AppHarness h = new AppHarness();
+			h.Start();
+			Camera cam = UseCamera();
+			KTextInput input = Make<KTextInput>("Input", null, Vector3.zero, i =>
+			{
+				i.gameObject.AddComponent<BoxCollider>();
+				i.Cursor = new GameObject("Cursor");
+			});
+			List<string> events = new List<string>();
+			input.OnChange += (s, e) => events.Add("change:" + input.InputText);
+			input.OnEnterPressed += (s, e) => events.Add("enter:" + input.InputText);
+			EngineLoop.RunFrame();
+			input.ForceCase = TextCase.Upper;
+
+			Assert.False(TouchScreenKeyboard.Type("no keyboard yet", false));
+			Tap(cam, input.transform.position);
+			Assert.True(input.Cursor.activeSelf);
+			TouchScreenKeyboard.Type("Olaf", false);
+			EngineLoop.RunFrame();
+			TouchScreenKeyboard.Type("Olaf", true);
+			EngineLoop.RunFrame();
+
+			Assert.Equal("OLAF", input.InputText);
+			Assert.Contains("change:OLAF", events);
+			Assert.Equal("enter:OLAF", events[^1]);
+			Assert.False(input.Cursor.activeSelf);
+		}
+
+		[Fact]
+		public void InteractionManagerReportsATapOnA3DObjectAndARelease()
+		{
+			using AppHarness h = new AppHarness();
+			h.Start();
+			Camera cam = UseCamera();
+			InteractiveObject cube = Make<InteractiveObject>("Cube", null, new Vector3(0, 0, 5), c => c.gameObject.AddComponent<BoxCollider>());
+			List<string> events = new List<string>();
+			cube.OnDown += (s, e) => events.Add("down");
+			cube.OnUp += (s, e) => events.Add("up");
+			cube.OnPressed += (s, e) => events.Add("pressed");
+			cube.OnUpOutside += (s, e) => events.Add("outside");
+
+			Tap(cam, cube.transform.position);
+			Drag(cam, cube.transform.position, new Vector3(5, 0, 5));
+			Tap(cam, new Vector3(5, 0, 5));
+
+			Assert.Equal(new[] { "down", "up", "pressed", "down", "outside" }, events);
+			Assert.False(cube.IsInFocus);
+		}
+
+		/** Puts a camera 30 units before the origin, registered with a fresh InteractionManager (an earlier app run's listens no more). */
+		private static Camera UseCamera()
+		{
+			InteractionManager.Instance.Dispose();
+			Camera cam = Make<Camera>("TestCamera", null, new Vector3(0, 0, -30));
+			cam.gameObject.tag = "MainCamera";
+			InteractionManager.Instance.AddCamera(cam, CameraRayCastType.TYPE_3D, -1);
+			return cam;
+		}
+
+		/** A new GameObject with that component; setUp fills its fields before it awakes, as a prefab's would be. */
+		private static T Make<T>(string _name, Transform _parent, Vector3 _localPosition, System.Action<T> _setUp = null) where T : Component
+		{
+			GameObject go = new GameObject(_name);
+			go.SetActive(false);
+			go.transform.SetParent(_parent, false);
+			go.transform.localPosition = _localPosition;
+			T component = typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
+			_setUp?.Invoke(component);
+			go.SetActive(true);
+			return component;
+		}
+
+		/** A vertical container: content from contentMin to contentMax (y, under Content), visible from visibleMin to visibleMax. */
+		private static void Bounds(KScrollableContainer _c, float _contentMax, float _contentMin, float _width, float _visibleMin, float _visibleMax)
+		{
+			_c.ScrollDirection = Altetia.UIControl.Data.Enums.ScrollDirectionEnum.VERTICAL;
+			_c.Content = Make<Transform>("Content", _c.transform, Vector3.zero);
+			_c.ContentMinBounds = Make<Transform>("ContentMin", _c.Content, new Vector3(-_width / 2, _contentMin, 0));
+			_c.ContentMaxBounds = Make<Transform>("ContentMax", _c.Content, new Vector3(_width / 2, _contentMax, 0));
+			_c.VisibleMinBounds = Make<Transform>("VisibleMin", _c.transform, new Vector3(-_width / 2, _visibleMin, 0));
+			_c.VisibleMaxBounds = Make<Transform>("VisibleMax", _c.transform, new Vector3(_width / 2, _visibleMax, 0));
+		}
+
+		private static void Tap(Camera _cam, Vector3 _world)
+		{
+			Drag(_cam, _world, _world);
+		}
+
+		/** Presses at one world point, moves to the other over a few frames and releases there. */
+		private static void Drag(Camera _cam, Vector3 _from, Vector3 _to)
+		{
+			Input.SetMouse(_cam.WorldToScreenPoint(_from), true);
+			EngineLoop.RunFrame();
+			Input.SetMouse(_cam.WorldToScreenPoint(_to), true);
+			EngineLoop.RunFrame();
+			EngineLoop.RunFrame();
+			Input.SetMouse(_cam.WorldToScreenPoint(_to), false);
+			EngineLoop.RunFrame();
+		}
+	}
+}
