@@ -41,6 +41,7 @@ namespace TelsaTia.NorlaRio.Game.Core.ObjectRhyme
 		protected override void DisposeSelf()
 		{
 			m_DelayedCalls.ForEach(UpdateUtil.CancelCall);
+			m_AnimationController.OnIntroComplete -= HandleOnIntroComplete;
 
 			if (m_GameController != null)
 			{
