@@ -6,7 +6,11 @@ using Altetia.UIControl.Container;
 using Altetia.UIControl.List;
 using Altetia.UIControl.Text;
 using Altetia.UIControl.ToggleSwitch;
+using Altetia.Vision;
+using TelsaTia.NorlaRio.ReadAlong.Builder.UI;
+using TelsaTia.NorlaRio.ReadAlong.Data;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace NorlaRio.Tests
@@ -132,6 +136,66 @@ namespace NorlaRio.Tests
 
 			Assert.Equal(new[] { "down", "up", "pressed", "down", "outside" }, events);
 			Assert.False(cube.IsInFocus);
+		}
+
+		[Fact]
+		public void ColourExtractorsReturnTheColoursPaintedIntoTheImage()
+		{
+			// The README's example.
+			Color red = new Color(1, 0, 0), green = new Color(0, 1, 0), blue = new Color(0, 0, 1);
+			Texture2D painted = new Texture2D(4, 4);
+			for (int x = 0; x < 4; x++) for (int y = 0; y < 4; y++) painted.SetPixel(x, y, x < 2 ? (y < 2 ? red : green) : (y < 2 ? blue : Color.white));
+			RenderTexture image = new RenderTexture(4, 4, 0);
+			Graphics.Blit(painted, image);
+
+			ExtractTextureColorsOnGrid grid = new GameObject("Grid").AddComponent<ExtractTextureColorsOnGrid>();
+			grid.GridWidth = 2; grid.GridHeight = 2; grid.TextureReadArea = new Rect(0, 0, 1, 1); grid.Strategy = ColorExtractStrategy.Average;
+			grid.Texture = image;
+			Color[,] cells = grid.ExtractCellColors();
+
+			ExtractKeyColor key = new GameObject("Key").AddComponent<ExtractKeyColor>();
+			key.TextureReadArea = new Rect(0.5f, 0.5f, 0.5f, 0.5f); key.Strategy = ColorExtractStrategy.Mode;
+			key.Texture = image;
+			Color keyColor = key.ExtractColor();
+
+			Assert.Equal(new Color32[] { red, green, blue, Color.white }, new Color32[] { Round(cells[0, 0]), Round(cells[0, 1]), Round(cells[1, 0]), Round(cells[1, 1]) });
+			Assert.Equal(Color.white, keyColor);
+		}
+
+		[Fact]
+		public void ReadAlongBuilderJsonReadsBackAsTheCoupletsItTimed()
+		{
+			using AppHarness h = new AppHarness();
+			h.Start();
+			// The README's example.
+			GameObject tool = new GameObject("ReadAlongBuilder", typeof(AudioSource));
+			tool.SetActive(false);
+			ReadAlongDataBuilder builder = tool.AddComponent<ReadAlongDataBuilder>();
+			builder.RawAudio = new AudioClip("Narration", 10f);
+			builder.RawCopy = "Olaf has a hat,\nthe hat is flat.\nOlaf has a cake,\nfor goodness sake!\nOlaf has a drum,\nhear it hum.";
+			builder.HighlightColor = "yellow";
+			builder.Source = tool.GetComponent<AudioSource>();
+			builder.NextLineBtn = new GameObject("Next", typeof(Button)).GetComponent<Button>();
+			tool.SetActive(true);
+
+			builder.Play();
+			for (int i = 0; i < 60; i++) EngineLoop.RunFrame();
+			builder.NextLineBtn.Press();
+			for (int i = 0; i < 30; i++) EngineLoop.RunFrame();
+			Input.SetKey(KeyCode.Space, true); EngineLoop.RunFrame(); Input.SetKey(KeyCode.Space, false);
+			ReadAlongVO timing = new ReadAlongVO();
+			timing.Serialization.DeserializeFromJSONString(builder.GetTimingDataJSON());
+
+			Assert.Equal(new[] { "Olaf has a <color=yellow>hat</color>,\nthe hat is <color=yellow>flat</color>.", "Olaf has a <color=yellow>cake</color>,\nfor goodness <color=yellow>sake</color>!", "Olaf has a <color=yellow>drum</color>,\nhear it <color=yellow>hum</color>." },
+				System.Linq.Enumerable.Select(timing.Lines, l => l.Text));
+			Assert.Equal(new[] { 0f, 2f, 3f }, System.Linq.Enumerable.Select(timing.Lines, l => (float)System.Math.Round(l.StartTime, 1)));
+			EngineLoop.RunFrame();
+			Assert.False(builder.NextLineBtn.interactable);
+		}
+
+		private static Color32 Round(Color _c)
+		{
+			return new Color32((byte)System.Math.Round(_c.r * 255), (byte)System.Math.Round(_c.g * 255), (byte)System.Math.Round(_c.b * 255), 255);
 		}
 
 		/** Puts a camera 30 units before the origin, registered with a fresh InteractionManager (an earlier app run's listens no more). */
