@@ -148,6 +148,7 @@ namespace TelsaTia.NorlaRio.Game.Core.UI.Views
 		}
 		private void HandleOnViewReady(object sender, EventArgs e)
 		{			
+			SpinnerLoaderView.OnViewReady -= HandleOnViewReady;
 			Altetia.UI.UILoader<MainView>    loader 		= TelsaTia.NorlaRio.Data.Content.AppContent.Instance.UI_MANAGER.Show<MainView>("ViewMain.prefab");	
 			loader.OnComplete += HandleOnComplete;			
 		}

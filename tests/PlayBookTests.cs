@@ -1,0 +1,79 @@
+using TelsaTia.NorlaRio.Game.Core;
+using UnityEngine;
+using Vuforia;
+using Xunit;
+
+namespace NorlaRio.Tests
+{
+	public class PlayBookTests
+	{
+		/** First run: unlocks Olaf by its marker, then through the confirmed modal and the portrait notice into the AR view. */
+		private static string UnlockOlafAndPlay(AppHarness _app)
+		{
+			_app.Start();
+			_app.Run("tap Yes");
+			_app.Run("track Unlock_OlafRhymingBday");
+			_app.Run("tap OK");
+			return _app.Run("tap OK");
+		}
+
+		[Fact]
+		public void PlayOnAnOwnedBookDownloadsItsLibrariesOnceAndReachesTheARView()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				string screen = UnlockOlafAndPlay(app);
+				Assert.Contains("VIEW: ARView", screen);
+				Assert.Contains("MODAL: ScanningInstructionsView", screen);
+				string requests = AppHarness.TakeServerLog();
+				Assert.Contains("LibraryOlafBdayCommonAssets_SD_Android_1.unity3d 200", requests);
+				Assert.Contains("LibraryOlafBdayCoverAssets_SD_Android_1.unity3d 200", requests);
+
+				Assert.Contains("VIEW: MainView", app.Run("tap Cancel"));
+				Assert.Contains("VIEW: ARView", app.Run("tap Play"));
+				Assert.DoesNotContain(".unity3d", AppHarness.TakeServerLog());
+			}
+		}
+
+		[Fact]
+		public void TrackingTheCoverPagePlaysTheCoverGameUntilAnotherPageIsTracked()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				UnlockOlafAndPlay(app);
+
+				string screen = app.Run("track Game_OlafBday_Cover");
+				Assert.Contains("BOOK_HUD: OlafRhymingBdayHUDView", screen);
+				Assert.Contains("AR: Game_OlafBday_Cover (TRACKED)\n  Game_OlafBday_Cover\n    Olaf", screen);
+				Assert.Contains("[Sound] MUS_OlafBday_Cover", screen);
+				Assert.Contains("[Sound] VO_OlafBday_Cover_Intro_1", screen);
+				BaseGame game = Object.FindObjectOfType<BaseGame>();
+				Assert.Equal("Game_OlafBday_Cover", game.transform.parent.GetComponent<TrackableBehaviour>().TrackableName);
+				Assert.Contains("[Sound] VO_OlafBday_Cover_Intro_2", app.Run("wait 4"));
+				Assert.Contains("\"Take a picture with Olaf.\"", app.Run("tap Help"));
+				app.Run("tap OK");
+
+				screen = app.Run("track Game_OlafBday_Match");
+				Assert.DoesNotContain("  Game_OlafBday_Cover\n", screen);
+				Assert.True(game == null);
+			}
+		}
+
+		[Fact]
+		public void HomeLeavesTheARViewForTheMainView()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				UnlockOlafAndPlay(app);
+				app.Run("track Game_OlafBday_Cover");
+
+				string screen = app.Run("tap Home");
+
+				Assert.Contains("VIEW: MainView", screen);
+				Assert.DoesNotContain("ARView", screen);
+				Assert.DoesNotContain("Game_OlafBday_Cover", screen);
+				Assert.False(VuforiaStandIn.IsCameraRunning);
+			}
+		}
+	}
+}
