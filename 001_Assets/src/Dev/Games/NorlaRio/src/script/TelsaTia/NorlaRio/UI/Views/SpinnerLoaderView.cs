@@ -15,14 +15,18 @@ namespace TelsaTia.NorlaRio.UI.Views
 
 		public static event EventHandler OnViewReady;
 
+		private static bool s_IsHideRequested;
+
 		public static void Show()
 		{
+			s_IsHideRequested = false;
 			UILoader<SpinnerLoaderView> loader = AppContent.Instance.UI_MANAGER.Show<SpinnerLoaderView>("ViewSpinnerLoader.prefab");
 			loader.OnComplete += HandleLoaderOnComplete;
 		}
 
 		public static void Hide(bool _immediate = false)
 		{
+			s_IsHideRequested = true;
 			if (AppContent.Instance.UI_MANAGER != null)
 			{
 				AppContent.Instance.UI_MANAGER.ClearLayer(LOADER_LAYER);
@@ -32,6 +36,11 @@ namespace TelsaTia.NorlaRio.UI.Views
 		private static void HandleLoaderOnComplete(object _sender, UILoaderEventArgs<SpinnerLoaderView> _e)
 		{
 			_e.Loader.OnComplete -= HandleLoaderOnComplete;
+			if (s_IsHideRequested)
+			{
+				// hidden while it was still loading
+				_e.Loader.UIInstance.ClearSelf();
+			}
 			EventUtil.NotifyEvent(OnViewReady, null);
 		}
 	}
