@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using System.Reflection;
 using Altetia.Data;
+using Altetia.ExternalLink.Utils;
 using Altetia.Interaction;
+using Altetia.Net;
+using TelsaTia.NorlaRio.Game.Core;
 using Altetia.UIControl.Container;
 using Altetia.UIControl.List;
 using Altetia.UIControl.Text;
@@ -191,6 +194,95 @@ namespace NorlaRio.Tests
 			Assert.Equal(new[] { 0f, 2f, 3f }, System.Linq.Enumerable.Select(timing.Lines, l => (float)System.Math.Round(l.StartTime, 1)));
 			EngineLoop.RunFrame();
 			Assert.False(builder.NextLineBtn.interactable);
+		}
+
+		[Fact]
+		public void BehavioursScrollTexturesTweenPropsAndCrumbleTheSandFigureOnATapOfSelect()
+		{
+			using AppHarness h = new AppHarness();
+			h.Start();
+			Camera cam = UseCamera();
+			AnimatedTexture water = Make<AnimatedTexture>("Water", null, Vector3.zero, a => Set(a, "m_ScrollSpeed", 0.3f));
+			Animated_texture ripples = Make<Animated_texture>("Ripples", null, Vector3.zero, a => a.gameObject.AddComponent<MeshRenderer>());
+			BalloonFloatAwayBehaviour balloon = Make<BalloonFloatAwayBehaviour>("Balloon", null, Vector3.zero, b =>
+			{
+				b.FloatDistance = 3;
+				b.FloatDuration = 2;
+				b.GetComponent<Animation>().AddClip(new AnimationClip("Bob", 5f), "Bob");
+			});
+			HandBehaviour hint = Make<HandBehaviour>("Hint", null, Vector3.zero, b => Set(b, "m_Hand", Make<Transform>("Hand", b.transform, Vector3.zero)));
+			CakeCandleBehaviour cake = Make<CakeCandleBehaviour>("Cake", null, Vector3.zero, c => Set(c, "m_CandleContainer", Make<ParticleSystem>("Flame", c.transform, Vector3.zero).gameObject));
+			sand figure = Make<sand>("SandMan", null, new Vector3(0, 0, 5), s =>
+			{
+				s.gameObject.AddComponent<BoxCollider>();
+				s.gameObject.AddComponent<Animation>().AddClip(new AnimationClip("Sand_man_crumble", 2f), "Sand_man_crumble");
+				s.SandExplosion = Make<ParticleSystem>("Burst1", s.transform, Vector3.zero);
+				s.SandExplosion2 = Make<ParticleSystem>("Burst2", s.transform, Vector3.zero);
+				s.SandExplosion3 = Make<ParticleSystem>("Burst3", s.transform, Vector3.zero);
+				s.SandExplosion4 = Make<ParticleSystem>("Burst4", s.transform, Vector3.zero);
+			});
+			EngineLoop.RunFrame();
+			balloon.GetComponent<Animation>().Play("Bob");
+			for (int i = 0; i < 30; i++) EngineLoop.RunFrame();
+
+			Assert.Equal(0.3f, water.GetComponent<Renderer>().material.GetTextureOffset("_MainTex").y, 1);
+			Assert.Equal(0.05f, ripples.GetComponent<Renderer>().material.GetTextureOffset("_MainTex").x, 2);
+			Assert.InRange(balloon.transform.localPosition.y, 0.3f, 2.7f);
+			Assert.InRange(hint.transform.Find("Hand").localPosition.y, -0.1f, 0.3f);
+			for (int i = 0; i < 45; i++) EngineLoop.RunFrame();
+			Assert.False(balloon.GetComponent<Animation>().isPlaying);
+			Assert.Equal(Vector3.zero, balloon.transform.localScale);
+
+			cake.HideCandles();
+			Assert.False(cake.GetComponentInChildren<ParticleSystem>().enableEmission);
+			TapWithMouseOver(cam, figure.gameObject);
+			Assert.False(figure.GetComponent<Animation>().isPlaying);
+			figure.gameObject.tag = "Select";
+			TapWithMouseOver(cam, figure.gameObject);
+			Assert.True(figure.GetComponent<Animation>().IsPlaying("Sand_man_crumble"));
+			Assert.True(figure.SandExplosion4.isPlaying);
+		}
+
+		[Fact]
+		public void ConnectionMonitorTellsOfLossAndReturnAndShowAppFallsBackToTheWebPageUnlessTheAppOpens()
+		{
+			using AppHarness h = new AppHarness();
+			h.Start();
+			List<string> heard = new List<string>();
+			InternetConnectionManager.Instance.OnConnectionLost += (s, e) => heard.Add("lost");
+			InternetConnectionManager.Instance.OnConnectionRestored += (s, e) => heard.Add("restored");
+			InternetConnectionManager.Instance.StartMonitoringConnection();
+			Application.internetReachability = NetworkReachability.NotReachable;
+			EngineLoop.RunFrame();
+			Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+			EngineLoop.RunFrame();
+			InternetConnectionManager.Instance.StopMonitoringConnection();
+
+			ExternalLinkUtils.ShowApp("olaf://book", "http://example.com/olaf", true);
+			string noApp = h.Run("wait 2");
+			ExternalLinkUtils.ShowApp("olaf://book", "http://example.com/olaf", true);
+			string appOpened = h.Run("pause 0.001") + h.Run("wait 2");
+
+			Assert.Equal(new[] { "lost", "restored" }, heard);
+			Assert.Contains("[OpenURL] olaf://book\n[WebView] http://example.com/olaf", noApp);
+			Assert.Contains("[OpenURL] olaf://book", appOpened);
+			Assert.DoesNotContain("[WebView]", appOpened);
+		}
+
+		/** A tap as the Player gives a 3D object, with the mouse down over it while OnMouseOver is sent. */
+		private static void TapWithMouseOver(Camera _cam, GameObject _target)
+		{
+			Input.SetMouse(_cam.WorldToScreenPoint(_target.transform.position), true);
+			EngineLoop.SendMessage(_target, "OnMouseOver");
+			EngineLoop.RunFrame();
+			Input.SetMouse(_cam.WorldToScreenPoint(_target.transform.position), false);
+			EngineLoop.RunFrame();
+		}
+
+		/** A private serialized field, as the prefab sets it. */
+		private static void Set(object _target, string _field, object _value)
+		{
+			_target.GetType().GetField(_field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(_target, _value);
 		}
 
 		private static Color32 Round(Color _c)
