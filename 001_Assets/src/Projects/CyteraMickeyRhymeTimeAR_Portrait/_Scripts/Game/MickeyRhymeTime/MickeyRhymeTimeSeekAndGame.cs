@@ -65,5 +65,11 @@ namespace TelsaTia.NorlaRio.Game.MickeyRhymeTime
             m_permanentFindableObjects = _permanentFindableObjects;
             m_permanentFindableObjects.ForEach(fo => fo.OnClick += HandleFindableObjectOnClick);
         }
+
+        protected override void HandleFindableObjectOnClick(object _sender, System.EventArgs _e)
+        {
+            m_permanentFindableObjects.ForEach(fo => fo.CancelCurrentReaction());
+            base.HandleFindableObjectOnClick(_sender, _e);
+        }
     }
 }
