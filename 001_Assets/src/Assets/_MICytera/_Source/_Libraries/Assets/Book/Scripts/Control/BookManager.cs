@@ -72,7 +72,7 @@ namespace TelsaTia.NorlaRio.Book
 					TrackableType.MARKER_PACK,
 					"MI_IB_Cytera_OlafRhymingBday_SeekAndFind",
 					new List<string>{ "Game_OlafBday_SeekAndFind" },
-					new List<string>(),
+					new List<string>{ "LibraryOlafBdaySeekAndFindAssets" },
 					new ARHelpVO("Tap items to hear a rhyme.")
 				),
 				new GameARActivityVO
@@ -145,7 +145,7 @@ namespace TelsaTia.NorlaRio.Book
 					TrackableType.MARKER_PACK,
 					"MI_IB_Cytera_MickeyRhymeTime_SeekAndFind",
 					new List<string>{ "Game_MickeyRhymeTime_SeekAndFind" },
-					new List<string>(),
+					new List<string>{ "LibraryMickeyRhymeTimeSeekAndFindAssets" },
 					new ARHelpVO("Tap on items to hear a rhyme.")
 				),
 				new GameARActivityVO
