@@ -127,5 +127,22 @@ namespace NorlaRio.Tests
 				Assert.Equal(IAPPurchaseTransactionStatus.Purchased, logged.Single(t => t.ID == OLAF_PACK).State);
 			}
 		}
+
+		[Fact]
+		public void PlaySamplesStartsOnlyTheOwnedSamplesPages()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.Start();
+				app.Run("tap Try Samples");
+				app.Run("tap Play Samples");
+				Assert.Contains("VIEW: ARView", app.Run("tap OK"));
+
+				Assert.Contains("AR: Game_OlafBday_Cover (TRACKED)", app.Run("track Game_OlafBday_Cover"));
+				Assert.Contains("AR: Game_MickeyRhymeTime_Cover (TRACKED)", app.Run("track Game_MickeyRhymeTime_Cover"));
+				Assert.StartsWith("no trackable", app.Run("track Game_OlafBday_ObjectRhyme"));
+				Assert.StartsWith("no trackable", app.Run("track Coupon_OlafBday_Coupon_1"));
+			}
+		}
 	}
 }
