@@ -314,11 +314,11 @@ namespace NorlaRioPlayer
 				if (path.Length > 1)
 				{
 					bool named = Same(ScreenPrinter.Name(root.Object), path[0]) || (root.Is3D && Same(root.Object.GetComponent<TrackableBehaviour>().TrackableName, path[0]));
-					ByPath(root.Object, path, named ? 1 : 0, found);
+					ByPath(root.Object, path, named ? 1 : 0, root.Is3D, found);
 				}
 				else
 				{
-					ByName(root.Object, target, found);
+					ByName(root.Object, target, root.Is3D, found);
 				}
 				if (found.Count >= nth)
 				{
@@ -331,7 +331,7 @@ namespace NorlaRioPlayer
 			return null;
 		}
 
-		private static void ByPath(GameObject go, string[] path, int index, List<GameObject> found)
+		private static void ByPath(GameObject go, string[] path, int index, bool is3D, List<GameObject> found)
 		{
 			if (index == path.Length)
 			{
@@ -340,16 +340,17 @@ namespace NorlaRioPlayer
 			}
 			foreach (Transform child in go.transform)
 			{
-				if (child.gameObject.activeInHierarchy && Same(ScreenPrinter.Name(child.gameObject), path[index]))
+				if ((is3D ? ScreenPrinter.Seen3D(child.gameObject) : child.gameObject.activeInHierarchy) && Same(ScreenPrinter.Name(child.gameObject), path[index]))
 				{
-					ByPath(child.gameObject, path, index + 1, found);
+					ByPath(child.gameObject, path, index + 1, is3D, found);
 				}
 			}
 		}
 
-		private static void ByName(GameObject go, string text, List<GameObject> found)
+		/** A 3D object scaled to nothing is not seen, so not found (as in the printout). */
+		private static void ByName(GameObject go, string text, bool is3D, List<GameObject> found)
 		{
-			if (!go.activeInHierarchy)
+			if (is3D ? !ScreenPrinter.Seen3D(go) : !go.activeInHierarchy)
 			{
 				return;
 			}
@@ -360,7 +361,7 @@ namespace NorlaRioPlayer
 			}
 			foreach (Transform child in go.transform)
 			{
-				ByName(child.gameObject, text, found);
+				ByName(child.gameObject, text, is3D, found);
 			}
 		}
 

@@ -134,7 +134,7 @@ namespace NorlaRioPlayer
 		/** A 3D object by name (with its text, if any) and its active children, indented; one scaled to nothing is not seen. */
 		private static void Tree(GameObject go, int depth, StringBuilder sb)
 		{
-			if (!go.activeInHierarchy || go.transform.localScale == Vector3.zero)
+			if (!Seen3D(go))
 			{
 				return;
 			}
@@ -197,6 +197,12 @@ namespace NorlaRioPlayer
 				}
 			}
 			return "";
+		}
+
+		/** A 3D object that is active and not scaled to nothing (its parents are checked by the walk down to it). */
+		internal static bool Seen3D(GameObject go)
+		{
+			return go.activeInHierarchy && go.transform.localScale != Vector3.zero;
 		}
 
 		/** Under a transparent canvas group: nothing of it shows. */
