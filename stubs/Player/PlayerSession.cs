@@ -234,7 +234,7 @@ namespace NorlaRioPlayer
 			return float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value) && value >= -1e6f && value <= 1e6f;
 		}
 
-		/** A tap (or a hold of that many seconds): a Button's Press, else the pointer handlers, and OnMouse* on a 3D object. */
+		/** A tap (or a hold of that many seconds): a Button's Press (unless its GameObject has pointer handlers too), else the pointer handlers, and OnMouse* on a 3D object. */
 		private static string Tap(string target, float seconds, bool hold)
 		{
 			bool is3D;
@@ -244,7 +244,7 @@ namespace NorlaRioPlayer
 				return "no '" + target + "' on screen";
 			}
 			Button button = go.GetComponent<Button>();
-			if (!hold && button != null)
+			if (!hold && button != null && ExecuteEvents.GetEventHandler<IPointerDownHandler>(go) != go)
 			{
 				return button.Press() ? null : "'" + target + "' is not interactable";
 			}

@@ -126,7 +126,7 @@ namespace NorlaRioPlayer
 			Image image = go.GetComponent<Image>();
 			if (image != null && image.isActiveAndEnabled && image.sprite != null && image.color.a > 0.001f)
 			{
-				return "<image: " + image.sprite.name + ">";
+				return "<image: " + (image.sprite.name != "" ? image.sprite.name : image.sprite.texture.width + "x" + image.sprite.texture.height) + ">";
 			}
 			return null;
 		}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Resources and ResourceRequest: reads 001_Assets/Resources/<path>.json (prefab or text), .txt or .bytes.
+// Stand-in for Unity's Resources and ResourceRequest: reads 001_Assets/Resources/<path>.json (prefab, {"asset"} made as its "type" key says, or text), .txt or .bytes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -104,6 +104,11 @@ namespace UnityEngine
 							{
 								GameObject prefab = PrefabReader.Read(doc.RootElement);
 								return prefab;
+							}
+							JsonElement unused;
+							if (doc.RootElement.ValueKind == JsonValueKind.Object && doc.RootElement.TryGetProperty("asset", out unused))
+							{
+								return PrefabReader.CreateAsset(typeof(Object), doc.RootElement);
 							}
 						}
 					}

@@ -41,6 +41,12 @@ namespace TelsaTia.NorlaRio.UI.Views
 				// hidden while it was still loading
 				_e.Loader.UIInstance.ClearSelf();
 			}
+		}
+
+		public override void Init()
+		{
+			base.Init();
+			// shown (played in): a handler may hide it at once
 			EventUtil.NotifyEvent(OnViewReady, null);
 		}
 	}
