@@ -45,6 +45,7 @@ namespace TelsaTia.NorlaRio.Game.Core.Match
 
         void EndSuccess()
         {
+            m_SuccessAnimCallbackID = 0;
             AddFlowerToBasket();
             SetCharaceter(CharacterAnimationController);
             CharacterAnimationController.PlayIdle();
