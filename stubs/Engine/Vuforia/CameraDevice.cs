@@ -38,6 +38,7 @@ namespace Vuforia
 		public bool Stop()
 		{
 			m_Started = false;
+			VuforiaStandIn.CameraStopped();
 			return true;
 		}
 

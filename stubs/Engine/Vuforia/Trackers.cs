@@ -17,12 +17,14 @@ namespace Vuforia
 		public bool Start()
 		{
 			IsActive = true;
+			VuforiaStandIn.TrackerChanged();
 			return true;
 		}
 
 		public void Stop()
 		{
 			IsActive = false;
+			VuforiaStandIn.TrackerChanged();
 		}
 	}
 

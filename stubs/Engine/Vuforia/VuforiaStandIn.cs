@@ -1,8 +1,18 @@
 // Stand-in-only entry for the device camera (no Vuforia counterpart): the Player's track/lose commands and tests call it.
+using System.Collections.Generic;
+
 namespace Vuforia
 {
 	public static class VuforiaStandIn
 	{
+		/** The pages the camera points at (found by track, until lose or the camera stops), with their status. */
+		private static readonly Dictionary<string, TrackableBehaviour.Status> s_InView = new Dictionary<string, TrackableBehaviour.Status>();
+
+		static VuforiaStandIn()
+		{
+			UnityEngine.EngineLoop.OnReset += s_InView.Clear;
+		}
+
 		/** Whether the app has the camera running (CameraDevice Init + Start, not yet Stop). */
 		public static bool IsCameraRunning
 		{
@@ -20,6 +30,14 @@ namespace Vuforia
 			bool found = status == TrackableBehaviour.Status.DETECTED
 				|| status == TrackableBehaviour.Status.TRACKED
 				|| status == TrackableBehaviour.Status.EXTENDED_TRACKED;
+			if (found)
+			{
+				s_InView[trackableName] = status;
+			}
+			else
+			{
+				s_InView.Remove(trackableName);
+			}
 			int count = 0;
 			foreach (TrackableBehaviour behaviour in TrackerManager.Instance.GetStateManager().GetTrackableBehaviours())
 			{
@@ -31,6 +49,25 @@ namespace Vuforia
 				count++;
 			}
 			return count;
+		}
+
+		/** A tracker stopped or started: the pages in front of the camera are lost, or found again, as Vuforia reports them. */
+		internal static void TrackerChanged()
+		{
+			foreach (TrackableBehaviour behaviour in TrackerManager.Instance.GetStateManager().GetTrackableBehaviours())
+			{
+				TrackableBehaviour.Status status;
+				if (behaviour.TrackableName != null && s_InView.TryGetValue(behaviour.TrackableName, out status))
+				{
+					behaviour.SetStatus(CanSee(behaviour) ? status : TrackableBehaviour.Status.NOT_FOUND);
+				}
+			}
+		}
+
+		/** The camera stopped: the user has turned away from the pages. */
+		internal static void CameraStopped()
+		{
+			s_InView.Clear();
 		}
 
 		private static bool CanSee(TrackableBehaviour behaviour)
