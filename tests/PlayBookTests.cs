@@ -36,7 +36,7 @@ namespace NorlaRio.Tests
 		}
 
 		[Fact]
-		public void TrackingTheCoverPagePlaysTheCoverGameUntilAnotherPageIsTracked()
+		public void TrackingTheCoverPagePlaysTheCoverGameWhichResetRestartsUntilAnotherPageIsTracked()
 		{
 			using (AppHarness app = new AppHarness())
 			{
@@ -52,6 +52,9 @@ namespace NorlaRio.Tests
 				Assert.Contains("[Sound] VO_OlafBday_Cover_Intro_2", app.Run("wait 4"));
 				Assert.Contains("\"Take a picture with Olaf.\"", app.Run("tap Help"));
 				app.Run("tap OK");
+				Assert.Contains("[Sound] VO_OlafBday_Cover_Intro_1", app.Run("tap Reset"));
+				Assert.True(game == null);
+				game = Object.FindObjectOfType<BaseGame>();
 
 				screen = app.Run("track Game_OlafBday_Match");
 				Assert.DoesNotContain("  Game_OlafBday_Cover\n", screen);
