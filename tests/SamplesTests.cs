@@ -105,6 +105,26 @@ namespace NorlaRio.Tests
 		}
 
 		[Fact]
+		public void AFailedPrintoutSaveOffersRetryThatSavesThemAll()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.Start();
+				string gallery = Path.Combine(AppHarness.DataPath, "Gallery");
+				File.WriteAllText(gallery, "a file where the gallery folder goes");
+				openStore(app, "30");
+
+				string screen = app.Run("tap Olaf Wants a Birthday");
+				Assert.Contains("\"There was a problem saving images to your photo album.", screen);
+				Assert.DoesNotContain("SampleSavedModal", screen);
+
+				File.Delete(gallery);
+				Assert.Contains("MODAL: SampleSavedModal", app.Run("tap Retry"));
+				Assert.Equal(new[] { "OlafBDay_Free_Coupon", "OlafBDay_Sample1" }, Directory.GetFiles(gallery).Select(Path.GetFileName).OrderBy(n => n).ToArray());
+			}
+		}
+
+		[Fact]
 		public void RestorePurchasesMarksTheStoresPurchaseOwnedAgain()
 		{
 			using (AppHarness app = new AppHarness())
@@ -142,6 +162,27 @@ namespace NorlaRio.Tests
 				Assert.Contains("AR: Game_MickeyRhymeTime_Cover (TRACKED)", app.Run("track Game_MickeyRhymeTime_Cover"));
 				Assert.StartsWith("no trackable", app.Run("track Game_OlafBday_ObjectRhyme"));
 				Assert.StartsWith("no trackable", app.Run("track Coupon_OlafBday_Coupon_1"));
+			}
+		}
+
+		[Fact]
+		public void APurchasedPacksCouponPageOpensItsLinkAfterTheLeaveTheAppNotice()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.Start();
+				openStore(app, "30");
+				GoogleIAB.TestPurchaseAnswer = GoogleIAB.PurchaseAnswer.Purchased;
+				app.Run("tap Olaf Wants a Birthday#2");
+				app.Run("tap OK");
+				app.Run("tap OK");
+				app.Run("tap Close");
+				app.Run("tap Try Samples");
+				app.Run("tap Play Samples");
+				Assert.Contains("VIEW: ARView", app.Run("tap OK"));
+
+				Assert.Contains("\"Leaving the App\"", app.Run("track Coupon_OlafBday_Coupon_1"));
+				Assert.Contains("[WebView] http://incredebooks.example/coupons/olaf-wants-a-birthday", app.Run("tap Continue"));
 			}
 		}
 	}
