@@ -152,7 +152,7 @@ namespace Altetia.AssetManagement
                     Debug.Log(string.Format("m_ShouldUseCaching: {0}, ", m_ShouldUseCaching));
                     Debug.Log(string.Format("m_AssetBundleVO.MD5: {0}, ", m_AssetBundleVO.MD5));
                     Debug.Log(string.Format("m_CachedMD5Hash: {0}, ", m_CachedMD5Hash));
-                    if (m_ShouldUseCaching && m_AssetBundleVO.MD5 == m_CachedMD5Hash)
+                    if (m_ShouldUseCaching && m_AssetBundleVO.MD5 == m_CachedMD5Hash && File.Exists(m_CachedAssetBundlePath))
                     {
                         Debug.Log("PreLoading Cached Bundle");
                         m_IsCached = true;

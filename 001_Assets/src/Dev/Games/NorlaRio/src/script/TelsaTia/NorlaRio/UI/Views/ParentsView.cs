@@ -1,11 +1,14 @@
 using Altetia.UI;
+using TelsaTia.NorlaRio.Book.UI.Views;
 using TelsaTia.NorlaRio.Data.Content;
+using TelsaTia.NorlaRio.IAP.Command;
 using UnityEngine.UI;
 
 namespace TelsaTia.NorlaRio.UI.Views
 {
 	/// <summary>
-	/// The parents' area, reached from the main view through the age gate; closing it goes back to the main view.
+	/// The parents' area, reached from the main view through the age gate: manage the downloaded book data, restore
+	/// purchases; its mute button is a MuteBtnBehaviour. Closing it goes back to the main view.
 	/// </summary>
 	[UILayer("VIEW")]
 	[UIRequiredLibrary("LibraryParentsViewAssets")]
@@ -15,6 +18,8 @@ namespace TelsaTia.NorlaRio.UI.Views
 		#region Inspector Variables
 
 		public Button CloseBtn;
+		public Button ManageBookDataBtn;
+		public Button RestorePurchasesBtn;
 
 		#endregion
 
@@ -23,26 +28,53 @@ namespace TelsaTia.NorlaRio.UI.Views
 		public override void PlayInComplete()
 		{
 			base.PlayInComplete();
-			CloseBtn.onClick.AddListener(HandleCloseBtnOnClick);
+			addBtnListeners();
 		}
 
 		public override void PlayOut()
 		{
-			CloseBtn.onClick.RemoveListener(HandleCloseBtnOnClick);
+			removeBtnListeners();
 			base.PlayOut();
 		}
 
 		protected override void DisposeSelf()
 		{
-			CloseBtn.onClick.RemoveListener(HandleCloseBtnOnClick);
+			removeBtnListeners();
 			base.DisposeSelf();
 		}
 
 		#endregion
 
+		private void addBtnListeners()
+		{
+			CloseBtn.onClick.AddListener(HandleCloseBtnOnClick);
+			ManageBookDataBtn.onClick.AddListener(HandleManageBookDataBtnOnClick);
+			RestorePurchasesBtn.onClick.AddListener(HandleRestorePurchasesBtnOnClick);
+		}
+
+		private void removeBtnListeners()
+		{
+			CloseBtn.onClick.RemoveListener(HandleCloseBtnOnClick);
+			ManageBookDataBtn.onClick.RemoveListener(HandleManageBookDataBtnOnClick);
+			RestorePurchasesBtn.onClick.RemoveListener(HandleRestorePurchasesBtnOnClick);
+		}
+
 		private void HandleCloseBtnOnClick()
 		{
 			AppContent.Instance.UI_MANAGER.Show<MainView>("ViewMain.prefab");
+		}
+
+		private void HandleManageBookDataBtnOnClick()
+		{
+			AppContent.Instance.UI_MANAGER.Show<ManageBookDataModal>("ViewManageBookData.prefab");
+		}
+
+		private void HandleRestorePurchasesBtnOnClick()
+		{
+			SpinnerLoaderView.Show();
+			RestoreCyteraIAPPurchasesCommand cmd = new RestoreCyteraIAPPurchasesCommand();
+			cmd.OnComplete += (sender, e) => SpinnerLoaderView.Hide();
+			cmd.Start();
 		}
 	}
 }
