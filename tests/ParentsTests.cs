@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using TelsaTia.NorlaRio.Data.Content;
 using TelsaTia.NorlaRio.Sample.Data;
+using UnityEngine;
 using Xunit;
 
 namespace NorlaRio.Tests
@@ -68,6 +69,20 @@ namespace NorlaRio.Tests
 				app.Start();
 				Assert.True(AppContent.Instance.AUDIO_MANAGER.IsMuted);
 				Assert.Contains("[Sound] (off)", openParents(app));
+			}
+		}
+
+		[Fact]
+		public void PhotosOpenInParentsModeWhereTheViewerOffersSharing()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.Start();
+				AppContent.Instance.APP_PHOTO_MANAGER.AddPhoto(new Texture2D(8, 6, TextureFormat.RGB24, false), new Texture2D(4, 3, TextureFormat.RGB24, false));
+				openParents(app);
+
+				Assert.Contains("MODAL: AppPhotosModal", app.Run("tap Photos"));
+				Assert.Contains("[Share]", app.Run("tap AppPhotosCell"));
 			}
 		}
 

@@ -1,4 +1,5 @@
 using Altetia.UI;
+using TelsaTia.NorlaRio.AppPhotos.UI.Views;
 using TelsaTia.NorlaRio.Book.UI.Views;
 using TelsaTia.NorlaRio.Data.Content;
 using TelsaTia.NorlaRio.IAP.Command;
@@ -7,8 +8,8 @@ using UnityEngine.UI;
 namespace TelsaTia.NorlaRio.UI.Views
 {
 	/// <summary>
-	/// The parents' area, reached from the main view through the age gate: manage the downloaded book data, restore
-	/// purchases; its mute button is a MuteBtnBehaviour. Closing it goes back to the main view.
+	/// The parents' area, reached from the main view through the age gate: manage the downloaded book data, the app's
+	/// photos in parents mode, restore purchases; its mute button is a MuteBtnBehaviour. Closing it goes back to the main view.
 	/// </summary>
 	[UILayer("VIEW")]
 	[UIRequiredLibrary("LibraryParentsViewAssets")]
@@ -19,6 +20,7 @@ namespace TelsaTia.NorlaRio.UI.Views
 
 		public Button CloseBtn;
 		public Button ManageBookDataBtn;
+		public Button PhotosBtn;
 		public Button RestorePurchasesBtn;
 
 		#endregion
@@ -49,6 +51,7 @@ namespace TelsaTia.NorlaRio.UI.Views
 		{
 			CloseBtn.onClick.AddListener(HandleCloseBtnOnClick);
 			ManageBookDataBtn.onClick.AddListener(HandleManageBookDataBtnOnClick);
+			PhotosBtn.onClick.AddListener(HandlePhotosBtnOnClick);
 			RestorePurchasesBtn.onClick.AddListener(HandleRestorePurchasesBtnOnClick);
 		}
 
@@ -56,6 +59,7 @@ namespace TelsaTia.NorlaRio.UI.Views
 		{
 			CloseBtn.onClick.RemoveListener(HandleCloseBtnOnClick);
 			ManageBookDataBtn.onClick.RemoveListener(HandleManageBookDataBtnOnClick);
+			PhotosBtn.onClick.RemoveListener(HandlePhotosBtnOnClick);
 			RestorePurchasesBtn.onClick.RemoveListener(HandleRestorePurchasesBtnOnClick);
 		}
 
@@ -67,6 +71,11 @@ namespace TelsaTia.NorlaRio.UI.Views
 		private void HandleManageBookDataBtnOnClick()
 		{
 			AppContent.Instance.UI_MANAGER.Show<ManageBookDataModal>("ViewManageBookData.prefab");
+		}
+
+		private void HandlePhotosBtnOnClick()
+		{
+			AppContent.Instance.UI_MANAGER.Show<AppPhotosModal>("ViewAppPhotos.prefab", new AppPhotosModalInitData() { IsInParentsMode = true });
 		}
 
 		private void HandleRestorePurchasesBtnOnClick()
