@@ -63,19 +63,20 @@ namespace NorlaRio.Tests
 		}
 
 		[Fact]
-		public void HomeLeavesTheARViewForTheMainView()
+		public void HomeDuringAGamesIntroLeavesTheARViewForTheMainView()
 		{
 			using (AppHarness app = new AppHarness())
 			{
 				UnlockOlafAndPlay(app);
-				app.Run("track Game_OlafBday_Cover");
+				app.Run("track Game_OlafBday_Match");
 
 				string screen = app.Run("tap Home");
 
 				Assert.Contains("VIEW: MainView", screen);
 				Assert.DoesNotContain("ARView", screen);
-				Assert.DoesNotContain("Game_OlafBday_Cover", screen);
+				Assert.DoesNotContain("Game_OlafBday_Match", screen);
 				Assert.False(VuforiaStandIn.IsCameraRunning);
+				Assert.DoesNotContain("GAME_HUD", app.Run("wait 4"));
 			}
 		}
 	}

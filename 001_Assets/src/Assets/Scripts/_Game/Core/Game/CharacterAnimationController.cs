@@ -75,6 +75,11 @@ namespace TelsaTia.NorlaRio.Game.Core
 			}
 		}
 
+		private void OnDestroy()
+		{
+			ClearDelayedCalls();
+		}
+
 		protected override void DisposeSelf()
 		{
 			ClearDelayedCalls();
