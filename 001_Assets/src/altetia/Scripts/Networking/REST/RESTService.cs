@@ -555,6 +555,7 @@ namespace Altetia.NetworkREST
 		protected override void DisposeSelf() {
 			UpdateUtil.CancelCall(m_OverrideDelayID);
 			UpdateUtil.CancelCall(m_RetryCallDelayID);
+			UpdateUtil.OnUpdate -= HandleOnMonitorWWWProgress;
 
 			if (m_WWW != null) {
 				m_WWW.Dispose();

@@ -131,6 +131,7 @@ namespace TelsaTia.NorlaRio.UI.Views
 
 			UpdateUtil.CancelCall(m_CloseScanningInstructionsViewCall);
 
+			RemoveListeners();
 			DeinitTracker();
 
             base.DisposeSelf();
