@@ -5,7 +5,7 @@ namespace Vuforia
 {
 	public static class VuforiaStandIn
 	{
-		/** The pages the camera points at (found by track, until lose or the camera stops), with their status. */
+		/** The pages the camera points at (found by a track that reached them, until lose or the camera stops), with their status. */
 		private static readonly Dictionary<string, TrackableBehaviour.Status> s_InView = new Dictionary<string, TrackableBehaviour.Status>();
 
 		static VuforiaStandIn()
@@ -30,11 +30,7 @@ namespace Vuforia
 			bool found = status == TrackableBehaviour.Status.DETECTED
 				|| status == TrackableBehaviour.Status.TRACKED
 				|| status == TrackableBehaviour.Status.EXTENDED_TRACKED;
-			if (found)
-			{
-				s_InView[trackableName] = status;
-			}
-			else
+			if (!found)
 			{
 				s_InView.Remove(trackableName);
 			}
@@ -47,6 +43,10 @@ namespace Vuforia
 				}
 				behaviour.SetStatus(status);
 				count++;
+			}
+			if (found && count > 0)
+			{
+				s_InView[trackableName] = status;
 			}
 			return count;
 		}
