@@ -69,5 +69,18 @@ namespace NorlaRio.Tests
 				Assert.Equal(BookOwnershipState.NotOwned, State(BookID.OLAF_BDAY_CYO));
 			}
 		}
+
+		[Fact]
+		public void APageTrackedBeforeTheCameraRunsIsNotRememberedAndUnlocksWhenTrackedInTheUnlockView()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.Start();
+				Assert.StartsWith("no trackable", app.Run("track Unlock_OlafRhymingBday"));
+				Assert.DoesNotContain("AR: Unlock_OlafRhymingBday", app.Run("tap Yes"));
+
+				Assert.Contains("\"Olaf Wants a Birthday is unlocked!\"", app.Run("track Unlock_OlafRhymingBday"));
+			}
+		}
 	}
 }
