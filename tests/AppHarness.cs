@@ -61,6 +61,16 @@ namespace NorlaRio.Tests
 			return Session.Run(_command);
 		}
 
+		/** First run: unlocks the selected book by scanning its marker, then through the confirmed modal and the portrait notice into the AR view. */
+		public string UnlockAndPlay(string _marker)
+		{
+			Start();
+			Run("tap Yes");
+			Run("track " + _marker);
+			Run("tap OK");
+			return Run("tap OK");
+		}
+
 		private static void copy(string _from, string _to)
 		{
 			foreach (string file in Directory.GetFiles(_from, "*", SearchOption.AllDirectories))

@@ -18,11 +18,7 @@ namespace NorlaRio.Tests
 		/** First run: unlocks Olaf by its marker, plays it and tracks a page, so the book HUD is up. */
 		private static void playOlaf(AppHarness _app)
 		{
-			_app.Start();
-			_app.Run("tap Yes");
-			_app.Run("track Unlock_OlafRhymingBday");
-			_app.Run("tap OK");
-			_app.Run("tap OK");
+			_app.UnlockAndPlay("Unlock_OlafRhymingBday");
 			_app.Run("track Game_OlafBday_Match");
 		}
 

@@ -104,11 +104,7 @@ namespace NorlaRio.Tests
 		{
 			using (AppHarness app = new AppHarness())
 			{
-				app.Start();
-				app.Run("tap Yes");
-				app.Run("track Unlock_OlafRhymingBday");
-				app.Run("tap OK");
-				app.Run("tap OK");
+				app.UnlockAndPlay("Unlock_OlafRhymingBday");
 
 				// the restart closes the scanning instructions, whose book HUD is still loading when the asset manager goes
 				string screen = app.Run("pause 3");

@@ -11,11 +11,7 @@ namespace NorlaRio.Tests
 		/** A new user unlocks the book by its marker, plays it and points the camera at the Match page until its HUD is up. */
 		private static string PlayMatchPage(AppHarness _app, string _book, string _page)
 		{
-			_app.Start();
-			_app.Run("tap Yes");
-			_app.Run("track Unlock_" + _book);
-			_app.Run("tap OK");
-			_app.Run("tap OK");
+			_app.UnlockAndPlay("Unlock_" + _book);
 			_app.Run("track " + _page);
 			return _app.Run("wait 3");
 		}

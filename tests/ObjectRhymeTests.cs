@@ -55,11 +55,7 @@ namespace NorlaRio.Tests
 		{
 			using (AppHarness app = new AppHarness())
 			{
-				app.Start();
-				app.Run("tap Yes");
-				app.Run("track Unlock_OlafRhymingBday");
-				app.Run("tap OK");
-				app.Run("tap OK");
+				app.UnlockAndPlay("Unlock_OlafRhymingBday");
 				app.Run("track Game_OlafBday_ObjectRhyme");
 				app.Run("wait 1");
 				string word = Word(app.Run("tap GetWord"), s_Olaf);
@@ -81,11 +77,7 @@ namespace NorlaRio.Tests
 		{
 			using (AppHarness app = new AppHarness())
 			{
-				app.Start();
-				app.Run("tap Yes");
-				app.Run("track Unlock_OlafRhymingBday");
-				app.Run("tap OK");
-				app.Run("tap OK");
+				app.UnlockAndPlay("Unlock_OlafRhymingBday");
 				Assert.DoesNotContain("GAME_HUD", app.Run("track Game_OlafBday_ObjectRhyme"));
 
 				app.Run("track Game_OlafBday_Cover");

@@ -26,11 +26,7 @@ namespace NorlaRio.Tests
 		{
 			using (AppHarness app = new AppHarness())
 			{
-				app.Start();
-				app.Run("tap Yes");
-				app.Run("track Unlock_OlafRhymingBday");
-				app.Run("tap OK");
-				app.Run("tap OK");
+				app.UnlockAndPlay("Unlock_OlafRhymingBday");
 				app.Run("tap Cancel");
 				openParents(app);
 

@@ -7,22 +7,12 @@ namespace NorlaRio.Tests
 {
 	public class PlayBookTests
 	{
-		/** First run: unlocks Olaf by its marker, then through the confirmed modal and the portrait notice into the AR view. */
-		private static string UnlockOlafAndPlay(AppHarness _app)
-		{
-			_app.Start();
-			_app.Run("tap Yes");
-			_app.Run("track Unlock_OlafRhymingBday");
-			_app.Run("tap OK");
-			return _app.Run("tap OK");
-		}
-
 		[Fact]
 		public void PlayOnAnOwnedBookDownloadsItsLibrariesOnceAndReachesTheARView()
 		{
 			using (AppHarness app = new AppHarness())
 			{
-				string screen = UnlockOlafAndPlay(app);
+				string screen = app.UnlockAndPlay("Unlock_OlafRhymingBday");
 				Assert.Contains("VIEW: ARView", screen);
 				Assert.Contains("MODAL: ScanningInstructionsView", screen);
 				string requests = AppHarness.TakeServerLog();
@@ -40,7 +30,7 @@ namespace NorlaRio.Tests
 		{
 			using (AppHarness app = new AppHarness())
 			{
-				UnlockOlafAndPlay(app);
+				app.UnlockAndPlay("Unlock_OlafRhymingBday");
 
 				string screen = app.Run("track Game_OlafBday_Cover");
 				Assert.Contains("BOOK_HUD: OlafRhymingBdayHUDView", screen);
@@ -67,7 +57,7 @@ namespace NorlaRio.Tests
 		{
 			using (AppHarness app = new AppHarness())
 			{
-				UnlockOlafAndPlay(app);
+				app.UnlockAndPlay("Unlock_OlafRhymingBday");
 				app.Run("track Game_OlafBday_Match");
 
 				string screen = app.Run("tap Home");

@@ -7,11 +7,7 @@ namespace NorlaRio.Tests
 		/** First run: unlocks the book by its marker, goes through the confirmed modal and the portrait notice into the AR view, tracks the page and waits out the intro. */
 		private static string PlaySeekAndFind(AppHarness _app, string _unlock, string _page)
 		{
-			_app.Start();
-			_app.Run("tap Yes");
-			_app.Run("track " + _unlock);
-			_app.Run("tap OK");
-			_app.Run("tap OK");
+			_app.UnlockAndPlay(_unlock);
 			_app.Run("track " + _page);
 			return _app.Run("wait 5");
 		}

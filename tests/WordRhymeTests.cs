@@ -11,11 +11,7 @@ namespace NorlaRio.Tests
 		/** First run: unlocks the book by its marker, plays it and tracks its WordRhyme page until the intro is over. */
 		private static string TrackWordRhyme(AppHarness _app, string _unlockMarker, string _page)
 		{
-			_app.Start();
-			_app.Run("tap Yes");
-			_app.Run("track " + _unlockMarker);
-			_app.Run("tap OK");
-			_app.Run("tap OK");
+			_app.UnlockAndPlay(_unlockMarker);
 			_app.Run("track " + _page);
 			return _app.Run("wait 4");
 		}
