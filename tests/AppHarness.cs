@@ -61,6 +61,22 @@ namespace NorlaRio.Tests
 			return Session.Run(_command);
 		}
 
+		/** Starts with one change in the content server's getPayload.json, put back once the app has read it. */
+		public string StartWithPayloadChange(string _old, string _new)
+		{
+			string payload = Path.Combine(ContentPath, "getPayload.json");
+			string original = File.ReadAllText(payload);
+			File.WriteAllText(payload, original.Replace(_old, _new));
+			try
+			{
+				return Start();
+			}
+			finally
+			{
+				File.WriteAllText(payload, original);
+			}
+		}
+
 		/** First run: unlocks the selected book by scanning its marker, then through the confirmed modal and the portrait notice into the AR view. */
 		public string UnlockAndPlay(string _marker)
 		{

@@ -29,18 +29,7 @@ namespace NorlaRio.Tests
 		{
 			using (AppHarness app = new AppHarness())
 			{
-				string payload = Path.Combine(AppHarness.ContentPath, "getPayload.json");
-				string original = File.ReadAllText(payload);
-				File.WriteAllText(payload, original.Replace("\"RecAppVersion_Android\": \"1.0.0\"", "\"RecAppVersion_Android\": \"1.0.0.2\""));
-				string screen;
-				try
-				{
-					screen = app.Start();
-				}
-				finally
-				{
-					File.WriteAllText(payload, original);
-				}
+				string screen = app.StartWithPayloadChange("\"RecAppVersion_Android\": \"1.0.0\"", "\"RecAppVersion_Android\": \"1.0.0.2\"");
 
 				Assert.Contains("\"Update Available\"", screen);
 				Assert.DoesNotContain("MainView", screen);

@@ -121,18 +121,7 @@ namespace NorlaRio.Tests
 		{
 			using (AppHarness app = new AppHarness())
 			{
-				string payload = Path.Combine(AppHarness.ContentPath, "getPayload.json");
-				string original = File.ReadAllText(payload);
-				File.WriteAllText(payload, original.Replace("\"MinAppVersion_Android\": \"1.0.0\"", "\"MinAppVersion_Android\": \"1.1.0\""));
-				string screen;
-				try
-				{
-					screen = app.Start();
-				}
-				finally
-				{
-					File.WriteAllText(payload, original);
-				}
+				string screen = app.StartWithPayloadChange("\"MinAppVersion_Android\": \"1.0.0\"", "\"MinAppVersion_Android\": \"1.1.0\"");
 
 				Assert.Contains("\"Update Required\"", screen);
 				screen = app.Run("tap Update");

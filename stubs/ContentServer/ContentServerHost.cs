@@ -313,7 +313,7 @@ namespace ContentServer
 			// The device's language has a payload of its own where the content differs by language (getPayload.fr.json).
 			string language = context.Request.Query["language"].ToString();
 			string payloadPath = Path.Combine(root, "getPayload." + language + ".json");
-			if (language.Length == 0 || language.IndexOfAny(new[] { '/', '\\', '.' }) >= 0 || !File.Exists(payloadPath))
+			if (!File.Exists(payloadPath))
 			{
 				payloadPath = Path.Combine(root, PayloadFile);
 			}

@@ -6,8 +6,7 @@ namespace UnityEngine
 		public static void Blit(Texture source, RenderTexture dest)
 		{
 			Texture2D texture = source as Texture2D;
-			RenderTexture from = source as RenderTexture;
-			Color32[] pixels = texture != null ? texture.m_Pixels : from != null ? from.m_Pixels : null;
+			Color32[] pixels = texture != null ? texture.m_Pixels : null;
 			if (dest == null)
 			{
 				return;
