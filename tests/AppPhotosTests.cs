@@ -145,6 +145,26 @@ namespace NorlaRio.Tests
 		}
 
 		[Fact]
+		public void APhotoThatFailsOnAFullDiskShowsTheFullBadgeAndTheNextTakePhotoWarns()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				playOlaf(app);
+				// a device without room: saving the photo into the manifest fails as on a full disk
+				string manifest = Path.Combine(PHOTOS, "AppPhotoManifest.txt");
+				File.Delete(manifest);
+				File.CreateSymbolicLink(manifest, "/dev/full");
+
+				Assert.Contains("  [Photos]\n  <image: Photos_FullBadge>\n", app.Run("tap TakePhoto"));
+				Assert.Empty(photos());
+
+				string screen = app.Run("tap TakePhoto");
+				Assert.Contains("ERROR: ErrorModal\n  \"Photos Full\"\n  \"Your device is full. Please delete some photos or clear up some space on your device.\"", screen);
+				Assert.DoesNotContain("Camera_Shutter_Click", screen);
+			}
+		}
+
+		[Fact]
 		public void InParentsModeTheViewerSharesThePhotoThroughAnAndroidIntent()
 		{
 			using (AppHarness app = new AppHarness())

@@ -428,7 +428,14 @@ namespace NorlaRioPlayer
 					{
 						string line = m_Line.ToString();
 						m_Line.Clear();
-						m_Log.WriteLine(line);
+						try
+						{
+							m_Log.WriteLine(line);
+						}
+						catch (IOException)
+						{
+							// a full disk: the line that doesn't fit is dropped, as a device's log would
+						}
 						if (Array.Exists(DeviceTags, tag => line.StartsWith(tag, StringComparison.Ordinal)))
 						{
 							m_Lines.Add(line);

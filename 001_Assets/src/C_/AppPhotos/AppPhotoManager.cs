@@ -38,6 +38,7 @@ namespace TelsaTia.NorlaRio.AppPhotos
 
         private const int ERROR_HANDLE_DISK_FULL = 0x27;
         private const int ERROR_DISK_FULL = 0x70;
+        private const int ENOSPC = 0x1C;
 
         private AppPhotoManifestVO m_AppPhotoManifest;
         private string m_AppPhotoDirectory;
@@ -448,7 +449,7 @@ namespace TelsaTia.NorlaRio.AppPhotos
         private AddPhotoResult GetResultFromException(Exception _e)
         {
             int hr = System.Runtime.InteropServices.Marshal.GetHRForException(_e) & 0xFFFF;
-            bool isDiskFullException = hr == ERROR_HANDLE_DISK_FULL || hr == ERROR_DISK_FULL;
+            bool isDiskFullException = hr == ERROR_HANDLE_DISK_FULL || hr == ERROR_DISK_FULL || hr == ENOSPC;
 
             return isDiskFullException ? AddPhotoResult.NotEnoughSpace : AddPhotoResult.Failure;
         }
