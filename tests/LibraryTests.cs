@@ -163,6 +163,9 @@ namespace NorlaRio.Tests
 
 			Assert.Equal(new Color32[] { red, green, blue, Color.white }, new Color32[] { Round(cells[0, 0]), Round(cells[0, 1]), Round(cells[1, 0]), Round(cells[1, 1]) });
 			Assert.Equal(Color.white, keyColor);
+			key.TextureReadArea = new Rect(0, 0, 1, 1); key.Strategy = ColorExtractStrategy.Average;
+			key.Texture = image;
+			Assert.Equal(new Color32(128, 128, 128, 255), Round(key.ExtractColor()));
 		}
 
 		[Fact]

@@ -14,6 +14,7 @@ namespace Altetia.Vision
 				m_Texture=value;
 				m_TextureReadAreaPx=new Rect((int)(m_Texture.width * TextureReadArea.x),(int)(m_Texture.height * TextureReadArea.y),
 				                             (int)(m_Texture.width * TextureReadArea.width),(int)(m_Texture.height*TextureReadArea.height));
+				m_ExtractArea=new Rect(0,0,m_TextureReadAreaPx.width,m_TextureReadAreaPx.height);
 				m_ReadTextureUpdateRequired=true;
 			}
 		}
