@@ -58,8 +58,8 @@ namespace Altetia.Vision
 		void CacheCellDimentions(){
 			m_InnerWidth=(int)(CellExtractArea.x * m_CellWidth);
 			m_InnerHeight=(int)(CellExtractArea.y * m_CellHeight);
-			m_InnerOffsetX=m_CellWidth - m_InnerWidth;
-			m_InnerOffsetY=m_CellHeight -m_InnerHeight;
+			m_InnerOffsetX=(m_CellWidth - m_InnerWidth)/2;
+			m_InnerOffsetY=(m_CellHeight -m_InnerHeight)/2;
 			
 			UnityEngine.Debug.Log (string.Format("[ExtractTextureColorsOnGrid] - Cell Size({0},{1})", m_CellWidth,m_CellHeight));
 			UnityEngine.Debug.Log (string.Format("[ExtractTextureColorsOnGrid] - InnerCell Size({0},{1})", m_InnerWidth,m_InnerHeight));
