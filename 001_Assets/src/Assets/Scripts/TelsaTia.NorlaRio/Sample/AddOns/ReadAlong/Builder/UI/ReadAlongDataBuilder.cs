@@ -74,7 +74,7 @@ namespace TelsaTia.NorlaRio.ReadAlong.Builder.UI
             m_UnTimedLines = new Queue<string>(couplets);
         }
 
-        void FixedUpdate()
+        void Update()
         {
             NextLineBtn.interactable = m_IsPlaying && m_UnTimedLines.Count > 0;
 
