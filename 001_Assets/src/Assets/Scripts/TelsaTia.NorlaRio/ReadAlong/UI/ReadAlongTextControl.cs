@@ -36,6 +36,7 @@ namespace TelsaTia.NorlaRio.ReadAlong.UI
         private System.Collections.Generic.LinkedListNode<LineVO> m_CurrentLine;
 
         private float m_Frequency = 1f / 30f;
+        private Coroutine m_DisplayRoutine;
 
         public override void Awake()
         {
@@ -51,7 +52,7 @@ namespace TelsaTia.NorlaRio.ReadAlong.UI
             if (!m_IsStandalone)
                 UpdateUtil.OnUpdate += HandleOnUpdate;
             else
-                StartCoroutine(updateDisplayRoutine());
+                m_DisplayRoutine = StartCoroutine(updateDisplayRoutine());
 
             updateDisplay();
         }
@@ -60,8 +61,8 @@ namespace TelsaTia.NorlaRio.ReadAlong.UI
         {
             if (!m_IsStandalone)
                 UpdateUtil.OnUpdate -= HandleOnUpdate;
-            else
-                StopCoroutine(updateDisplayRoutine());
+            else if (m_DisplayRoutine != null)
+                StopCoroutine(m_DisplayRoutine);
 
             base.DisposeSelf();
         }
