@@ -1,4 +1,11 @@
+using System.Linq;
+using TelsaTia.NorlaRio.Book.Data;
+using TelsaTia.NorlaRio.Data.Content;
+using TelsaTia.NorlaRio.Game;
 using TelsaTia.NorlaRio.Game.Core;
+using TelsaTia.NorlaRio.Game.Core.UI.Views;
+using TelsaTia.NorlaRio.UI.Views;
+using TelsaTia.NorlaRio.Vuforia;
 using UnityEngine;
 using Vuforia;
 using Xunit;
@@ -67,6 +74,24 @@ namespace NorlaRio.Tests
 				Assert.DoesNotContain("Game_OlafBday_Match", screen);
 				Assert.False(VuforiaStandIn.IsCameraRunning);
 				Assert.DoesNotContain("GAME_HUD", app.Run("wait 4"));
+			}
+		}
+
+		[Fact]
+		public void LoadingAndUnloadingAnotherBooksPagesLeavesTheFirstBooksPagesWithOneHandlerEach()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.Start();
+				ARActivityVO[] olaf = AppContent.Instance.BOOK_MANAGER.GetBookById(BookID.OLAF_BDAY_CYO).ARActivities;
+				ARActivityVO[] mickey = AppContent.Instance.BOOK_MANAGER.GetBookById(BookID.MICKEY_RHYME_TIME).ARActivities;
+				VuforiaUtil.LoadAndActivateActivities(olaf);
+				VuforiaUtil.LoadAndActivateActivities(mickey);
+				VuforiaUtil.DeactivateAndUnloadActivities(mickey);
+				EngineLoop.RunFrame();
+
+				TrackableBehaviour cover = TrackerManager.Instance.GetStateManager().GetTrackableBehaviours().Single(b => b.TrackableName == "Game_OlafBday_Cover");
+				Assert.Same(olaf[0], cover.GetComponents<SimpleTrackableEventHandler>().Single().ActivityData);
 			}
 		}
 	}

@@ -363,7 +363,7 @@ namespace TelsaTia.NorlaRio.Vuforia
             {
                 ImageTargetBehaviour _imageTargetBehaviour = _trackableBehaviour as ImageTargetBehaviour;
 
-                if (_imageTargetBehaviour == null) continue;
+                if (_imageTargetBehaviour == null || _imageTargetBehaviour.GetComponent<SimpleTrackableEventHandler>() != null) continue;
 
                 SimpleTrackableEventHandler _trackableEventHandler = _imageTargetBehaviour.gameObject.AddComponent<SimpleTrackableEventHandler>();
         
@@ -395,7 +395,10 @@ namespace TelsaTia.NorlaRio.Vuforia
             List<Trackable> _trackables = new List<Trackable>();
             foreach (TrackableBehaviour _trackableBehaviour in _trackableBehaviours)
             {
-                _trackables.Add(_trackableBehaviour.Trackable);
+                if (GetActivityWithTrackableName(_activities, _trackableBehaviour.TrackableName) != null)
+                {
+                    _trackables.Add(_trackableBehaviour.Trackable);
+                }
             }
 
             foreach (Trackable _trackable in _trackables)
