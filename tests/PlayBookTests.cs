@@ -78,6 +78,39 @@ namespace NorlaRio.Tests
 		}
 
 		[Fact]
+		public void ADragWithTheCameraLockedBeforeAnyPageIsTrackedDoesNothing()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.UnlockAndPlay("Unlock_OlafRhymingBday");
+				app.Run("wait 9");
+				app.Run("tap CameraToggle");
+
+				Assert.DoesNotContain("\n! ", app.Run("drag 0 20"));
+			}
+		}
+
+		[Fact]
+		public void TheARViewClearedWhileItsGamesHUDIsStillStartingLeavesNoGameHUD()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.UnlockAndPlay("Unlock_OlafRhymingBday");
+				app.Run("track Game_OlafBday_Match");
+				for (int i = 0; i < 300 && Object.FindObjectOfType<MatchView>() == null; i++)
+				{
+					EngineLoop.RunFrame();
+				}
+
+				Object.FindObjectOfType<ARView>().ClearSelf();
+
+				string screen = app.Run("wait 1");
+				Assert.DoesNotContain("\n! ", screen);
+				Assert.DoesNotContain("GAME_HUD", screen);
+			}
+		}
+
+		[Fact]
 		public void LoadingAndUnloadingAnotherBooksPagesLeavesTheFirstBooksPagesWithOneHandlerEach()
 		{
 			using (AppHarness app = new AppHarness())

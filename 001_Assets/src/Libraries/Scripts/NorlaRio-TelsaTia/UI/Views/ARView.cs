@@ -280,7 +280,10 @@ namespace TelsaTia.NorlaRio.UI.Views
 		
 		private void HandleDragRecognizerOnGestureVertical(DragGesture _gesture)
 		{
-			m_GameCameraController.PanVertical -= (_gesture.DeltaMove.y * 0.15f) / m_CurrentGame.Zoom;
+			if(m_CurrentGame != null)
+			{
+				m_GameCameraController.PanVertical -= (_gesture.DeltaMove.y * 0.15f) / m_CurrentGame.Zoom;
+			}
 		}
 
         //======================================================================
@@ -606,9 +609,13 @@ namespace TelsaTia.NorlaRio.UI.Views
         private void HandleOnDeinitComplete(object _sender, EventArgs _e)
         {
             Log("HandleOnDeinitComplete", "#00BAFF");
-			m_GameCameraController.StopFollowTarget();
-            m_CurrentGame.OnDeinitComplete -= HandleOnDeinitComplete;
-			m_CurrentGame.Dispose();
+			if(m_GameCameraController != null)
+			{
+				m_GameCameraController.StopFollowTarget();
+			}
+            var game = (BaseGame)_sender;
+            game.OnDeinitComplete -= HandleOnDeinitComplete;
+			game.Dispose();
 			m_CurrentGame = null;
 
             DisposeCurrentGameLibrary();
