@@ -35,6 +35,9 @@ namespace TelsaTia.NorlaRio.Vuforia
 		/// </summary>
 		protected override void DisposeSelf()
 		{
+			// Listener.
+			UpdateUtil.OnUpdate -= HandleLoadSceneOnUpdate;
+
 			// Reference.
 			m_SceneLoad = null;
 

@@ -137,7 +137,8 @@ namespace TelsaTia.NorlaRio.Core
 		
 		void InitCameras()
 		{
-			GameCameraController __gameCamController = AppContent.Instance.GAME_CAMERA_CONTROLLER = GameObject.FindWithTag("Camera_Game3D").GetComponent<GameCameraController>();
+			GameObject __gameCamObject = GameObject.FindWithTag("Camera_Game3D");
+			GameCameraController __gameCamController = AppContent.Instance.GAME_CAMERA_CONTROLLER = __gameCamObject == null ? null : __gameCamObject.GetComponent<GameCameraController>();
 			
 			if (__gameCamController != null)
 			{
@@ -149,7 +150,8 @@ namespace TelsaTia.NorlaRio.Core
 			}
 			
 			
-			NorlaRioCameraController __arCamController = AppContent.Instance.AR_CAMERA_CONTROLLER = GameObject.FindWithTag("Camera_AR3D").GetComponent<NorlaRioCameraController>();
+			GameObject __arCamObject = GameObject.FindWithTag("Camera_AR3D");
+			NorlaRioCameraController __arCamController = AppContent.Instance.AR_CAMERA_CONTROLLER = __arCamObject == null ? null : __arCamObject.GetComponent<NorlaRioCameraController>();
 			
 			if (__arCamController != null)
 			{

@@ -18,7 +18,9 @@ namespace TelsaTia.NorlaRio.Core.Logging
 			string __deviceInfoId = string.Format ("{0}_{1}", SystemInfo.deviceModel, SystemInfo.deviceUniqueIdentifier);
 			string __version = AppContent.Instance.BUILD_NUMBER;
 
+#if UNITY_EDITOR
 			__deviceInfoId = "EDITOR_" + __deviceInfoId;
+#endif
 
 			CrashReporting.Init("YOUR_CRASHLOG_PROJECT_KEY", __version, __deviceInfoId);
 			m_IsInitialized = true;
