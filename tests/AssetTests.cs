@@ -43,6 +43,30 @@ namespace NorlaRio.Tests
 		}
 
 		[Fact]
+		public void UnloadingALibraryLeavesTheAssetThatAnotherLibraryOverwroteInTheLookup()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.Start();
+				AssetLibraryLoader first = AssetManager.Instance.LoadLibrary(internalLibrary("LibraryFirst"), true);
+				AssetLibraryLoader second = AssetManager.Instance.LoadLibrary(internalLibrary("LibrarySecond"), true, AssetLibraryMergeEnum.OVERWRITE);
+				app.Session.RunUntilIdle();
+
+				first.Unload(true);
+				Assert.NotNull(AssetManager.Instance.GetNewAsset<UnityEngine.Object>("Shared.prefab"));
+				second.Unload(true);
+				Assert.Null(AssetManager.Instance.GetNewAsset<UnityEngine.Object>("Shared.prefab"));
+			}
+		}
+
+		private static AssetLibraryVO internalLibrary(string _key)
+		{
+			AssetPackageVO package = new AssetPackageVO { Key = "PackageKInternal", IsInternal = true, AssetBundles = new Dictionary<string, AssetBundleVO>() };
+			package.Assets = new Dictionary<string, AssetVO> { { "Shared.prefab", new AssetVO { Key = "Shared.prefab", Path = "Views/ViewError" } } };
+			return new AssetLibraryVO { Key = _key, Packages = new Dictionary<string, AssetPackageVO> { { package.Key, package } } };
+		}
+
+		[Fact]
 		public void CachedBundleThatNoLongerMatchesItsMD5FailsToLoad()
 		{
 			using (AppHarness app = new AppHarness())

@@ -401,12 +401,13 @@ namespace Altetia.AssetManagement
         {
             Dictionary<string, AssetVO> assets = _package.PackageVO.Assets;
             AssetVO vo;
+            Asset asset;
             foreach (KeyValuePair<string, AssetVO> kvp in assets)
             {
                 vo = kvp.Value;
-                if (!m_GlobalAssetsLookup.Remove(vo.Key))
+                if (m_GlobalAssetsLookup.TryGetValue(vo.Key, out asset) && asset.Package == _package)
                 {
-                    throw new Exception("Tried to remove asset with Key " + vo.Key + " but it didn't exist! Something is very wrong.");
+                    m_GlobalAssetsLookup.Remove(vo.Key);
                 }
                 vo.Dispose();
             }
