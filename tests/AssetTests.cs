@@ -67,7 +67,7 @@ namespace NorlaRio.Tests
 		}
 
 		[Fact]
-		public void CachedBundleThatNoLongerMatchesItsMD5FailsToLoad()
+		public void CachedBundleThatNoLongerMatchesItsMD5FailsToLoadUntilARestartDownloadsItAgain()
 		{
 			using (AppHarness app = new AppHarness())
 			{
@@ -82,6 +82,10 @@ namespace NorlaRio.Tests
 				Assert.Contains("ERROR: ErrorModal", screen);
 				Assert.Contains("\"There was an error loading assets. Please restart the app.\"", screen);
 				Assert.Contains("[Restart]", screen);
+				AppHarness.TakeServerLog();
+
+				Assert.Contains("VIEW: MainView", app.Run("tap Restart"));
+				Assert.Contains("LibraryMainViewAssets_SD_Android_1.unity3d 200", AppHarness.TakeServerLog());
 			}
 		}
 	}

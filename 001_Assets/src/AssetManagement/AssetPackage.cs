@@ -220,6 +220,11 @@ namespace Altetia.AssetManagement
             if (m_PendingMD5Hash != m_AssetBundleVO.MD5)
             {
                 Debug.LogError("[Asset Manager] - PreLoaded package has MD5 Hash of " + m_PendingMD5Hash + " which does not match manifest of " + m_AssetBundleVO.MD5);
+                if (m_IsCached)
+                {
+                    m_CachedMD5Hash = null;
+                    File.Delete(m_CachedMD5Path);
+                }
                 HandleLoaderOnFailure(_sender, _args);
             }
             else
