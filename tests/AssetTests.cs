@@ -67,6 +67,23 @@ namespace NorlaRio.Tests
 		}
 
 		[Fact]
+		public void AManagedAssetAskedForBeforeItsBundleIsInMemoryIsFoundOnceItIs()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.Start();
+				AssetManager.Instance.LoadLibrary("LibraryOlafBdayCommonAssets", false);
+				app.Session.RunUntilIdle();
+				Assert.Null(AssetManager.Instance.GetManagedAsset<UnityEngine.Object>("OlafBdayCommonAudioLibrary.prefab"));
+
+				AssetManager.Instance.LoadLibrary("LibraryOlafBdayCommonAssets", true);
+				app.Session.RunUntilIdle();
+
+				Assert.NotNull(AssetManager.Instance.GetManagedAsset<UnityEngine.Object>("OlafBdayCommonAudioLibrary.prefab"));
+			}
+		}
+
+		[Fact]
 		public void CachedBundleThatNoLongerMatchesItsMD5FailsToLoadUntilARestartDownloadsItAgain()
 		{
 			using (AppHarness app = new AppHarness())

@@ -518,7 +518,10 @@ namespace Altetia.AssetManagement
             }
             Debug.Log("[Asset Manager] - Creating new managed asset for: " + _assetVO.Key + " on package " + m_LibraryVO.Key + ":" + m_PackageVO.Key);
             UnityEngine.Object newAsset = this.GetNewAsset<UnityEngine.Object>(_assetVO);
-            m_AssetObjs.Add(_assetVO.Key, newAsset);
+            if (newAsset != null)
+            {
+                m_AssetObjs.Add(_assetVO.Key, newAsset);
+            }
             return (T)newAsset;
         }
 
