@@ -263,8 +263,8 @@ namespace Altetia.AssetManagement
             {
                 try
                 {
-                    File.WriteAllText(m_CachedMD5Path, m_PendingMD5Hash);
                     File.WriteAllBytes(m_CachedAssetBundlePath, m_Loader.AssetBundleBytes);
+                    File.WriteAllText(m_CachedMD5Path, m_PendingMD5Hash);
                 }
                 catch (Exception e)
                 {
