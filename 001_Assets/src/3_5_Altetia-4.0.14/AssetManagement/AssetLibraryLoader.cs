@@ -149,6 +149,8 @@ namespace Altetia.AssetManagement
                 _package = m_CachePendingPackages[_index];
                 _package.RetrySavingBundleToCache();
             }
+
+            m_CachePendingPackages.RemoveRange(0, _length);
         }
 
         #endregion Caching Management
