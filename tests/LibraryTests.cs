@@ -4,6 +4,7 @@ using Altetia.Data;
 using Altetia.ExternalLink.Utils;
 using Altetia.Interaction;
 using Altetia.Net;
+using Altetia.UI;
 using Altetia.UIControl.Container;
 using Altetia.UIControl.List;
 using Altetia.UIControl.Text;
@@ -139,6 +140,35 @@ namespace NorlaRio.Tests
 
 			Assert.Equal(new[] { "down", "up", "pressed", "down", "outside" }, events);
 			Assert.False(cube.IsInFocus);
+		}
+
+		[Fact]
+		public void ALayerShowsTheNextUIOverOneThatWaitsForItToLoad()
+		{
+			using AppHarness h = new AppHarness();
+			h.Start();
+			UILayer layer = UILayer.Create("Test", 0);
+			WaitingUI first = Make<WaitingUI>("First", null, Vector3.zero, u => u.ShouldWaitForNextUIToLoad = true);
+			layer.Show(first);
+			EngineLoop.RunFrame();
+			WaitingUI second = Make<WaitingUI>("Second", null, Vector3.zero);
+
+			layer.Show(second, true);
+			EngineLoop.RunFrame();
+
+			Assert.Same(second, layer.ActiveUI);
+			Assert.True(first.IsDisposed);
+		}
+
+		/** A UI that lets the next UI play in as it plays out. */
+		private class WaitingUI : AbstractUI
+		{
+			public override void PlayOut()
+			{
+				DispatchPlayOutStart();
+				DispatchAllowNextUIPlayInStart();
+				PlayOutComplete();
+			}
 		}
 
 		[Fact]

@@ -111,10 +111,11 @@ namespace Altetia.UI
 			// check other statuses
 			if (m_ActiveUI != null)
 			{
-				// if we need it to wait, we will check after the pending ui is ready to load
+				// if we need it to wait, the active UI plays out and lets the pending UI play in when it allows it
 				if (m_ActiveUI.ShouldWaitForNextUIToLoad)
 				{
 					m_shouldWaitForPendingUIToLoad = true;
+					CheckPendingStatus();
 				}
 				else
 				{
