@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Text;
 using Altetia.AssetManagement;
 using Altetia.EventDispatch;
+using Altetia.NetworkREST;
 using Altetia.Security.Crypto;
 using Xunit;
 
@@ -41,6 +42,11 @@ namespace NorlaRio.Tests
 			Assert.Equal("abc", bundle.MD5);
 			Assert.False(copy.Packages["SD"].IsInternal);
 			Assert.Equal("Assets/ViewMain.prefab", copy.Packages["SD"].Assets["ViewMain.prefab"].Path);
+
+			RESTResponseVO response = new RESTResponseVO { IsSuccess = true, ResponseBytePayload = new byte[] { 0x55, 0x6E, 0xFF, 0x00, 0x80 }, ResponseHeaders = new Dictionary<string, string>() };
+			RESTResponseVO cached = new RESTResponseVO();
+			cached.Serialization.DeserializeFromJSONString(response.Serialization.SerializeToJSONString());
+			Assert.Equal(response.ResponseBytePayload, cached.ResponseBytePayload);
 		}
 
 		[Fact]

@@ -12,7 +12,7 @@ namespace Altetia.NetworkREST
 
 		private class RESTResponseCacheVO : KAbstractDataVO
 		{
-			private const string CURRENT_VERSION = "1.1";
+			private const string CURRENT_VERSION = "1.2";
 
 			public Dictionary<string, RESTResponseVO> Lookup;
 

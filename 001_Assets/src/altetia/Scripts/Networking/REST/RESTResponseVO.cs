@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.Text;
+using System;
 
 using Altetia.Data;
 
@@ -26,7 +26,7 @@ namespace Altetia.NetworkREST
 			base.SerializeProperties();
 			Serialization.SerializeElement("IsSuccess", IsSuccess);
 			Serialization.SerializeElement("ResponseTextPayload", ResponseTextPayload);
-			Serialization.SerializeElement("ResponseBytePayload", Encoding.UTF8.GetString(ResponseBytePayload));
+			Serialization.SerializeElement("ResponseBytePayload", Convert.ToBase64String(ResponseBytePayload));
 			Serialization.SerializeDictionary<string>("ResponseHeaders", ResponseHeaders);
 			Serialization.SerializeElement("ResponseError", ResponseError);
 		}
@@ -35,7 +35,7 @@ namespace Altetia.NetworkREST
 			base.DeserializeProperties();
 			IsSuccess = Serialization.DeserializeElement<bool>("IsSuccess");
 			ResponseTextPayload = Serialization.DeserializeElement<string>("ResponseTextPayload");
-			ResponseBytePayload = Encoding.UTF8.GetBytes(Serialization.DeserializeElement<string>("ResponseBytePayload"));
+			ResponseBytePayload = Convert.FromBase64String(Serialization.DeserializeElement<string>("ResponseBytePayload"));
 			ResponseHeaders = Serialization.DeserializeDictionary<string>("ResponseHeaders");
 			ResponseError = Serialization.DeserializeElement<string>("ResponseError");
 		}
