@@ -4,6 +4,7 @@ using Altetia.Data;
 using Altetia.ExternalLink.Utils;
 using Altetia.Interaction;
 using Altetia.Net;
+using Altetia.NetworkREST;
 using Altetia.UI;
 using Altetia.UIControl.Container;
 using Altetia.UIControl.List;
@@ -300,6 +301,26 @@ namespace NorlaRio.Tests
 			Assert.Contains("[OpenURL] olaf://book\n[WebView] http://example.com/olaf", noApp);
 			Assert.Contains("[OpenURL] olaf://book", appOpened);
 			Assert.DoesNotContain("[WebView]", appOpened);
+		}
+
+		[Fact]
+		public void RESTServiceCalledAgainAfterAFailureSendsItsAuthenticationAndCachesTheNewAnswer()
+		{
+			using AppHarness h = new AppHarness();
+			h.Start();
+			List<string> heard = new List<string>();
+			RESTService service = new RESTService { URL = "http://content-cdn.example/bundles/missing.unity3d", MaxAttempts = 1, WillFallBackToCacheOnFail = true };
+			service.SetAuthentication(RESTAuthenticationType.BASIC, "parent", "secret");
+			service.AddSuccessCallback((s, e) => heard.Add("success " + e.Service.ServerMessage)).AddFailureCallback((s, e) => heard.Add("failure " + e.Service.ServerMessage));
+			service.Call();
+			h.Session.RunUntilIdle();
+			service.URL = "http://content-cdn.example/bundles/1.0.0/Android/LibraryMainViewAssets_SD_Android_1.unity3d";
+			service.Call();
+			h.Session.RunUntilIdle();
+
+			Assert.Equal(new[] { "failure Not Found 404 Not Found", "success OK " }, heard);
+			RESTResponseVO cached;
+			Assert.True(RESTResponseCache.Get(service.URL, out cached));
 		}
 
 		/** A tap as the Player gives a 3D object, with the mouse down over it while OnMouseOver is sent. */

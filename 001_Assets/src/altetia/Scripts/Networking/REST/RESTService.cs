@@ -333,6 +333,7 @@ namespace Altetia.NetworkREST
 
 		public void Call() {
 			m_Attempts = 1;
+			m_IsCacheFallbackResponse = false;
 			ActualCall();
 		}
 
@@ -367,7 +368,7 @@ namespace Altetia.NetworkREST
 			
 			// Authentication
 			if (m_Authentication != null && m_Authentication.Type == RESTAuthenticationType.BASIC) {
-				AddRequestHeader("Authorization", "Basic " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(m_Authentication.Username + ":" + m_Authentication.Password)));
+				m_RequestHeaders["Authorization"] = "Basic " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(m_Authentication.Username + ":" + m_Authentication.Password));
 			}
 
 			m_IsCalling = true;
@@ -446,10 +447,10 @@ namespace Altetia.NetworkREST
 
 			if (!_isTimeout && m_ResponseHeaders.ContainsKey("STATUS")) {
 				string status = m_ResponseHeaders["STATUS"];
-				string[] splitStatusCodes = status.Split(' ');
+				string[] splitStatusCodes = status.Split(new char[] { ' ' }, 3);
 
 				m_StatusCode = int.Parse(splitStatusCodes[1]);
-				m_ServerMessage = splitStatusCodes[2] + " " + m_ResponseError;
+				m_ServerMessage = (splitStatusCodes.Length > 2 ? splitStatusCodes[2] : string.Empty) + " " + m_ResponseError;
 			}
 
 			Debug.Log("[RESTService " + this + "] - Response Completed with " + m_StatusCode + " - " + m_ServerMessage + " on CalledURL " + m_InternalURL);
