@@ -323,6 +323,23 @@ namespace NorlaRio.Tests
 			Assert.True(RESTResponseCache.Get(service.URL, out cached));
 		}
 
+		[Fact]
+		public void RESTManagerRunsQueuedServicesOneAtATimeBesideABypassAndAForcedFailureFails()
+		{
+			using AppHarness h = new AppHarness();
+			h.Start();
+			List<string> heard = new List<string>();
+			RESTManager manager = new RESTManager();
+			foreach (string name in new[] { "queued", "next", "bypass" })
+			{
+				RESTService service = new RESTService { OverrideBehaviour = name == "queued" ? RESTResponseOverrideBehaviour.FORCE_FAILURE : RESTResponseOverrideBehaviour.FORCE_SUCCESS, MaxAttempts = 2, RetryTimeoutSeconds = 1f };
+				manager.CallService(service, name == "bypass").AddSuccessCallback((s, e) => heard.Add(name + " success")).AddFailureCallback((s, e) => heard.Add(name + " failure"));
+			}
+			h.Run("wait 3");
+
+			Assert.Equal(new[] { "bypass success", "queued failure", "next success" }, heard);
+		}
+
 		/** A tap as the Player gives a 3D object, with the mouse down over it while OnMouseOver is sent. */
 		private static void TapWithMouseOver(Camera _cam, GameObject _target)
 		{

@@ -18,12 +18,11 @@ namespace Altetia.NetworkREST
 		}
 
 		public RESTService CallService(RESTService _service, bool _ignoreQueue = false) {
-			_service.OnSuccess += HandleServiceOnSuccess;
-			_service.OnFailure += HandleServiceOnFailure;
-			
 			if (_ignoreQueue) {
 				_service.Call();
 			} else {
+				_service.OnSuccess += HandleServiceOnSuccess;
+				_service.OnFailure += HandleServiceOnFailure;
 				m_PendingServices.Enqueue(_service);
 				CheckPendingQueue();
 			}

@@ -391,7 +391,7 @@ namespace Altetia.NetworkREST
 				m_OverrideDelayID = UpdateUtil.CallLaterSeconds(0.25f, () => HandleRequestResponseActual());
 
 			} else if (m_OverrideBehaviour == RESTResponseOverrideBehaviour.FORCE_FAILURE) {
-				m_IsSuccess = true;
+				m_IsSuccess = false;
 				OverridePopulateFailureData();
 			
 				UpdateUtil.CancelCall(m_OverrideDelayID);
@@ -445,7 +445,7 @@ namespace Altetia.NetworkREST
 			m_StatusCode = -1;
 			m_ServerMessage = _isTimeout ? "Timeout!" : "N/A";
 
-			if (!_isTimeout && m_ResponseHeaders.ContainsKey("STATUS")) {
+			if (!_isTimeout && m_ResponseHeaders != null && m_ResponseHeaders.ContainsKey("STATUS")) {
 				string status = m_ResponseHeaders["STATUS"];
 				string[] splitStatusCodes = status.Split(new char[] { ' ' }, 3);
 
