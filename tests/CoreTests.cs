@@ -66,5 +66,20 @@ namespace NorlaRio.Tests
 			Assert.Equal(new[] { "success:done", "fail" }, heard);
 			Assert.True(dispatcher.IsComplete);
 		}
+
+		[Fact]
+		public void SubscriberTellsEveryListenerWhenAOneShotListenerUnsubscribesItself()
+		{
+			List<string> heard = new List<string>();
+			System.Action once = null;
+			once = () => { heard.Add("once"); Subscriber.Instance.Unsubscribe("BookUnlocked", once); };
+			Subscriber.Instance.Subscribe("BookUnlocked", once);
+			Subscriber.Instance.Subscribe("BookUnlocked", () => heard.Add("always"));
+
+			Subscriber.Instance.Issue("BookUnlocked");
+			Subscriber.Instance.Issue("BookUnlocked");
+
+			Assert.Equal(new[] { "once", "always", "always" }, heard);
+		}
 	}
 }

@@ -70,7 +70,7 @@ namespace Altetia.EventDispatch
                 return;
             }
 
-            List<System.Action> callbackList = m_Subscriptions[_key];
+            List<System.Action> callbackList = new List<System.Action>(m_Subscriptions[_key]);
             int len = callbackList.Count;
             System.Action callback;
             for (int i = 0; i < len; i++)
