@@ -50,8 +50,8 @@ namespace Altetia.Plugins.BuildNumber
 				}
 			}
 
-			// greater than
-			return 1;
+			// equal
+			return 0;
 		}
 	}
 }
