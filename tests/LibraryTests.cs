@@ -173,6 +173,30 @@ namespace NorlaRio.Tests
 		}
 
 		[Fact]
+		public void InteractionManagerPassesATapThroughStackedObjectsToEachOnce()
+		{
+			using AppHarness h = new AppHarness();
+			h.Start();
+			Camera cam = UseCamera();
+			List<string> events = new List<string>();
+			int calls = 0;
+			System.EventHandler<InteractionEventArgs> runsOn = (s, e) => Assert.True(++calls < 30, "the cast runs on");
+			foreach (int z in new[] { 5, 7, 9 })
+			{
+				InteractiveObject cube = Make<InteractiveObject>("Cube" + z, null, new Vector3(0, 0, z), c => c.gameObject.AddComponent<BoxCollider>());
+				cube.AllowInteractionPassthrough = z < 9;
+				cube.OnDown += runsOn; cube.OnMove += runsOn; cube.OnUp += runsOn; cube.OnUpOutside += runsOn;
+				cube.OnDown += (s, e) => events.Add("down" + z);
+				cube.OnUp += (s, e) => events.Add("up" + z);
+				cube.OnUpOutside += (s, e) => events.Add("outside" + z);
+			}
+
+			Tap(cam, Vector3.zero);
+
+			Assert.Equal(new[] { "down5", "down7", "down9", "up5", "up7", "up9" }, events);
+		}
+
+		[Fact]
 		public void ColourExtractorsReturnTheColoursPaintedIntoTheImage()
 		{
 			// The README's example.

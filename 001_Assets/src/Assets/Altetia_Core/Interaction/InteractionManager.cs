@@ -157,7 +157,7 @@ namespace Altetia.Interaction
                 RaycastHit _result = m_State.Hit3D;
 
                 _ray = m_State.CameraRay;
-                _ray.origin = _ray.origin + (_ray.direction * _result.distance);
+                _ray.origin = _result.point;
 
                 if (Physics.Raycast(_ray, out _result, m_State.CameraFarClipPlane, m_State.CameraMaskValue))
                 {
@@ -244,8 +244,7 @@ namespace Altetia.Interaction
 
             else if (m_IsPrimaryUp)
             {
-                int _depth = m_State.CastDepth;
-                _prev = m_ActiveDownObjects.Count > _depth ? m_ActiveDownObjects[_depth] : null;
+                _prev = m_ActiveDownObjects.Count > 0 ? m_ActiveDownObjects[0] : null;
 
                 if (_prev != null && _prev != _obj)
                 {
@@ -265,7 +264,7 @@ namespace Altetia.Interaction
 
                 if (!m_State.PassthroughCurrentInteraction)
                 {
-                    for (int i = m_ActiveDownObjects.Count - 1; i >= _depth; i--)
+                    for (int i = m_ActiveDownObjects.Count - 1; i >= 0; i--)
                     {
                         _prev = m_ActiveDownObjects[i];
                         _prev.MPressUpOutside(m_State);
