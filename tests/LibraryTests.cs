@@ -56,6 +56,41 @@ namespace NorlaRio.Tests
 		}
 
 		[Fact]
+		public void KListSnapsToItsLastCellAtTheEndAndIgnoresATapWhenEmpty()
+		{
+			using AppHarness h = new AppHarness();
+			h.Start();
+			Camera cam = UseCamera();
+			KList list = Make<KList>("List", null, Vector3.zero, l => Bounds(l, 1, 0, 1, -0.5f, 0.5f));
+			Make<BoxCollider>("Area", list.transform, new Vector3(0, 0, -1)).size = new Vector3(4, 20, 0.1f);
+			list.InteractionArea = list.transform.Find("Area").gameObject.AddComponent<InteractiveObject>();
+			list.ShouldSnapToCell = true;
+			list.HasInertia = false;
+			list.ReferenceCell = Make<KListCell>("Cell", list.Content, Vector3.zero, c =>
+			{
+				c.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 1, 0.1f);
+				c.MinBounds = Make<Transform>("Min", c.transform, new Vector3(-1, -0.5f, 0));
+				c.MaxBounds = Make<Transform>("Max", c.transform, new Vector3(1, 0.5f, 0));
+			});
+			EngineLoop.RunFrame();
+			List<int> selected = new List<int>();
+			list.OnCellSelected += (s, e) => selected.Add(e.SelectedIndex);
+			list.SetListData(new List<LangVO> { new LangVO { Key = "a", Value = "Cat" }, new LangVO { Key = "b", Value = "Hat" }, new LangVO { Key = "c", Value = "Bat" } });
+			float end = list.Content.position.y;
+
+			Tap(cam, Vector3.zero);
+			float snapped = list.Content.position.y;
+			list.SetListData(new List<LangVO>());
+			EngineLoop.RunFrame();
+			int reported = EngineLoop.Exceptions.Count;
+			Tap(cam, Vector3.zero);
+
+			Assert.Equal(new[] { 0 }, selected);
+			Assert.Equal(end, snapped, 3);
+			Assert.Equal(reported, EngineLoop.Exceptions.Count);
+		}
+
+		[Fact]
 		public void ScrollContainerDragsItsContentWithinBoundsAndToggleSwitchFlipsOnEachTap()
 		{
 			using AppHarness h = new AppHarness();

@@ -199,7 +199,7 @@ namespace Altetia.UIControl.List
         ///////////////////////////////////////////////////////////
         protected override void FinalizeContentPositionAfterDrag()
         {
-            if (ShouldSnapToCell)
+            if (ShouldSnapToCell && m_Cells.Count > 0)
             {
                 //assuming all cells are the same size
                 Vector3 contentCurrentPosition = Content.position;
@@ -209,14 +209,14 @@ namespace Altetia.UIControl.List
                 if (ScrollDirection == ScrollDirectionEnum.HORIZONTAL)
                 {
                     currentPositionRelative = contentCurrentPosition.x - (m_CellLocalSize * 0.5f);
-                    index = (int)(currentPositionRelative / m_CellLocalSize);
+                    index = Mathf.Clamp((int)(currentPositionRelative / m_CellLocalSize), 1 - m_Cells.Count, 0);
                     cell = m_Cells[-index];
                     contentCurrentPosition.x = (index * m_CellLocalSize) + cell.MinBounds.localPosition.x;
                 }
                 else if (ScrollDirection == ScrollDirectionEnum.VERTICAL)
                 {
                     currentPositionRelative = contentCurrentPosition.y - (m_CellLocalSize * 0.5f);
-                    index = (int)(currentPositionRelative / m_CellLocalSize);
+                    index = Mathf.Clamp((int)(currentPositionRelative / m_CellLocalSize), 1 - m_Cells.Count, 0);
                     cell = m_Cells[-index];
                     contentCurrentPosition.y = (index * m_CellLocalSize) + cell.MinBounds.localPosition.y;
                 }
