@@ -335,7 +335,7 @@ namespace Altetia.Interaction
                     return 1;
                 }
 
-                return -1;
+                return other.Cam.depth < Cam.depth ? -1 : 0;
             }
         }
     }

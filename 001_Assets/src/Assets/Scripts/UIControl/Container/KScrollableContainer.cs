@@ -86,7 +86,7 @@ namespace Altetia.UIControl.Container
         {
             base.Awake();
             //set pixel threshold based on asset multiplier
-            m_PixelTapThresholdSqr = PIXEL_TAP_THRESHOLD_SQR * AssetManager.Instance.AssetMultiplier;
+            m_PixelTapThresholdSqr = PIXEL_TAP_THRESHOLD_SQR * AssetManager.Instance.AssetMultiplier * AssetManager.Instance.AssetMultiplier;
         }
 
         public override void Start()
@@ -171,7 +171,7 @@ namespace Altetia.UIControl.Container
             }
 
             InteractionArea.OnDown += HandleInteractionAreaOnDown;
-            if (!HasInertia)
+            if (!HasInertia || m_IsTap)
                 FinalizeContentPositionAfterDrag();
         }
 
