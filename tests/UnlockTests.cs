@@ -1,6 +1,8 @@
 using System.IO;
+using System.Linq;
 using Altetia.Security.Crypto;
 using TelsaTia.NorlaRio.Book.Data;
+using TelsaTia.NorlaRio.UI.Views;
 using TelsaTia.NorlaRio.Data.Content;
 using Xunit;
 
@@ -34,6 +36,20 @@ namespace NorlaRio.Tests
 				Assert.DoesNotContain("ActivateBookModal", screen);
 				Assert.Equal(BookOwnershipState.Owned, State(BookID.OLAF_BDAY_CYO));
 				Assert.Equal(BookOwnershipState.NotOwned, State(BookID.MICKEY_RHYME_TIME));
+			}
+		}
+
+		[Fact]
+		public void BookCellsGivenOtherBooksShowTheirLocks()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.UnlockAndPlay("Unlock_OlafRhymingBday");
+				Assert.Contains("[Book_OlafBDay_BookList] (disabled)\n  \"Selected\"\n  [Book_MickeyRhymeTime_BookList]\n  \"Locked\"", app.Run("tap Cancel"));
+
+				UnityEngine.Object.FindObjectOfType<MainView>().BookList.Data = AppContent.Instance.BOOK_MANAGER.GetAllBooks().Reverse();
+
+				Assert.Contains("[Book_MickeyRhymeTime_BookList] (disabled)\n  \"Selected\"\n  \"Locked\"\n  [Book_OlafBDay_BookList]\n  [Parents]", app.Run("screen"));
 			}
 		}
 

@@ -26,8 +26,6 @@ namespace TelsaTia.NorlaRio.Book.UI.Controls
             SelectedState.SetActive(false);
             m_BookCoverAtlas = Altetia.AssetManagement.AssetManager.Instance.GetNewAssetComponent<SpriteAtlasLookup>("MainView_KUSpriteLookup.prefab");
             addBtnListeners();
-
-            SetLocked(Data.OwnershipState == BookOwnershipState.NotOwned);
         }
 
         protected override void DisposeSelf()
@@ -83,6 +81,7 @@ namespace TelsaTia.NorlaRio.Book.UI.Controls
             }
 
             BookThumb.sprite = m_BookCoverAtlas.GetSpriteByName(Data.MainViewBookListAssetKey);
+            SetLocked(Data.OwnershipState == BookOwnershipState.NotOwned);
         }
 
         private void handleHitAreaOnClick()
