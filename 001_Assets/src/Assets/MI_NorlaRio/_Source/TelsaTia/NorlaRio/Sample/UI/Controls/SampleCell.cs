@@ -46,6 +46,7 @@ namespace TelsaTia.NorlaRio.Sample.UI.Controls {
 			removeBtnListeners ();
 			Janitor.SafeDispose (m_SamplesBgAssetLookup);
 			m_SamplesBgAssetLookup = null;
+			Destroy (m_PriceBannerMat);
 			m_PriceBannerMat = null;
 			Janitor.SafeDispose (m_SampleIconAssetLookup);
 			m_SampleIconAssetLookup = null;

@@ -28,6 +28,8 @@ namespace TelsaTia.NorlaRio.Book.UI.Controls
         protected override void DisposeSelf()
         {
             removeBtnListeners();
+            Janitor.SafeDispose(m_IconAtlas);
+            m_IconAtlas = null;
             base.DisposeSelf();
         }
 
