@@ -1,5 +1,7 @@
 using System.Text.RegularExpressions;
+using TelsaTia.NorlaRio.Data.Content;
 using TelsaTia.NorlaRio.Game;
+using TelsaTia.NorlaRio.Game.Core.WordRhyme;
 using TelsaTia.NorlaRio.Game.Core.UI.Views;
 using UnityEngine;
 using Xunit;
@@ -38,6 +40,13 @@ namespace NorlaRio.Tests
 				Assert.Contains("GAME_HUD: MickeyRhymeTimeWordRhymeView", screen);
 				Assert.Contains("      Toodles\n", screen);
 				Assert.DoesNotMatch("Bubble\\d", screen);
+
+				// The bubbles turn about the vertical axis to face the camera.
+				Transform bubbles = Object.FindObjectOfType<WordButton>().transform.parent, camera = AppContent.Instance.GAME_CAMERA_CONTROLLER.transform;
+				AppContent.Instance.AR_CAMERA_CONTROLLER.transform.position = new Vector3(3f, 5f, 4f);
+				app.Run("wait 1");
+				Vector3 toCamera = camera.position - bubbles.position;
+				Assert.True(Vector3.Angle(bubbles.forward, new Vector3(toCamera.x, 0f, toCamera.z)) < 1f);
 
 				screen = app.Run("tap Toodles");
 				AudioWordPair pair = CurrentPair();

@@ -66,7 +66,7 @@ namespace TelsaTia.NorlaRio.Game.Core
         private void BillboardHand(object _sender, UpdateEventArgs _e)
         {
             var rot = Quaternion.LookRotation(m_CameraTransform.position - transform.position);
-            transform.rotation = new Quaternion(0, rot.y, 0, 0);
+            transform.rotation = Quaternion.Euler(0, rot.eulerAngles.y, 0);
         }
     }
 }

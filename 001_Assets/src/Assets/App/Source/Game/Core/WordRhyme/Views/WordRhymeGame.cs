@@ -214,7 +214,7 @@ namespace TelsaTia.NorlaRio.Game.Core.WordRhyme
 		private void UpdateBubbles(object _sender, UpdateEventArgs _e)
 		{
 			var rot = Quaternion.LookRotation(m_CameraTransform.position - m_BubbleContainer.position);
-			m_BubbleContainer.rotation = new Quaternion(0, rot.y, 0, 0);
+			m_BubbleContainer.rotation = Quaternion.Euler(0, rot.eulerAngles.y, 0);
 		}
 
 		protected abstract UILoader<TGameView> ShowGameHUDView();
