@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using TelsaTia.NorlaRio.Book.Data;
 using TelsaTia.NorlaRio.Data.Content;
@@ -125,6 +126,32 @@ namespace NorlaRio.Tests
 
 				TrackableBehaviour cover = TrackerManager.Instance.GetStateManager().GetTrackableBehaviours().Single(b => b.TrackableName == "Game_OlafBday_Cover");
 				Assert.Same(olaf[0], cover.GetComponents<SimpleTrackableEventHandler>().Single().ActivityData);
+			}
+		}
+
+		[Fact]
+		public void AGamesNarratorIntroRaisesItsCompletionAndMusicStartedAgainAfterAStopPlaysUntilTheNextStop()
+		{
+			using (AppHarness app = new AppHarness())
+			{
+				app.Start();
+				GameAudioController audio = new GameAudioController(new List<AudioClip> { new AudioClip("Intro_1", 1f), new AudioClip("Intro_2", 1f) });
+				audio.BackgroundMusicClips = new List<AudioClip> { new AudioClip("Music", 60f) };
+				bool introComplete = false;
+				audio.OnNarratorIntroComplete += (sender, e) => introComplete = true;
+
+				audio.PlayNarratorIntro();
+				audio.PlayBackgroundMusic();
+				audio.StopBackgroundMusic();
+				audio.PlayBackgroundMusic();
+				app.Run("wait 3");
+
+				Assert.True(introComplete);
+				Assert.Contains(Object.FindObjectsOfType<AudioSource>(), source => source.clip.name == "Music" && source.isPlaying);
+				audio.StopBackgroundMusic();
+				audio.StopBackgroundMusic();
+				app.Run("wait 1");
+				Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), source => source.clip.name == "Music" && source.isPlaying);
 			}
 		}
 	}

@@ -149,9 +149,10 @@ namespace TelsaTia.NorlaRio.Game.Core
 
             if (m_CurrentBackgroundMusic == null) return;
 
-            DOTween.To(v => { m_CurrentBackgroundMusic.Volume = v; }, m_CurrentBackgroundMusic.Volume, 0f, 0.5f).OnComplete(() => {
-                m_CurrentBackgroundMusic.Stop();
-                m_CurrentBackgroundMusic = null;
+            var music = m_CurrentBackgroundMusic;
+            m_CurrentBackgroundMusic = null;
+            DOTween.To(v => { music.Volume = v; }, music.Volume, 0f, 0.5f).OnComplete(() => {
+                music.Stop();
             });
         }
 
@@ -161,6 +162,7 @@ namespace TelsaTia.NorlaRio.Game.Core
 
             m_AudioManager.StopAllAudioInGroup((int)AudioMixGroup.VO);
             m_IntroClipSequence = new PlayAudioSequentialCommand(m_AudioManager, m_NarratorIntroClips, (int)AudioMixGroup.VO, 0.7f);
+            m_IntroClipSequence.OnComplete += HandleNarratorIntroSequenceComplete;
             m_IntroClipSequence.Start();
         }
 
@@ -215,7 +217,7 @@ namespace TelsaTia.NorlaRio.Game.Core
 
         private SequentialCommand m_IntroClipSequence;
 
-        private void HandleNarratorIntroSequenceComplete()
+        private void HandleNarratorIntroSequenceComplete(object _sender, EventArgs _e)
         {
             m_IntroClipSequence.Dispose();
             m_IntroClipSequence = null;
