@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using TelsaTia.NorlaRio.Game.Core.ObjectRhyme;
+using UnityEngine;
 using Xunit;
 
 namespace NorlaRio.Tests
@@ -69,6 +71,7 @@ namespace NorlaRio.Tests
 				Assert.Equal(word, Word(screen, s_Olaf));
 				Assert.DoesNotContain("GetWord", screen);
 				Assert.Contains("[Sound] SFX_Answer_Correct", app.Run("tap " + s_Olaf[word]));
+				Assert.NotNull(Object.FindObjectOfType<RhymableObject>().PlayFoundAnimation());
 			}
 		}
 

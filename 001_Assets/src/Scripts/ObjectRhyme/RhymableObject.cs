@@ -58,7 +58,7 @@ namespace TelsaTia.NorlaRio.Game.Core.ObjectRhyme
         {
             Tweener tweener = null;
             transform.localScale = 0.8f * m_StartScale;
-            transform.DOScale(m_StartScale, 1f).SetEase(Ease.OutElastic);
+            tweener = transform.DOScale(m_StartScale, 1f).SetEase(Ease.OutElastic);
 
             return tweener;
         }
