@@ -337,7 +337,9 @@ namespace TelsaTia.NorlaRio.AppPhotos
                 }
             }
 
-            if (!SaveTempImage(temp)) return;
+            bool saved = SaveTempImage(temp);
+            UnityEngine.Object.Destroy(temp);
+            if (!saved) return;
             Debug.Log("Temp Image Buffer created: " + m_TempImagePath);
         }
 

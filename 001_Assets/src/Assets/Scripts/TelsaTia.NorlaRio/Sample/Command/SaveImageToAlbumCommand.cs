@@ -121,18 +121,19 @@ namespace TelsaTia.NorlaRio.Sample.Command
         /// </summary>
         private void saveTempImageFromLibrary()
         {
-            byte[] imgBytes = getImgBytes();
+            byte[] imgBytes;
             string tmpPath = getTempImagePath();
 
             try
             {
+                imgBytes = getImgBytes();
                 FileUtil.CreateDirectoryIfNotExist(TMP_IMG_PATH);
                 File.WriteAllBytes(tmpPath, imgBytes);
             }
             catch (Exception e)
             {
                 Debug.LogException(e);
-                CompleteFailure();
+                tryFallbackImage();
                 return;
             }
 

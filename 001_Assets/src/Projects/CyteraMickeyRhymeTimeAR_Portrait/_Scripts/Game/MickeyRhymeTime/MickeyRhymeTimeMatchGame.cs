@@ -50,6 +50,7 @@ namespace TelsaTia.NorlaRio.Game.MickeyRhymeTime
 
         protected override void ResetGame()
         {
+            m_GameView.OnCardsResetComplete -= HandleOnResetCardsComplete;
             m_GameView.OnCardsResetComplete += HandleOnResetCardsComplete;
             m_GameView.ResetCards();
         }

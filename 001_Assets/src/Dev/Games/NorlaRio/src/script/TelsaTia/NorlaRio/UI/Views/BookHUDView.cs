@@ -73,6 +73,7 @@ namespace TelsaTia.NorlaRio.Game.Core.UI.Views
 			if (m_CreateAppPhotoCmd != null)
 			{
 				m_CreateAppPhotoCmd.OnComplete -= HandleOnCreateAppPhotoComplete;
+				Janitor.SafeDispose(m_CreateAppPhotoCmd);
 				m_CreateAppPhotoCmd = null;
 			}
 			
