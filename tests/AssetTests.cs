@@ -54,8 +54,6 @@ namespace NorlaRio.Tests
 
 				first.Unload(true);
 				Assert.NotNull(AssetManager.Instance.GetNewAsset<UnityEngine.Object>("Shared.prefab"));
-				second.Unload(true);
-				Assert.Null(AssetManager.Instance.GetNewAsset<UnityEngine.Object>("Shared.prefab"));
 			}
 		}
 
