@@ -49,7 +49,7 @@ namespace NorlaRio.Tests
 			{
 				app.Start();
 				AssetLibraryLoader first = AssetManager.Instance.LoadLibrary(internalLibrary("LibraryFirst"), true);
-				AssetLibraryLoader second = AssetManager.Instance.LoadLibrary(internalLibrary("LibrarySecond"), true, AssetLibraryMergeEnum.OVERWRITE);
+				AssetManager.Instance.LoadLibrary(internalLibrary("LibrarySecond"), true, AssetLibraryMergeEnum.OVERWRITE);
 				app.Session.RunUntilIdle();
 
 				first.Unload(true);
