@@ -8,7 +8,7 @@ public class sand : UnityEngine.MonoBehaviour
     public ParticleSystem SandExplosion3;
     public ParticleSystem SandExplosion4;
 
-    public virtual void start()
+    public virtual void Start()
     {
         SandExplosion.Stop();
         SandExplosion2.Stop();
