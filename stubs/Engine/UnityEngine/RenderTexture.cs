@@ -1,4 +1,4 @@
-// Stand-in for Unity's RenderTexture and RenderTextureFormat: a blank image of a size, until Graphics.Blit draws a texture into it.
+// Stand-in for Unity's RenderTexture, RenderTextureFormat and RenderTextureReadWrite: a blank image of a size, until Graphics.Blit draws a texture into it.
 namespace UnityEngine
 {
 	public enum RenderTextureFormat
@@ -6,6 +6,11 @@ namespace UnityEngine
 		ARGB32 = 0,
 		Depth = 1,
 		Default = 7,
+	}
+
+	public enum RenderTextureReadWrite
+	{
+		Default = 0,
 	}
 
 	public class RenderTexture : Texture
@@ -47,6 +52,12 @@ namespace UnityEngine
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
 		{
 			return new RenderTexture(width, height, depthBuffer, format);
+		}
+
+		/** As above: nothing is drawn, so the colour space and the multisampling change nothing. */
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format, RenderTextureReadWrite readWrite, int antiAliasing)
+		{
+			return GetTemporary(width, height, depthBuffer, format);
 		}
 
 		public static void ReleaseTemporary(RenderTexture temp)

@@ -154,6 +154,7 @@ namespace TelsaTia.NorlaRio.AppPhotos
                 return result;
             }
 
+            IsDiskFull = false;
             Log("Add AppPhoto Succesful.");
             EventUtil.NotifyEvent(this.OnPhotosAddSuccess, this, new AppPhotoEventArgs());
 
@@ -200,6 +201,7 @@ namespace TelsaTia.NorlaRio.AppPhotos
                 FileUtil.DeleteFileIfExists(GetImagePath(_photos[index].Image.Path));
                 FileUtil.DeleteFileIfExists(GetImagePath(_photos[index].Thumb.Path));
             }
+            IsDiskFull = false;
 
             if (!_silenceEvents) EventUtil.NotifyEvent(this.OnPhotosDeleteSuccess, this, new AppPhotoEventArgs());
         }

@@ -91,5 +91,8 @@ namespace Altetia.Vision
 			m_ReadTexture = null;
 			
 		}
+		void OnDestroy(){
+			DisposeReadTexture();
+		}
 	}
 }

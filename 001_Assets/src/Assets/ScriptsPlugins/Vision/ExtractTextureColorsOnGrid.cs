@@ -144,5 +144,8 @@ namespace Altetia.Vision
 			m_ReadTexture = null;
 			
 		}
+		void OnDestroy(){
+			DisposeReadTexture();
+		}
 	}
 }

@@ -298,7 +298,7 @@ namespace Altetia.UIControl.Text
             if (m_TouchKeyboard != null && !m_TouchKeyboard.done && m_TouchKeyboard.active)
             {
                 newText = m_TouchKeyboard.text;
-                hasChanged = true;
+                hasChanged = newText != m_InputText;
             }
 
             if (hasChanged)
@@ -335,6 +335,7 @@ namespace Altetia.UIControl.Text
             if (ClearBtn != null)
             {
                 ClearBtn.OnPressed -= HandleClearBtnOnPressed;
+                ClearBtn.OnFocusGained -= HandleClearBtnOnFocusGained;
             }
             UpdateUtil.OnUpdate -= HandleOnUpdate;
             CloseTouchKeyboard();

@@ -39,6 +39,7 @@ namespace Altetia.ExternalLink.Utils
 			{
 				Application.OpenURL(appUrl);
 				yield return new WaitForSeconds(APP_OPEN_TIMEOUT);
+				Core.KApplication.OnAppPaused -= HandleOnAppPaused;
 
 				if (!m_AppUrlWorked)
 				{

@@ -22,6 +22,7 @@ public class AnimatedTexture : KMonoBehaviour {
     protected override void DisposeSelf()
     {
         UpdateUtil.OnUpdate -= HandleOnUpdate;
+        Destroy(m_Material);
         m_Material = null;
         base.DisposeSelf();
     }

@@ -40,12 +40,14 @@ namespace Altetia.NetworkREST
 
 		private void HandleServiceOnSuccess(object _sender, RESTServiceEventArgs _args) {
 			_args.Service.OnSuccess -= HandleServiceOnSuccess;
+			_args.Service.OnFailure -= HandleServiceOnFailure;
 			
 			m_ActiveQueuedService = null;
 			CheckPendingQueue();
 		}
 
 		private void HandleServiceOnFailure(object _sender, RESTServiceEventArgs _args) {
+			_args.Service.OnSuccess -= HandleServiceOnSuccess;
 			_args.Service.OnFailure -= HandleServiceOnFailure;
 			
 			m_ActiveQueuedService = null;

@@ -105,9 +105,8 @@ namespace Altetia.NetworkREST
 		
 		public static bool UpdateOrAdd(string url, RESTResponseVO vo) {
 			RESTResponseCacheVO cacheVO;
-			if (!Load(out cacheVO)) {
-				return false;
-			}
+			// a cache that fails to load is empty here, and the save below replaces it
+			Load(out cacheVO);
 			
 			if (cacheVO.Lookup.ContainsKey(url)) {
 				Debug.Log("RESTResponseCache - Updated: " + vo.ToString());

@@ -380,6 +380,9 @@ namespace Altetia.NetworkREST
 
 			// Override Behaviour 
 			if (m_OverrideBehaviour == RESTResponseOverrideBehaviour.SIMULATE) {
+				if (m_WWW != null) {
+					m_WWW.Dispose();
+				}
 				m_WWW = new WWW(m_InternalURL, postForm != null ? postForm.data : null, m_RequestHeaders);
 				UpdateUtil.OnUpdate += HandleOnMonitorWWWProgress;
 

@@ -88,7 +88,7 @@ namespace TelsaTia.NorlaRio.AppPhotos
         {
             yield return new WaitForEndOfFrame();
 
-            RenderTexture rt = RenderTexture.GetTemporary(width, height, RenderTextureDepthBuffer, RenderTextureFormat);
+            RenderTexture rt = RenderTexture.GetTemporary(width, height, RenderTextureDepthBuffer, RenderTextureFormat, RenderTextureReadWrite.Default, RenderTextureAntiAliasing);
             Texture2D screenShot = new Texture2D(rt.width, rt.height, ScreenshotTextureFormat, false);
 
             foreach (Camera cam in m_Cameras) {

@@ -341,6 +341,7 @@ namespace TelsaTia.NorlaRio.Vuforia
                 {
                     // Log error if not loaded.
                     LogError(string.Format("Could not load data set: '{0}'", _dataSetName));
+                    _objTracker.DestroyDataSet(_dataSet, false);
                     continue;
                 }
 
@@ -433,7 +434,7 @@ namespace TelsaTia.NorlaRio.Vuforia
             {
                 foreach (var _activeDataSet in _activeDataSets)
                 {
-                    if (_activeDataSet.Path.Contains(_dataSetData.DataSetName) && !_markedForDestroy.Contains(_activeDataSet))
+                    if (System.IO.Path.GetFileNameWithoutExtension(_activeDataSet.Path) == _dataSetData.DataSetName && !_markedForDestroy.Contains(_activeDataSet))
                     {
                         _markedForDestroy.Add(_activeDataSet);
                     }

@@ -42,7 +42,7 @@ namespace TelsaTia.NorlaRio.ReadAlong.Builder.UI
         private void handlePlayBtnClick()
         {
             m_RAControl.ClearDisplay();
-            if (m_IsPlaying)
+            if (m_IsPlaying && AudioPlayer.isPlaying)
             {
                 m_IsPlaying = false;
                 AudioPlayer.Stop();

@@ -340,8 +340,8 @@ namespace Altetia.AssetManagement
 
             if (!package.AreContentsMerged)
             {
-                MergeAssetVOsIntoGlobalLookup(package);
                 package.AreContentsMerged = true;
+                MergeAssetVOsIntoGlobalLookup(package);
             }
         }
         private void HandleOnPackageUnloaded(object _sender, AssetPackageEventArgs _args)
