@@ -48,16 +48,10 @@ namespace UnityEngine
 			set { s_Active = value; }
 		}
 
-		/** A blank render texture of that size (no pool: each call gives a new one). */
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
-		{
-			return new RenderTexture(width, height, depthBuffer, format);
-		}
-
-		/** As above: nothing is drawn, so the colour space and the multisampling change nothing. */
+		/** A blank render texture of that size (no pool: each call gives a new one); nothing is drawn, so the colour space and the multisampling change nothing. */
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format, RenderTextureReadWrite readWrite, int antiAliasing)
 		{
-			return GetTemporary(width, height, depthBuffer, format);
+			return new RenderTexture(width, height, depthBuffer, format);
 		}
 
 		public static void ReleaseTemporary(RenderTexture temp)
