@@ -1,7 +1,6 @@
 using UnityEngine;
 
-[System.Serializable]
-public class Animated_texture : UnityEngine.MonoBehaviour
+public class Animated_texture : MonoBehaviour
 {
     public float scrollSpeed = 0.5f;
     public float offset;

@@ -1,7 +1,6 @@
 using UnityEngine;
 
-[System.Serializable]
-public class sand : UnityEngine.MonoBehaviour
+public class sand : MonoBehaviour
 {
     public ParticleSystem SandExplosion;
     public ParticleSystem SandExplosion2;
@@ -20,7 +19,7 @@ public class sand : UnityEngine.MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            RaycastHit hit = new RaycastHit();
+            RaycastHit hit;
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             if (Physics.Raycast(ray, out hit, 100) && hit.collider.gameObject.tag == "Select")
             {
