@@ -93,11 +93,11 @@ namespace Altetia.AssetManagement
             m_GlobalExternalBundleUrlLookup = new Dictionary<string, string>();
             m_GlobalAssetBundlesLookup = new Dictionary<string, AssetBundle>();
 
-            GameObject layoutsHolderGO = new GameObject();
-            layoutsHolderGO.name = "[Managed Assets Holder]";
-            m_ManagedAssetsHolder = layoutsHolderGO.transform;
+            GameObject managedAssetsHolderGO = new GameObject();
+            managedAssetsHolderGO.name = "[Managed Assets Holder]";
+            m_ManagedAssetsHolder = managedAssetsHolderGO.transform;
             m_ManagedAssetsHolder.position = new Vector3(-1000000f, -1000000f, -1000000f);
-            GameObject.DontDestroyOnLoad(layoutsHolderGO);
+            GameObject.DontDestroyOnLoad(managedAssetsHolderGO);
 
             m_AssetPackageExpiryTime = DEFAULT_ASSET_PACKAGE_EXPIRY_TIME;
 

@@ -52,12 +52,12 @@ namespace Altetia.Interaction
             {
                 if (m_FocusObject != value)
                 {
-                    InteractiveObject _next = m_FocusObject;
+                    InteractiveObject _prev = m_FocusObject;
                     m_FocusObject = value;
 
-                    if (_next != null)
+                    if (_prev != null)
                     {
-                        _next.MFocusLost();
+                        _prev.MFocusLost();
                     }
 
                     if (m_FocusObject != null)

@@ -7,7 +7,7 @@ namespace Altetia.UI
 {
 	public abstract class AbstractUI : KMonoBehaviour
 	{
-		protected object gk;
+		protected object m_UIData;
 		private string m_DefaultLayer;
 		private string m_CurrentLayer;
 
@@ -61,7 +61,7 @@ namespace Altetia.UI
 
 		public virtual void InitData(object _data)
 		{
-			gk = _data;
+			m_UIData = _data;
 		}
 
 		internal void InitDefaultLayer()
@@ -150,7 +150,7 @@ namespace Altetia.UI
 		{
 			EventUtil.NotifyEvent<UIEventArgs>(OnDisposing, this, new UIEventArgs(this));
 			OnDisposing = null;
-			gk = null;
+			m_UIData = null;
 			OnPlayInStart = null;
 			OnPlayInComplete = null;
 			OnPlayOutStart = null;

@@ -17,7 +17,7 @@ namespace Altetia.Vision
 				m_TextureReadAreaPx=new Rect((int)(m_Texture.width * TextureReadArea.x),(int)(m_Texture.height * TextureReadArea.y),(int)(m_Texture.width * TextureReadArea.width),(int)(m_Texture.height*TextureReadArea.height));
 				m_CellWidth = (int)m_TextureReadAreaPx.width/GridWidth;
 				m_CellHeight = (int)m_TextureReadAreaPx.height/GridHeight;
-				CacheCellDimentions();
+				CacheCellDimensions();
 				m_ReadTextureUpdateRequired=true;
 			}
 		}
@@ -55,7 +55,7 @@ namespace Altetia.Vision
 		{
 		}
 
-		void CacheCellDimentions(){
+		void CacheCellDimensions(){
 			m_InnerWidth=(int)(CellExtractArea.x * m_CellWidth);
 			m_InnerHeight=(int)(CellExtractArea.y * m_CellHeight);
 			m_InnerOffsetX=(m_CellWidth - m_InnerWidth)/2;
@@ -91,10 +91,10 @@ namespace Altetia.Vision
 
 		Color BoostContrast(Color c){
 			//http://stackoverflow.com/questions/141855/programmatically-lighten-a-color
-			float correctedConstrast=(259f * (ContrastBoost + 255)) / (255f*(259-ContrastBoost));
-			c.r=Mathf.Clamp01((correctedConstrast * ((c.r*255)-128) + 128)/255);
-			c.g=Mathf.Clamp01((correctedConstrast * ((c.g*255)-128) + 128)/255);
-			c.b=Mathf.Clamp01((correctedConstrast * ((c.b*255)-128) + 128)/255);
+			float correctedContrast=(259f * (ContrastBoost + 255)) / (255f*(259-ContrastBoost));
+			c.r=Mathf.Clamp01((correctedContrast * ((c.r*255)-128) + 128)/255);
+			c.g=Mathf.Clamp01((correctedContrast * ((c.g*255)-128) + 128)/255);
+			c.b=Mathf.Clamp01((correctedContrast * ((c.b*255)-128) + 128)/255);
 			return c;
 		}
 

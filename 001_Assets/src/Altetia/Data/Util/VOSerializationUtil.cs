@@ -199,7 +199,7 @@ namespace Altetia.Data.Util
             return default(T);
         }
 
-        public bool ContainesKeyOfType<T>(string _key)
+        public bool ContainsKeyOfType<T>(string _key)
         {
             return m_SerializeHelper.ContainsKey(_key)
                 && m_SerializeHelper[_key] != null

@@ -32,10 +32,10 @@ namespace Altetia.Plugins.BuildNumber
 			int currLength = currBuildParts.Length;
 			int refLength = refBuildParts.Length;
 
-			int minLength = Mathf.Max(currLength, refLength);
+			int maxLength = Mathf.Max(currLength, refLength);
 
 			// compare each subpart of major build number i.e. 1.1.1 vs 1.1.2: 1 vs 1 then 1 vs 2
-			for (int i = 0; i < minLength; i++) {
+			for (int i = 0; i < maxLength; i++) {
 				int currVal = (i < currLength) ? int.Parse(currBuildParts[i]) : 0;
 				int refVal = (i < refLength) ? int.Parse(refBuildParts[i]) : 0;
 

@@ -23,7 +23,7 @@ namespace TelsaTia.NorlaRio.Core {
 		public event EventHandler OnProgress;
 		public event EventHandler OnComplete;
 	
-		public AssetLibraryLoader AssetLibararyLoader { get; private set; }
+		public AssetLibraryLoader AssetLibraryLoader { get; private set; }
 
 		public CommandState CurrentState { get; private set; }
 
@@ -32,9 +32,9 @@ namespace TelsaTia.NorlaRio.Core {
 		public void Start()
 		{
 			CurrentState = CommandState.Running;
-			AssetLibararyLoader = AssetManager.Instance.LoadLibraries(m_Libraries, m_LoadBundleIntoMemory, AssetLibraryMergeEnum.OVERWRITE);
-			AssetLibararyLoader.OnLoadProgress += HandleOnLoadProgress;
-			AssetLibararyLoader.OnLoadSuccess += HandleOnLoadSuccess;
+			AssetLibraryLoader = AssetManager.Instance.LoadLibraries(m_Libraries, m_LoadBundleIntoMemory, AssetLibraryMergeEnum.OVERWRITE);
+			AssetLibraryLoader.OnLoadProgress += HandleOnLoadProgress;
+			AssetLibraryLoader.OnLoadSuccess += HandleOnLoadSuccess;
 			EventUtil.NotifyEvent(OnStart, this);
 		}
 
@@ -61,19 +61,19 @@ namespace TelsaTia.NorlaRio.Core {
 
 		private void DisposeAssetLibraryLoader()
 		{
-			if (AssetLibararyLoader == null) {
+			if (AssetLibraryLoader == null) {
 				return;
 			}
 
-			AssetLibararyLoader.OnLoadProgress -= HandleOnLoadProgress;
-			AssetLibararyLoader.OnLoadSuccess -= HandleOnLoadSuccess;
+			AssetLibraryLoader.OnLoadProgress -= HandleOnLoadProgress;
+			AssetLibraryLoader.OnLoadSuccess -= HandleOnLoadSuccess;
 
 			if (m_UnloadOnComplete) {
-				AssetLibararyLoader.Unload(true);
-				AssetLibararyLoader.Dispose();
+				AssetLibraryLoader.Unload(true);
+				AssetLibraryLoader.Dispose();
 			}
 
-			AssetLibararyLoader = null;
+			AssetLibraryLoader = null;
 		}
 	}
 }

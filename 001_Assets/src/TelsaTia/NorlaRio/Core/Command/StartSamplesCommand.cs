@@ -70,7 +70,7 @@ namespace TelsaTia.NorlaRio.Core.Command
 			m_StartSamplesSequence.AppendCommand(InitCheckForCameraAccessCommand());
 			m_StartSamplesSequence.AppendCommand(new ShowPortraitAppNoticeCommand());
 			m_StartSamplesSequence.AppendCommand(InitShowLoaderViewCommand());
-			m_StartSamplesSequence.AppendCommand(InitLoadSampleibrariesCommand());
+			m_StartSamplesSequence.AppendCommand(InitLoadSampleLibrariesCommand());
 			m_StartSamplesSequence.AppendCommand(new WaitOnFlagCommand(IsLoaderUIComplete));
 			m_StartSamplesSequence.AppendCommand(new ExecuteActionCommand(startARView));
 			m_StartSamplesSequence.Start();
@@ -124,7 +124,7 @@ namespace TelsaTia.NorlaRio.Core.Command
 			m_LoaderView = ___cmd.View;
 		}
 
-		ICommand InitLoadSampleibrariesCommand()
+		ICommand InitLoadSampleLibrariesCommand()
 		{
 			List<string> __libraries = new List<string>()
 			{

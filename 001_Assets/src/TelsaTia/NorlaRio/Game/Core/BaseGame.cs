@@ -110,7 +110,7 @@ namespace TelsaTia.NorlaRio.Game.Core
 
 		public virtual void Deinit()
 		{
-			DeintComplete();
+			DeinitComplete();
 		}
 
 		protected override void DisposeSelf()
@@ -132,7 +132,7 @@ namespace TelsaTia.NorlaRio.Game.Core
 
 		protected abstract void InitAudioController();
 
-		protected void DeintComplete()
+		protected void DeinitComplete()
 		{
 			EventUtil.NotifyEvent(OnDeinitComplete, this);
 		}

@@ -44,7 +44,7 @@ namespace TelsaTia.NorlaRio.Game.MickeyRhymeTime
 
         protected override SeekAndFindGameController InitGameController()
         {
-            return new MickeyRyhmeTimeSeekAndFindGameController(m_GameView, m_MainCharacter, m_PermanentFindableObjects, m_FindableObjects, m_ReadAlongData, m_AudioWordData, m_AudioController);
+            return new MickeyRhymeTimeSeekAndFindGameController(m_GameView, m_MainCharacter, m_PermanentFindableObjects, m_FindableObjects, m_ReadAlongData, m_AudioWordData, m_AudioController);
         }
 
         protected override void InitAudioController()
@@ -57,10 +57,10 @@ namespace TelsaTia.NorlaRio.Game.MickeyRhymeTime
         }
     }
 
-    public class MickeyRyhmeTimeSeekAndFindGameController : SeekAndFindGameController
+    public class MickeyRhymeTimeSeekAndFindGameController : SeekAndFindGameController
     {
         List<FindableObject> m_permanentFindableObjects;
-        public MickeyRyhmeTimeSeekAndFindGameController(SeekAndFindView _view, FindableObject _mainCharacer, List<FindableObject> _permanentFindableObjects, List<FindableObject> _findableObjects, ReadAlongDataLibrary _readAlongData, AudioWordLibrary _audioWordData, GameAudioController _audioController) : base(_view, _mainCharacer, _findableObjects, _readAlongData, _audioWordData, _audioController)
+        public MickeyRhymeTimeSeekAndFindGameController(SeekAndFindView _view, FindableObject _mainCharacter, List<FindableObject> _permanentFindableObjects, List<FindableObject> _findableObjects, ReadAlongDataLibrary _readAlongData, AudioWordLibrary _audioWordData, GameAudioController _audioController) : base(_view, _mainCharacter, _findableObjects, _readAlongData, _audioWordData, _audioController)
         {
             m_permanentFindableObjects = _permanentFindableObjects;
             m_permanentFindableObjects.ForEach(fo => fo.OnClick += HandleFindableObjectOnClick);

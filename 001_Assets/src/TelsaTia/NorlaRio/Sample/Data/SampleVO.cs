@@ -65,7 +65,7 @@ namespace TelsaTia.NorlaRio.Sample.Data {
 			get { return !string.IsNullOrEmpty (IAPProductID); }
 		}
 
-		public bool IsCacheUserManagable {
+		public bool IsCacheUserManageable {
 			get { return IsPurchasable; }
 		}
 

@@ -49,7 +49,7 @@ namespace TelsaTia.NorlaRio.UI.Views
 		private string m_CurrentTrackable = null;
 		private string m_NextTrackable = null;
 		private ARActivityVO m_CurrentActivity = null;
-		private Transform m_TrackableConatiner = null;
+		private Transform m_TrackableContainer = null;
 
 		private float m_ZoomAmount = 1f;
 
@@ -97,7 +97,7 @@ namespace TelsaTia.NorlaRio.UI.Views
 			m_GameCameraController = AppContent.Instance.GAME_CAMERA_CONTROLLER;
 			m_GameCameraController.Reset();
 
-			m_InitData = gk as ARViewInitData;
+			m_InitData = m_UIData as ARViewInitData;
 
             ShowInstructions();
 			InitTracker();
@@ -126,7 +126,7 @@ namespace TelsaTia.NorlaRio.UI.Views
 
             CloseInstructions();
 
-			m_TrackableConatiner = null;
+			m_TrackableContainer = null;
 			m_CurrentGame = null;
 
 			UpdateUtil.CancelCall(m_CloseScanningInstructionsViewCall);
@@ -425,7 +425,7 @@ namespace TelsaTia.NorlaRio.UI.Views
                 {
                     m_CurrentActivity = _e.ActivityData;
                     m_NextTrackable = _e.TrackableName;
-                    m_TrackableConatiner = (_sender as Component).transform;
+                    m_TrackableContainer = (_sender as Component).transform;
 
                     if(m_IsCurrentGameBusy)
                     {
@@ -567,7 +567,7 @@ namespace TelsaTia.NorlaRio.UI.Views
         {
             var loadLibrariesCommand = (LoadLibrariesCommand)_sender;
             loadLibrariesCommand.OnComplete -= HandleOnLoadGameLibrariesSuccess;
-            m_CurrentGameAssetLibrary = loadLibrariesCommand.AssetLibararyLoader;
+            m_CurrentGameAssetLibrary = loadLibrariesCommand.AssetLibraryLoader;
 
             if(IsDisposed)
             {
@@ -589,7 +589,7 @@ namespace TelsaTia.NorlaRio.UI.Views
             m_IsCurrentGameBusy = false;
             
             m_CurrentGame = getAssetCommand.Loader.GetAssetComponent<BaseGame>(m_GameAssetKey);
-            m_CurrentGame.transform.parent = m_TrackableConatiner;
+            m_CurrentGame.transform.parent = m_TrackableContainer;
 			m_CurrentGame.Zoom = m_ZoomAmount;
 			m_CurrentGame.OnLoadComplete += HandleGameOnLoadComplete;
             m_CurrentGame.Init();

@@ -31,7 +31,7 @@ namespace TelsaTia.NorlaRio.UI.Views
 
          protected AgeGateInitData m_Data {
             get {
-                return gk as AgeGateInitData;
+                return m_UIData as AgeGateInitData;
             }
         }
 

@@ -87,7 +87,7 @@ namespace TelsaTia.NorlaRio.AppPhotos.UI.Views
 
         private void triggerCloseCallback()
         {
-            Action closeCallback = (gk as AppPhotoLimitWarningModalInitData).CloseCallback;
+            Action closeCallback = (m_UIData as AppPhotoLimitWarningModalInitData).CloseCallback;
             if (closeCallback != null)
             {
                 closeCallback();

@@ -84,7 +84,7 @@ namespace TelsaTia.NorlaRio.AppPhotos.UI.Views
 
         private void handleOKBtnOnClick()
         {
-            (gk as AppPhotoRemoveConfirmModalInitData).OKAction();
+            (m_UIData as AppPhotoRemoveConfirmModalInitData).OKAction();
             ClearSelf();
         }
 

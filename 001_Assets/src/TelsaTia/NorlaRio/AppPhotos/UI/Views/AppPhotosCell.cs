@@ -30,7 +30,7 @@ namespace TelsaTia.NorlaRio.AppPhotos.UI.Views
             set
             {
                 m_currentState = value;
-                UpdateStateIdicator();
+                UpdateStateIndicator();
             }
         }
 
@@ -73,7 +73,7 @@ namespace TelsaTia.NorlaRio.AppPhotos.UI.Views
             }
         }
 
-        private void UpdateStateIdicator()
+        private void UpdateStateIndicator()
         {
             switch (m_currentState)
             {

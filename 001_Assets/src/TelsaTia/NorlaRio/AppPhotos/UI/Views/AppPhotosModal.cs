@@ -37,7 +37,7 @@ namespace TelsaTia.NorlaRio.AppPhotos.UI.Views
 		public Button CloseBtn;
 		public AppPhotosList PhotoList;
 		private AppPhotoManager m_AppPhotoManager;
-		protected AppPhotosModalInitData m_Data { get { return gk as AppPhotosModalInitData; } }
+		protected AppPhotosModalInitData m_Data { get { return m_UIData as AppPhotosModalInitData; } }
 		private ICollection<AppPhotoVO> m_AppPhotos;
 		private bool m_IsInParentsMode;
 		

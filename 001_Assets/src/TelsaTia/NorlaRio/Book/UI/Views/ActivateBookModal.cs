@@ -21,7 +21,7 @@ namespace TelsaTia.NorlaRio.Book.UI.Views
 
         protected ActivateBookModalInitData m_Data
         {
-            get { return gk as ActivateBookModalInitData; }
+            get { return m_UIData as ActivateBookModalInitData; }
         }
 
         public override void Init()

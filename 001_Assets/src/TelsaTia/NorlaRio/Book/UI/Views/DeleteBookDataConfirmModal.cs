@@ -61,7 +61,7 @@ namespace TelsaTia.NorlaRio.Book.UI.Views
 
         private void handleOKBtnOnClick()
         {
-            (gk as DeleteBookDataConfirmModalInitData).OKAction.Invoke();
+            (m_UIData as DeleteBookDataConfirmModalInitData).OKAction.Invoke();
             ClearSelf();
         }
 

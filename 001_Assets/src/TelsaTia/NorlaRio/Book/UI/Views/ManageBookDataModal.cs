@@ -84,7 +84,7 @@ namespace TelsaTia.NorlaRio.Book.UI.Views
 				.Select(book => { return new CachedActivityCollectionCellVO(book.Title, book.IconAtlas, book.IconSprite, book.ARActivities); });
 
 			var samples = AppContent.Instance.SAMPLE_MANAGER.GetAllSamples()
-				.Where(sample => sample.IsCacheUserManagable && AppContent.Instance.ACTIVITY_ASSET_MANAGER.AreActivityAssetsCached(sample.ARActivities))
+				.Where(sample => sample.IsCacheUserManageable && AppContent.Instance.ACTIVITY_ASSET_MANAGER.AreActivityAssetsCached(sample.ARActivities))
 				.Select(sample => { return new CachedActivityCollectionCellVO(sample.Title, sample.IconAtlas, sample.IconSprite, sample.ARActivities); });
 
 			DataList.Data = books.Concat(samples);

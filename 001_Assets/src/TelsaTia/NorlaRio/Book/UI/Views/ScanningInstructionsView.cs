@@ -40,7 +40,7 @@ namespace TelsaTia.NorlaRio.Book.UI.Views
 
         #region Listeners
 
-        void HandleCacnelBtnOnClick()
+        void HandleCancelBtnOnClick()
         {
             RemoveListeners();
             EventUtil.NotifyEvent(OnCancelClick, this);
@@ -48,12 +48,12 @@ namespace TelsaTia.NorlaRio.Book.UI.Views
 
         void AddListeners()
         {
-            m_CancelBtn.onClick.AddListener(HandleCacnelBtnOnClick);
+            m_CancelBtn.onClick.AddListener(HandleCancelBtnOnClick);
         }
 
         void RemoveListeners()
         {
-            m_CancelBtn.onClick.RemoveListener(HandleCacnelBtnOnClick);
+            m_CancelBtn.onClick.RemoveListener(HandleCancelBtnOnClick);
         }
 
         #endregion

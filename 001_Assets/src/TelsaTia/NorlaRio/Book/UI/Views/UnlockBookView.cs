@@ -33,7 +33,7 @@ namespace TelsaTia.NorlaRio.Book.UI.Views
 
 		private bool IsFirstTimeUser
 		{
-			get { return this.gk != null && (gk as UnlockBookModalInitData).IsFirstTimeUser; }
+			get { return this.m_UIData != null && (m_UIData as UnlockBookModalInitData).IsFirstTimeUser; }
 		}
 
 		private bool m_UnlockableBookFound;
@@ -72,7 +72,7 @@ namespace TelsaTia.NorlaRio.Book.UI.Views
 			base.DisposeSelf();
 		}
 
-		private void HandleCacnelBtnOnClick()
+		private void HandleCancelBtnOnClick()
 		{
 			if(IsFirstTimeUser) AppContent.Instance.UI_MANAGER.Show<AddBooksAnytimeModal>("ViewAddBooksAnytime.prefab");
 			ExitView();
@@ -80,13 +80,13 @@ namespace TelsaTia.NorlaRio.Book.UI.Views
 
 		private void AddListeners()
 		{
-			CancelBtn.onClick.AddListener(HandleCacnelBtnOnClick);
+			CancelBtn.onClick.AddListener(HandleCancelBtnOnClick);
 			VuforiaUtil.AddTrackingChangedHandler(HandleOnTrackingChanged);
 		}
 
 		private void RemoveListeners()
 		{
-			CancelBtn.onClick.RemoveListener(HandleCacnelBtnOnClick);
+			CancelBtn.onClick.RemoveListener(HandleCancelBtnOnClick);
 			VuforiaUtil.RemoveTrackingChangedHandler(HandleOnTrackingChanged);
 		}
 

@@ -111,7 +111,7 @@ namespace TelsaTia.NorlaRio.CMS.Data.VO
 
 		public bool TryGetByJSONKey<T>(string key, out T val)	
 		{
-			if (Serialization.ContainesKeyOfType<T>(key)) 
+			if (Serialization.ContainsKeyOfType<T>(key)) 
 			{
 				val = Serialization.DeserializeElement<T>(key);
 				return true;

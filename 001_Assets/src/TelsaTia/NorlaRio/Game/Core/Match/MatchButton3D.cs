@@ -57,7 +57,7 @@ namespace TelsaTia.NorlaRio.Game.Core.Match
             }
         }
 
-		public void SetWord (AudioVisualWord m_word)
+		public void SetWord (AudioVisualWord _word)
 		{
 		}
     }

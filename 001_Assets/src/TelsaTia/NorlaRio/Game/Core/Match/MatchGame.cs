@@ -80,7 +80,7 @@ namespace TelsaTia.NorlaRio.Game.Core.Match
             }
             else
             {
-                DeintComplete();
+                DeinitComplete();
             }
         }
 
@@ -160,7 +160,7 @@ namespace TelsaTia.NorlaRio.Game.Core.Match
         {
             m_GameView.OnPlayOutComplete -= HandleGameViewOnPlayOutComplete;
 
-            DeintComplete();
+            DeinitComplete();
         }
 
         private void HandleOnMatchFound(object _sender, EventArgs _e)

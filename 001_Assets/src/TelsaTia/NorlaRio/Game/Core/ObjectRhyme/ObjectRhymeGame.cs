@@ -81,7 +81,7 @@ namespace TelsaTia.NorlaRio.Game.Core.ObjectRhyme
 			}
 			else
 			{
-				DeintComplete();
+				DeinitComplete();
 			}
 		}
 
@@ -162,7 +162,7 @@ namespace TelsaTia.NorlaRio.Game.Core.ObjectRhyme
 		{
 			m_GameView.OnPlayOutComplete -= HandleGameViewOnPlayOutComplete;
 
-			DeintComplete();
+			DeinitComplete();
 		}
 
 		private void HandleOnMatchFound(object _sender, EventArgs _e)

@@ -88,7 +88,7 @@ namespace TelsaTia.NorlaRio.Game.Core.SeekAndFind
 			}
 			else
 			{
-				DeintComplete();
+				DeinitComplete();
 			}
 		}
 
@@ -163,7 +163,7 @@ namespace TelsaTia.NorlaRio.Game.Core.SeekAndFind
 		{
 			m_GameView.OnPlayOutComplete -= HandleGameViewOnPlayOutComplete;
 
-			DeintComplete();
+			DeinitComplete();
 		}
 
 		private void HandleOnObjectClicked(object _sender, EventArgs _e)

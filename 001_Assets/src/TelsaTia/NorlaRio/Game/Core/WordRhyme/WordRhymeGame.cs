@@ -104,7 +104,7 @@ namespace TelsaTia.NorlaRio.Game.Core.WordRhyme
 			}
 			else
 			{
-				DeintComplete();
+				DeinitComplete();
 			}
 		}
 
@@ -138,9 +138,9 @@ namespace TelsaTia.NorlaRio.Game.Core.WordRhyme
 
 			m_AnimationController.OnIntroComplete -= HandleOnIntroComplete;
 
-			UILoader<TGameView> gameView = ShowGameHUDView();
-			gameView.OnProgress += HandleUILoaderOnProgress;
-			gameView.OnComplete += HandleUILoaderOnComplete;
+			UILoader<TGameView> loader = ShowGameHUDView();
+			loader.OnProgress += HandleUILoaderOnProgress;
+			loader.OnComplete += HandleUILoaderOnComplete;
 		}
 
 		private void HandleUILoaderOnProgress(object sender, AssetLibraryLoaderEventArgs e)
@@ -179,7 +179,7 @@ namespace TelsaTia.NorlaRio.Game.Core.WordRhyme
 		private void HandleGameViewOnPlayOutComplete(object _sender, UIEventArgs _e)
 		{
 			m_GameView.OnPlayOutComplete -= HandleGameViewOnPlayOutComplete;
-			DeintComplete();
+			DeinitComplete();
 		}
 
 		private void HandleOnMatchFound(object _sender, System.EventArgs _e)

@@ -229,8 +229,8 @@ namespace TelsaTia.NorlaRio.Game.Core.WordRhyme
 			m_ShowButtonSequence = DOTween.Sequence().AppendInterval(m_ShowWordButtonsDelay);
 
 			var random = Vector3.zero;
-			var startScale = new Vector3(.5f, 1.5f, .5f);
-			var endScale = new Vector3(7, 7, 7);
+			var driftAmplitude = new Vector3(.5f, 1.5f, .5f);
+			var driftFrequency = new Vector3(7, 7, 7);
 
 			int i = 0;
 			for (; i < m_WordButtons.Count; i++)
@@ -238,7 +238,7 @@ namespace TelsaTia.NorlaRio.Game.Core.WordRhyme
 				var start = m_WordButtons[i].transform.parent.InverseTransformPoint(m_WordStartPosition.position);
 
 				m_WordButtons[i].Word = wordList[i];
-				m_ShowButtonSequence.Insert(i * 0.3f + m_ShowWordButtonsDelay, m_WordButtons[i].Show(start, startScale, endScale, random));
+				m_ShowButtonSequence.Insert(i * 0.3f + m_ShowWordButtonsDelay, m_WordButtons[i].Show(start, driftAmplitude, driftFrequency, random));
 
 				random.x += UnityEngine.Random.Range(.5f, 2.5f);
 				random.y += UnityEngine.Random.Range(.5f, 2.5f);

@@ -22,21 +22,21 @@ namespace TelsaTia.NorlaRio.Game.Core.Match
         public override void PlayIntro()
         {
             ClearSuccessAnimCallbackID();
-            SetCharaceter(CharacterAnimationController);
+            SetCharacter(CharacterAnimationController);
             base.PlayIntro();
         }
 
         public override void PlayFailed()
         {
             ClearSuccessAnimCallbackID();
-            SetCharaceter(CharacterAnimationController);
+            SetCharacter(CharacterAnimationController);
             base.PlayFailed();
         }
 
         public override void PlaySuccess()
         {
             ClearSuccessAnimCallbackID();
-            SetCharaceter(SuccessCharacter);
+            SetCharacter(SuccessCharacter);
             SuccessCharacter.SetAnimationTime(SuccessCharacter.GetCurrentSuccessAnimationClip(), 0);
             SuccessCharacter.PlaySuccess();
 
@@ -47,7 +47,7 @@ namespace TelsaTia.NorlaRio.Game.Core.Match
         {
             m_SuccessAnimCallbackID = 0;
             AddFlowerToBasket();
-            SetCharaceter(CharacterAnimationController);
+            SetCharacter(CharacterAnimationController);
             CharacterAnimationController.PlayIdle();
         }
 
@@ -62,7 +62,7 @@ namespace TelsaTia.NorlaRio.Game.Core.Match
                 AddFlowerToBasket();
         }
 
-        void SetCharaceter(CharacterAnimationController character)
+        void SetCharacter(CharacterAnimationController character)
         {
             CharacterAnimationController.gameObject.SetActive(character == CharacterAnimationController);
             SuccessCharacter.gameObject.SetActive(character == SuccessCharacter);
