@@ -35,7 +35,7 @@ namespace Altetia.UI
 			object[] attributeList = Attribute.GetCustomAttributes(typeof(T), typeof(UIRequiredLibraryAttribute));
 			for (int i = 0, count = attributeList.Length; i < count; i++)
 			{
-				// because the definitino says this attribute class can be used multiple times, we will get an
+				// because the definition says this attribute class can be used multiple times, we will get an
 				// array of possible matches. Thus, we must cast it as such. 
 				UIRequiredLibraryAttribute attribute = (UIRequiredLibraryAttribute)attributeList[i];
 				// add the key to the library to the list
@@ -58,7 +58,7 @@ namespace Altetia.UI
 				// get the UI Layer reference
 				UILayerAttribute layerAttribute =
 					(UILayerAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(UILayerAttribute));
-				// we want to cache it now so that we can access it later!^
+				// we want to cache it now so that we can access it later!
 				m_UILayer = layerAttribute.LayerName;
 			}
 			else

@@ -195,7 +195,7 @@ namespace Altetia.UIControl.List
         }
 
         ///////////////////////////////////////////////////////////
-        // OVERRIDDEN MEHTODS
+        // OVERRIDDEN METHODS
         ///////////////////////////////////////////////////////////
         protected override void FinalizeContentPositionAfterDrag()
         {

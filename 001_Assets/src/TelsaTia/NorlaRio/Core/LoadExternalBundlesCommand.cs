@@ -60,8 +60,7 @@ namespace TelsaTia.NorlaRio.Core {
 		}
 
 		private IEnumerable<string> getCachedActivityLibraries() {
-			var cached = AppContent.Instance.ACTIVITY_ASSET_MANAGER.GetAllCachedActivityLibraries();
-			return cached;
+			return AppContent.Instance.ACTIVITY_ASSET_MANAGER.GetAllCachedActivityLibraries();
 		}
 
 		private void HandleOnLoadSuccess(object sender, AssetLibraryLoaderEventArgs e) {

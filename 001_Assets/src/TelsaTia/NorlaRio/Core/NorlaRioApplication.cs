@@ -18,6 +18,7 @@ using Altetia.IAP.Command;
 using TelsaTia.NorlaRio.Core.Command;
 using TelsaTia.NorlaRio.Core.Logging;
 using TelsaTia.NorlaRio.Core.Net;
+using TelsaTia.NorlaRio.Data.Constants;
 using TelsaTia.NorlaRio.Data.Content;
 using TelsaTia.NorlaRio.Vuforia;
 using TelsaTia.NorlaRio.Facebook.Command;
@@ -191,12 +192,12 @@ namespace TelsaTia.NorlaRio.Core
 		{
 			Debug.Log("[APP STARTUP] - Init Audio Manager");
 			
-			AudioManager __audMgr = AppContent.Instance.AUDIO_MANAGER = AudioManager.Create();
+			AppContent.Instance.AUDIO_MANAGER = AudioManager.Create();
 			
 			CyteraPlayerPreferences.UpdateAudioManagerMute();
 
-			AppContent.Instance.AUDIO_MANAGER.SetGroupVolume(-2, 0.8f);
-			AppContent.Instance.AUDIO_MANAGER.SetGroupVolume(-6, 0.8f);
+			AppContent.Instance.AUDIO_MANAGER.SetGroupVolume(AudioConstants.GROUP_MUSIC, 0.8f);
+			AppContent.Instance.AUDIO_MANAGER.SetGroupVolume(AudioConstants.GROUP_CURRENT_BOOK_GAME_BACKGROUND_MUSIC, 0.8f);
 		}
 		
 		void InitRESTManager()

@@ -64,7 +64,7 @@ namespace TelsaTia.NorlaRio.Vuforia
 		// HANDLERS
 
 		/// <summary>
-		/// Fitler and notify Vuforia tracking state changes.
+		/// Filter and notify Vuforia tracking state changes.
 		/// </summary>
 		/// <param name="previousStatus">Previous Vuforia status.</param>
 		/// <param name="newStatus">Current Vuforia status.</param>
